@@ -1,0 +1,13 @@
+namespace MacCleaner2
+{
+	/// <summary>
+	/// Top-level feature flows the application can start.
+	/// </summary>
+	[System.Serializable]
+	internal enum Flow
+	{
+		AutoCleanup,
+		DuplicateFinder,
+		Uninstaller
+	}
+}
