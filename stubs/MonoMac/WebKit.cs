@@ -5,12 +5,14 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text.RegularExpressions;
 using Jint;
 using Jint.Native;
 using Jint.Native.Object;
 using Jint.Runtime;
+using Jint.Runtime.Descriptors;
 using Jint.Runtime.Interop;
 using MonoMac.AppKit;
 using MonoMac.Foundation;
@@ -264,18 +266,78 @@ namespace MonoMac.WebKit
 		}
 	}
 
-	/// <summary>The JS face of an NSObject in one page; the same object has the same wrapper.</summary>
+	/// <summary>
+	/// The JS face of an NSObject in one page; the same object has the same wrapper. Its exported methods are
+	/// functions named by the selector's text before the first ':', and its [Connect] properties are JS
+	/// properties, as WebKit's script bridge shows an object's selectors and KVC values.
+	/// </summary>
 	class NSObjectJsWrapper : ObjectInstance
 	{
 		public NSObjectJsWrapper (Engine engine, WebFrame frame, NSObject target) : base (engine)
 		{
 			Frame = frame;
 			Target = target;
+			var defined = new HashSet<string> ();
+			for (var type = target.GetType (); type != null && type != typeof (NSObject); type = type.BaseType) {
+				const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+				foreach (var method in type.GetMethods (flags)) {
+					var export = method.GetCustomAttributes<ExportAttribute> (true).FirstOrDefault ();
+					if (export == null || string.IsNullOrEmpty (export.Selector))
+						continue;
+					var name = export.Selector.Split (':') [0];
+					var m = method;
+					if (defined.Add (name))
+						Set (name, new ClrFunction (engine, name, (self, args) => CallMethod (m, args)));
+				}
+				foreach (var property in type.GetProperties (flags)) {
+					var connect = property.GetCustomAttribute<ConnectAttribute> ();
+					if (connect == null || !defined.Add (connect.Name))
+						continue;
+					var p = property;
+					var getter = p.GetMethod == null ? null : new ClrFunction (engine, "get " + connect.Name, (self, args) => ToJs (Guard (() => p.GetValue (Target))));
+					var setter = p.SetMethod == null ? null : new ClrFunction (engine, "set " + connect.Name, (self, args) => {
+						Guard (() => {
+							p.SetValue (Target, Frame.ToNS (args.Length > 0 ? args [0] : JsValue.Undefined));
+							return null;
+						});
+						return JsValue.Undefined;
+					});
+					DefineOwnProperty (connect.Name, new GetSetPropertyDescriptor (getter, setter, true, true));
+				}
+			}
 		}
 
 		public WebFrame Frame { get; private set; }
 
 		public NSObject Target { get; private set; }
+
+		JsValue CallMethod (MethodInfo method, JsValue [] args)
+		{
+			var parameters = method.GetParameters ();
+			var values = new object [parameters.Length];
+			for (int i = 0; i < parameters.Length; i++) {
+				var value = Frame.ToNS (i < args.Length ? args [i] : JsValue.Undefined);
+				values [i] = parameters [i].ParameterType.IsInstanceOfType (value) ? value : null;
+			}
+			var result = Guard (() => method.Invoke (Target, values));
+			return method.ReturnType == typeof (void) ? JsValue.Undefined : ToJs (result);
+		}
+
+		JsValue ToJs (object value)
+		{
+			return value == null || value is NSObject ? Frame.ToJs ((NSObject)value) : JsValue.FromObject (Engine, value);
+		}
+
+		/// <summary>An exception of native code is logged, and the page gets undefined.</summary>
+		object Guard (Func<object> call)
+		{
+			try {
+				return call ();
+			} catch (TargetInvocationException ex) {
+				Console.Error.WriteLine ("[js] {0} threw: {1}", Target.Class.Name, ex.InnerException);
+				return null;
+			}
+		}
 	}
 
 	/// <summary>A JS object or function of the page, as the script bridge hands it to native code.</summary>
@@ -292,6 +354,12 @@ namespace MonoMac.WebKit
 		internal JsValue Value { get; private set; }
 
 		public bool IsFunction { get { return Value is Jint.Native.Function.Function; } }
+
+		/// <summary>True when both stand for the same JS value.</summary>
+		public bool IsSame (WebScriptObject other)
+		{
+			return other != null && ReferenceEquals (Value, other.Value);
+		}
 
 		/// <summary>Calls the object's method; for a function, "call" calls it with the first argument as this.</summary>
 		public NSObject CallWebScriptMethod (string name, NSObject [] arguments)
