@@ -179,3 +179,20 @@ namespace Util
 		}
 	}
 }
+
+namespace Util
+{
+	/// <summary>The app's configuration styles.</summary>
+	public class util_AppConfig
+	{
+		public enum enFunnelStyle
+		{
+			HealthSmile,
+			HealthBar,
+			HealthBarThin,
+			HealthBarThinIssue,
+			ChatBox,
+			TPA
+		}
+	}
+}
