@@ -7,6 +7,7 @@ namespace MacCleaner2
 	internal enum Flow
 	{
 		AutoCleanup,
+		Normal = AutoCleanup,
 		DuplicateFinder,
 		Uninstaller
 	}

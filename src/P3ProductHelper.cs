@@ -91,66 +91,43 @@ namespace MacCleaner2
 
         /// <summary>
         /// Menu used when SystemStatusStyle is 0. It differs from the other list only in its first
-        /// entry, so keep the two lists in step.
+        /// entries, so keep the two lists in step.
         /// </summary>
         private static readonly MenuItemId[] s_menuItemsA = new MenuItemId[]
         {
             MenuItemId.SystemStatus,
             MenuItemId.FindFix,
-            MenuItemId.Freedom,
             MenuItemId.Trash,
             MenuItemId.Antivirus,
             MenuItemId.DuplicateFinder,
-            MenuItemId.Launchpad,
-            MenuItemId.Extensions,
-            MenuItemId.Call911,
-            MenuItemId.MemoryOptimizer,
-            MenuItemId.AppResetter,
-            MenuItemId.IncognitoMode,
+            MenuItemId.ExtensionManager,
             MenuItemId.LargeAndOld,
             MenuItemId.Security,
-            MenuItemId.DiskHealth,
             MenuItemId.Updater,
-            MenuItemId.Vpn,
             MenuItemId.Chat,
-            MenuItemId.FileShredder,
+            MenuItemId.Eraser,
             MenuItemId.Uninstaller,
-            MenuItemId.WeatherWidget,
-            MenuItemId.SystemInfo,
-            MenuItemId.CpuWidget,
-            MenuItemId.Snapshots
         };
 
         /// <summary>
-        /// Menu for any SystemStatusStyle other than 0; it opens with SystemStatus2 rather than
-        /// SystemStatus.
+        /// Menu for any SystemStatusStyle other than 0; it opens with SystemStatus2 and SystemScan,
+        /// the style's default item, rather than SystemStatus.
         /// </summary>
         private static readonly MenuItemId[] s_menuItemsB = new MenuItemId[]
         {
             MenuItemId.SystemStatus2,
+            MenuItemId.SystemScan,
             MenuItemId.FindFix,
-            MenuItemId.Freedom,
             MenuItemId.Trash,
             MenuItemId.Antivirus,
             MenuItemId.DuplicateFinder,
-            MenuItemId.Launchpad,
-            MenuItemId.Extensions,
-            MenuItemId.Call911,
-            MenuItemId.MemoryOptimizer,
-            MenuItemId.AppResetter,
-            MenuItemId.IncognitoMode,
+            MenuItemId.ExtensionManager,
             MenuItemId.LargeAndOld,
             MenuItemId.Security,
-            MenuItemId.DiskHealth,
             MenuItemId.Updater,
-            MenuItemId.Vpn,
             MenuItemId.Chat,
-            MenuItemId.FileShredder,
+            MenuItemId.Eraser,
             MenuItemId.Uninstaller,
-            MenuItemId.WeatherWidget,
-            MenuItemId.SystemInfo,
-            MenuItemId.CpuWidget,
-            MenuItemId.Snapshots
         };
 
         public P3ProductHelper(MacCleaner2Application app) :

@@ -76,7 +76,7 @@ namespace MacCleaner2
 
             // Create managers.
             var antitheftServiceClient = AntitheftServiceClient.Create(_authenticationManager);
-            var serviceLauncher = ServiceLauncher.Create(CyanProductInfo.Create(ProductType.MacCleaner2), CreateRemoteExecutor());
+            var serviceLauncher = ServiceLauncher.Create(CyanProductInfo.Create(Util.Cyan.ProductType.MacCleaner2), CreateRemoteExecutor());
             _antitheftManager = AntitheftManager.Create(secureStorage, _authenticationManager, antitheftServiceClient, serviceLauncher);
         }
 

@@ -9,16 +9,16 @@ namespace MacCleaner2
 
     internal sealed class SimpleSecureStorage : SecureStorage
     {
-        private readonly MacCleanerApplication _application;
+        private readonly MacCleaner2Application _application;
         private readonly SynchronizationContext _context;
         private readonly ExecutionQueue _executionQueue;
 
-        public SimpleSecureStorage(MacCleanerApplication application) :
+        public SimpleSecureStorage(MacCleaner2Application application) :
             this(application, SynchronizationContext.Current, ExecutionQueue.Create())
         {
         }
 
-        public SimpleSecureStorage(MacCleanerApplication application, SynchronizationContext context, ExecutionQueue executionQueue)
+        public SimpleSecureStorage(MacCleaner2Application application, SynchronizationContext context, ExecutionQueue executionQueue)
         {
             Check.ArgumentNotNull(application, "application");
             Check.ArgumentNotNull(context, "context");

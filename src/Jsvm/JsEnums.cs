@@ -12,6 +12,7 @@ namespace MacCleaner2.Jsvm
 	public enum ViewModelType
 	{
 		Unknown,
+		None = Unknown,
 		SystemStatus,
 		SystemStatus2,
 		SystemStatus2Intro,
@@ -43,7 +44,8 @@ namespace MacCleaner2.Jsvm
 		EraserMain,
 		UpdaterIntro,
 		UpdaterMain,
-		ChatMain
+		ChatMain,
+		FindFixClean
 	}
 
 	/// <summary>
@@ -76,7 +78,8 @@ namespace MacCleaner2.Jsvm
 		ExtensionManager,
 		Eraser,
 		Updater,
-		Chat
+		Chat,
+		Start
 	}
 
 	/// <summary>

@@ -368,7 +368,7 @@ namespace MacCleaner2.Jsvm {
 		/// </summary>
 		internal NodeBasedViewModelSwitcher GetDefaultSwitcher() {
 			var id = GetDefaultMenuItemId();
-			var switcher = _switchers.FirstOrDefault( s => s.MenuItemId == id );
+			var switcher = _switchers.FirstOrDefault( s => s.MenuItemId == ( id == MenuItemId.Start ? MenuItemId.SystemScan : id ) );
 			var switcher2 = switcher as NodeBasedViewModelSwitcher;
 			if( switcher2 == null )
 				throw new InvalidOperationException( "Failed to get default switcher." );
@@ -660,7 +660,7 @@ namespace MacCleaner2.Jsvm {
 		#region Menu Item Selection
 
 		public MCJsMenuItem GetMenuItem( MenuItemId id ) {
-			return _menu.FindItemById( id );
+			return _menu.FindItemById( id == MenuItemId.Start ? MenuItemId.SystemScan : id );
 		}
 
 		internal bool SelectMenuItemById( MenuItemId id ) {
@@ -718,7 +718,7 @@ namespace MacCleaner2.Jsvm {
 			if( newSwitcher != null )
 				newSwitcher.IsEnabled = true;
 
-			if( ProductHelper.SharedHelper.ProductType == MacCleaner2ProductType.MacCleaner )
+			if( ProductHelper.SharedHelper.ProductType == InternalProductType.P2 )
 				UpdateLiveSupport( menuItem.Id );
 
 			// No view change is raised when both items share a switcher or resolve to the same

@@ -66,19 +66,6 @@ namespace Util.Statistics
 		Y,
 	}
 
-	public static class MainWindowButton
-	{
-		public const string AddPath = "AddPath";
-		public const string CancelAddingPath = "CancelAddingPath";
-		public const string OkAddingPath = "OkAddingPath";
-		public const string RemovePath = "RemovePath";
-	}
-
-	public enum SecondaryWindow
-	{
-		OpenPanel
-	}
-
 	public class AppStatistics
 	{
 		static readonly object s_lock = new object ();

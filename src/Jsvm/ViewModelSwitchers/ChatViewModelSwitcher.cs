@@ -42,7 +42,7 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 
 		protected override MCJsViewModel CreateViewModel(ViewModelType type)
 		{
-			return ViewModels.MCJsChatViewModel.Create(this, type);
+			return Jsvm.ViewModels.MCJsChatViewModel.Create(this, type);
 		}
 
 		protected override IReadOnlyList<ViewModelType> ViewModelTypes

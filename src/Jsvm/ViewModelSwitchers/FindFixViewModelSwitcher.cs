@@ -212,7 +212,9 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 
         protected override ViewModelType GetViewModelType()
         {
-            return GetViewModelTypeImpl();
+            // The clean is shown on the result screen, which carries its progress.
+            var type = GetViewModelTypeImpl();
+            return type == ViewModelType.FindFixClean ? ViewModelType.FindFixResult : type;
         }
 
         protected override ViewModelType GetMainViewModelType()

@@ -61,7 +61,8 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
         {
             get
             {
-                var isDefault = App.GetDefaultMenuItemId() == MenuItemId;
+                var id = App.GetDefaultMenuItemId();
+                var isDefault = (id == MenuItemId.Start ? MenuItemId.SystemScan : id) == MenuItemId;
                 return isDefault;
             }
         }

@@ -1,7 +1,7 @@
 namespace MacCleaner2.Jsvm.Windows
 {
 	using System.Runtime.Serialization;
-	using MacCleaner2.Resources;
+	using global::MacCleaner2.Resources;
 	using Util.Cyan;
 	using Util.Scripting.JavaScript;
 
