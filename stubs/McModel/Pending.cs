@@ -6,12 +6,6 @@ using System.Threading.Tasks;
 
 namespace McModel.LiteModel
 {
-	public partial class TrashCleanupService
-	{
-		protected override Task ScanCoreAsync (CancellationToken token) { return Task.FromResult (0); }
-		protected override Task CleanCoreAsync (CancellationToken token) { return Task.FromResult (0); }
-	}
-
 	public partial class UninstallerAppManager
 	{
 		internal IEnumerable<NodeHolder> Apps () { return Roots; }

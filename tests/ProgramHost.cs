@@ -1,0 +1,145 @@
+using System;
+using System.IO;
+using System.Threading;
+using MacCleaner2;
+using MacCleaner2.Jsvm;
+using MonoMac.AppKit;
+using MonoMac.Foundation;
+using MonoMac.WebKit;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace MacCleaner2.Tests
+{
+    /// <summary>
+    /// The program as it starts: NSApplication.Init makes MCApplication and the app object, AppDelegate
+    /// launches MainWindowController, which loads the page into the WebKit stand-in. Everything runs on
+    /// the program's main loop, on a thread of its own; the tests drive it as the page's scripts do.
+    /// </summary>
+    static class ProgramHost
+    {
+        static readonly object s_lock = new object();
+        static MainWindowController s_controller;
+
+        static MainWindowController Controller
+        {
+            get
+            {
+                lock (s_lock)
+                {
+                    if (s_controller == null)
+                        Launch();
+                    return s_controller;
+                }
+            }
+        }
+
+        static void Launch()
+        {
+            NewHome();
+            using (var ready = new ManualResetEventSlim())
+            {
+                var thread = new Thread(() =>
+                {
+                    NSApplication.Init();
+                    var application = NSApplication.SharedApplication;
+                    var appDelegate = new AppDelegate();
+                    application.Delegate = appDelegate;
+                    appDelegate.WillFinishLaunching(null);
+                    appDelegate.DidFinishLaunching(new NSNotification("NSApplicationDidFinishLaunchingNotification", application));
+                    s_controller = ((MainWindow)application.MainWindow).WindowController;
+                    ready.Set();
+                    NSRunLoop.Main.Run();
+                }) { IsBackground = true, Name = "main" };
+                thread.Start();
+                ready.Wait();
+            }
+            WaitFor(() => Js("typeof app") == "object");
+        }
+
+        public static MCJsApplication App => Controller.JsApplication;
+
+        public static MacCleaner2Application MainApp => Controller.MainApp;
+
+        /// <summary>Starts the program if need be, then points HOME at a new empty folder and returns it.</summary>
+        public static string UseHome()
+        {
+            var started = Controller;
+            return NewHome();
+        }
+
+        static string NewHome()
+        {
+            var home = Path.Combine(Path.GetTempPath(), "mc2-tests", Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("HOME", home);
+            return home;
+        }
+
+        public static T OnMain<T>(Func<T> work)
+        {
+            if (NSRunLoop.Main.IsMainThread)
+                return work();
+            T result = default(T);
+            Exception error = null;
+            using (var done = new ManualResetEventSlim())
+            {
+                NSRunLoop.Main.Post(() =>
+                {
+                    try { result = work(); }
+                    catch (Exception ex) { error = ex; }
+                    finally { done.Set(); }
+                });
+                Assert.True(done.Wait(TimeSpan.FromSeconds(30)), "The main loop did not answer.");
+            }
+            if (error != null)
+                throw new InvalidOperationException("Failed on the main loop.", error);
+            return result;
+        }
+
+        public static void OnMain(Action work)
+        {
+            OnMain(() => { work(); return 0; });
+        }
+
+        static WebView PageView()
+        {
+            var controller = Controller;
+            return (WebView)OnMain(() => controller.Window.ContentView.Subviews[0]);
+        }
+
+        /// <summary>Runs code in the page and returns what WebKit's string evaluation gives.</summary>
+        public static string Js(string code)
+        {
+            var view = PageView();
+            return OnMain(() => view.StringByEvaluatingJavaScriptFromString(code));
+        }
+
+        /// <summary>Publishes a native object in the page as window[name].</summary>
+        public static void Expose(NSObject obj, string name)
+        {
+            var view = PageView();
+            OnMain(() => view.WindowScriptObject.SetValueForKey(obj, new NSString(name)));
+        }
+
+        /// <summary>Runs code that sets window.r once it is done, and returns r as text.</summary>
+        public static string Await(string code)
+        {
+            Js("window.r = undefined;");
+            Js(code);
+            WaitFor(() => Js("String(window.r)") != "undefined");
+            return Js("String(window.r)");
+        }
+
+        public static void WaitFor(Func<bool> condition, int timeoutMs = 20000)
+        {
+            var limit = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+            while (!condition())
+            {
+                Assert.True(DateTime.UtcNow < limit, "Timed out waiting for the program.");
+                Thread.Sleep(20);
+            }
+        }
+    }
+}
