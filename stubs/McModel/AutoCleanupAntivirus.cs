@@ -25,6 +25,7 @@ namespace McModel.LiteModel
 
 		public AutoCleanupModel GetIssues ()
 		{
+			_model.TotalFixedCount = TotalFixed ();
 			return _model;
 		}
 
@@ -173,7 +174,10 @@ namespace McModel.LiteModel
 
 		public PluginActivationService ActivationService { get; private set; }
 
-		public ServiceInstallationState ServiceInstallationState { get; private set; }
+		ServiceInstallationState _installation;
+
+		/// <summary>Installing while an installation runs, else whether the signature file is installed.</summary>
+		public ServiceInstallationState ServiceInstallationState { get { return CurrentInstallation (); } }
 
 		public event EventHandler<ServiceInstallationStateChangedEventArgs> ServiceInstallationStateChanged;
 
@@ -189,7 +193,7 @@ namespace McModel.LiteModel
 		void SetInstallationState (ServiceInstallationState state)
 		{
 			var old = ServiceInstallationState;
-			ServiceInstallationState = state;
+			_installation = state;
 			OnMainThread (() => {
 				var h = ServiceInstallationStateChanged;
 				if (h != null)

@@ -109,7 +109,7 @@ namespace McModel.LiteModel
 	}
 
 	/// <summary>One installed app with its version and the newest version its update feed offers.</summary>
-	public class AppUpdateInfo : NodeHolder
+	public partial class AppUpdateInfo : NodeHolder
 	{
 		public AppUpdateInfo (string name, string fullPath, long size) : base (name, fullPath, size)
 		{
@@ -338,6 +338,7 @@ namespace McModel.LiteModel
 		public EraserService () : base (new EraserManager ())
 		{
 			_paths = new PathList (this, true);
+			_paths.PathsChanged += SyncWithPaths;
 			EraserInfo = new EraserModel ();
 		}
 
