@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.IO;
 using System.Threading;
 using MacCleaner2;
@@ -7,6 +9,8 @@ using MonoMac.AppKit;
 using MonoMac.Foundation;
 using MonoMac.WebKit;
 using Xunit;
+using Xunit.Abstractions;
+using Xunit.Sdk;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -38,6 +42,8 @@ namespace MacCleaner2.Tests
         static void Launch()
         {
             NewHome();
+            // A launch after the first: the first-launch chat step of Find & Fix is left out.
+            Util.Configuration.UserDefaultsPreferences.SaveKey("_firstLaunchRecorded", "true");
             using (var ready = new ManualResetEventSlim())
             {
                 var thread = new Thread(() =>
@@ -75,6 +81,20 @@ namespace MacCleaner2.Tests
             Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("HOME", home);
             return home;
+        }
+
+        /// <summary>Makes a tool's switcher as the program does, enabled, with its view models published in the page by id.</summary>
+        public static ViewModelSwitcher Tool(MenuItemId id, params ViewModelType[] published)
+        {
+            var app = App;
+            return OnMain(() =>
+            {
+                var switcher = ViewModelSwitcher.Create(app, id);
+                switcher.IsEnabled = true;
+                foreach (var type in published)
+                    Expose(switcher.GetViewModel(type), EnumHelper.GetJsRepresentationOf(type));
+                return switcher;
+            });
         }
 
         public static T OnMain<T>(Func<T> work)
@@ -140,6 +160,15 @@ namespace MacCleaner2.Tests
                 Assert.True(DateTime.UtcNow < limit, "Timed out waiting for the program.");
                 Thread.Sleep(20);
             }
+        }
+    }
+
+    /// <summary>Runs a class's tests in the order of their names.</summary>
+    public class ByNameOrderer : ITestCaseOrderer
+    {
+        public IEnumerable<TTestCase> OrderTestCases<TTestCase>(IEnumerable<TTestCase> testCases) where TTestCase : ITestCase
+        {
+            return testCases.OrderBy(t => t.TestMethod.Method.Name, StringComparer.Ordinal);
         }
     }
 }

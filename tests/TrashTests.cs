@@ -8,17 +8,9 @@ namespace MacCleaner2.Tests
 {
     public class TrashTests
     {
-        static ViewModelSwitcher CreateSwitcher()
+        static void CreateSwitcher()
         {
-            var app = App;
-            return OnMain(() =>
-            {
-                var switcher = ViewModelSwitcher.Create(app, MenuItemId.Trash);
-                switcher.IsEnabled = true;
-                Expose(switcher.GetViewModel(ViewModelType.TrashMain), "trashMain");
-                Expose(switcher.CurrentViewModel, "trashIntro");
-                return switcher;
-            });
+            Tool(MenuItemId.Trash, ViewModelType.TrashMain, ViewModelType.TrashIntro);
         }
 
         [Fact]

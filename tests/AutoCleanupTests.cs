@@ -1,0 +1,121 @@
+using System.IO;
+using System.Linq;
+using MacCleaner2.Jsvm;
+using McModel.LiteModel;
+using Xunit;
+using static MacCleaner2.Tests.ProgramHost;
+
+namespace MacCleaner2.Tests
+{
+    /// <summary>
+    /// The one-click scan and fix (Find &amp; Fix, System Status, the start view) on the app's one
+    /// auto-cleanup service; the tests run in the order of their names.
+    /// </summary>
+    [TestCaseOrderer("MacCleaner2.Tests.ByNameOrderer", "MacCleaner2.Tests")]
+    public class AutoCleanupTests
+    {
+        static string PlantJunk()
+        {
+            var home = UseHome();
+            Directory.CreateDirectory(Path.Combine(home, "Library", "Caches", "com.app.one"));
+            File.WriteAllBytes(Path.Combine(home, "Library", "Caches", "com.app.one", "cache.db"), new byte[5000]);
+            Directory.CreateDirectory(Path.Combine(home, "Library", "Logs"));
+            File.WriteAllBytes(Path.Combine(home, "Library", "Logs", "app.log"), new byte[1234]);
+            return home;
+        }
+
+        /// <summary>Scans again, as the licensed path does once the first scan is done.</summary>
+        static void Rescan()
+        {
+            var service = MainApp.AutoCleanupService;
+            Assert.True(OnMain(() => service.RescanAsync()).Result);
+            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
+        }
+
+        static void ShowFindFixResult()
+        {
+            Js("app.selectMenuItem(app.menuItem('findFixMenuItem')); window.result = app.currentViewModel();");
+            Assert.Equal("findFixResult", Js("result.id()"));
+        }
+
+        [Fact]
+        public void A_StartViewActionScansOnlyFromReset()
+        {
+            UseHome();
+            var service = MainApp.AutoCleanupService;
+            var wasReset = OnMain(() => service.State == ServiceState.Reset);
+            var first = Await("app.getInitialViewModel().doAction(function (ok) { r = ok; }, function (e) { r = e; })");
+            Assert.Equal(wasReset ? "true" : "false", first);
+            WaitFor(() => OnMain(() => service.State) != ServiceState.Updating);
+            Assert.Equal("false", Await("app.getInitialViewModel().doAction(function (ok) { r = ok; }, function (e) { r = e; })"));
+        }
+
+        [Fact]
+        public void B_ScanFindsThePlantedCachesAndLogsInTheResultGrids()
+        {
+            PlantJunk();
+            Rescan();
+            ShowFindFixResult();
+
+            var info = Js("result.getUpdateInfo()");
+            Assert.Contains("\"cleaningIssueCount\":2", info);
+            Assert.Contains("\"cleaningIssueSize\":\"6.1 KB\"", info);
+            Assert.Contains("\"lastScanDateTimeUtcTicks\":", info);
+            var cleaning = Await("result.getNodeManager('firstGrid').getItemsAsync('firstGrid', function (json) { r = json; }, function (e) { r = e; })");
+            Assert.Contains("\"name\":\"com.app.one\"", cleaning);
+            Assert.Contains("\"size\":5000", cleaning);
+            Assert.Contains("\"name\":\"app.log\"", cleaning);
+            Assert.Contains("\"size\":1234", cleaning);
+            Assert.Equal("[]", Await("result.getNodeManager('secondGrid').getItemsAsync('secondGrid', function (json) { r = json; }, function (e) { r = e; })"));
+        }
+
+        [Fact]
+        public void C_WithoutLicenceTheFixStopsAtTheTrialLimit()
+        {
+            var home = PlantJunk();
+            Rescan();
+            ShowFindFixResult();
+            Js("window.limit = 0; result.onTrialIssueLimitExceeded.connect(function () { limit++; });");
+
+            Assert.Equal("true", Await("result.performMainButtonAction(function (ok) { r = ok; })"));
+            Assert.Equal("1", Js("String(limit)"));
+            Assert.True(File.Exists(Path.Combine(home, "Library", "Logs", "app.log")));
+        }
+
+        [Fact]
+        public void D_BehindTheGateAFixDeletesOnlyCheckedItemsAndCountsThem()
+        {
+            var home = PlantJunk();
+            Rescan();
+            ShowFindFixResult();
+            var service = MainApp.AutoCleanupService;
+            var fixedBefore = OnMain(() => service.GetIssues().TotalFixedCount);
+            var log = OnMain(() => service.DefaultNodeManager.Roots.First(n => n.Info.Name == "app.log"));
+            Assert.True(OnMain(() => log.ToggleCheckStateAsync()).Result);
+
+            Assert.True(OnMain(() => service.CleanAsync()).Result);
+            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
+            Assert.False(Directory.Exists(Path.Combine(home, "Library", "Caches", "com.app.one")));
+            Assert.True(File.Exists(Path.Combine(home, "Library", "Logs", "app.log")));
+            var info = Js("result.getUpdateInfo()");
+            Assert.Contains("\"cleaningFixedIssueCount\":", info);
+            Assert.Contains("\"totalFixedIssueCount\":" + (fixedBefore + 1), info);
+            Assert.Contains("\"cleaningIssueCount\":1", info);
+        }
+
+        [Fact]
+        public void E_SystemStatusNamesTheLevelOfTheIssues()
+        {
+            foreach (var level in new[] { new { Size = 1000L, Text = "Excellent" }, new { Size = 500L << 20, Text = "Medium" }, new { Size = 900L << 20, Text = "Serious" } })
+            {
+                var home = UseHome();
+                Directory.CreateDirectory(Path.Combine(home, "Library", "Caches"));
+                using (var file = File.Create(Path.Combine(home, "Library", "Caches", "big.cache")))
+                    file.SetLength(level.Size);
+                Rescan();
+                Js("app.selectMenuItem(app.menuItem('systemStatusMenuItem'))");
+                Assert.Contains("\"totalStatusText\":\"" + level.Text + "\"", Js("app.currentViewModel().getUpdateInfo()"));
+            }
+        }
+    }
+}
