@@ -15,6 +15,7 @@ namespace MacCleaner2.Jsvm
     /// changes to the node are not reflected.
     /// </summary>
     [DataContract(Name = "ItemInfo")]
+    [KnownType(typeof(ViewModelSwitchers.OptimizationInfo))]
     [JsDataClass]
     class ItemInfo
     {

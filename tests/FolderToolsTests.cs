@@ -1,0 +1,118 @@
+using System;
+using System.IO;
+using MacCleaner2.Jsvm;
+using McModel.LiteModel;
+using MonoMac.AppKit;
+using Xunit;
+using static MacCleaner2.Tests.ProgramHost;
+
+namespace MacCleaner2.Tests
+{
+    /// <summary>Duplicate Finder and Large &amp; Old: the folders the user picks, the scans, the grids and the clean.</summary>
+    public class FolderToolsTests
+    {
+        static string Folder(string home, string name, params string[] files)
+        {
+            var dir = Directory.CreateDirectory(Path.Combine(home, name)).FullName;
+            for (int i = 0; i + 1 < files.Length; i += 2)
+                File.WriteAllText(Path.Combine(dir, files[i]), files[i + 1]);
+            return dir;
+        }
+
+        /// <summary>Adds folders through the open panel, as a person picks them.</summary>
+        static void Choose(string vm, params string[] paths)
+        {
+            Js(vm + ".clearPaths()");
+            NSOpenPanel.NextChoice = paths;
+            Js(vm + ".addPath()");
+        }
+
+        static void Scan(string vm, PluginService service)
+        {
+            Assert.Equal("true", Await(vm + ".performMainButtonAction(function (ok) { r = ok; })"));
+            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
+        }
+
+        static string Items(string vm)
+        {
+            return Await(vm + ".getNodeManager('common').getItemsAsync('common', function (json) { r = json; }, function (e) { r = e; })");
+        }
+
+        [Fact]
+        public void DuplicatesAcrossFoldersKeepOneOriginalAndCleanTheCopies()
+        {
+            var home = UseHome();
+            var one = Folder(home, "one", "a.txt", "hello world");
+            var two = Folder(home, "two", "b.txt", "hello world", "c.txt", "hello WORLD");
+            Tool(MenuItemId.DuplicateFinder, ViewModelType.DuplicateFinderMain);
+            Assert.Equal("false", Js("String(duplicateFinderMain.isMainButtonEnabled())"));
+            Js("window.folders = ''; duplicateFinderMain.onFoldersChanged.connect(function (json) { folders = json; });");
+            Choose("duplicateFinderMain", one, two);
+            WaitFor(() => Js("folders").Replace("\\/", "/").Contains(two));
+
+            var service = MainApp.DuplicateFinderService;
+            Scan("duplicateFinderMain", service);
+            var info = Js("duplicateFinderMain.getUpdateInfo()");
+            Assert.Contains("\"duplicateCount\":1", info);
+            Assert.Contains("\"duplicateSize\":11", info);
+            var groups = Items("duplicateFinderMain");
+            Assert.Contains("\"checkState\":\"indeterminate\"", groups);
+            Assert.DoesNotContain("c.txt", groups);
+
+            // Checking the group checks its files; toggle-all then keeps the original.
+            Js("window.changed = ''; duplicateFinderMain.getNodeManager('common').onItemsStateChanged.connect(function (json) { changed = json; });");
+            Assert.Equal("done", Await(@"var nm = duplicateFinderMain.getNodeManager('common');
+                nm.getItemsAsync('common', function (json) {
+                    nm.toggleCheckStateAsync(JSON.parse(json)[0].id, 'common', function () { r = 'done'; }, function (e) { r = e; });
+                }, function (e) { r = e; });"));
+            Assert.DoesNotContain("unchecked", Js("changed"));
+            Assert.Contains("a.txt", Js("changed"));
+            Assert.Equal("done", Await("nm.toggleAllItemsCheckStateAsync('common', function () { r = 'done'; }, function (e) { r = e; })"));
+            Assert.Contains("\"checkState\":\"indeterminate\"", Items("duplicateFinderMain"));
+            Assert.Equal("true", Await("nm.areAllItemsCheckedAsync('common', function (all) { r = all; }, function (e) { r = e; })"));
+
+            Assert.True(OnMain(() => service.CleanAsync()).Result);
+            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
+            Assert.True(File.Exists(Path.Combine(one, "a.txt")));
+            Assert.False(File.Exists(Path.Combine(two, "b.txt")));
+            Assert.True(File.Exists(Path.Combine(two, "c.txt")));
+            Assert.Contains("\"duplicateCount\":0", Js("duplicateFinderMain.getUpdateInfo()"));
+        }
+
+        [Fact]
+        public void LargeAndOldFilesAreFoundAndSmallRecentOnesAreNot()
+        {
+            var home = UseHome();
+            var dir = Folder(home, "stuff", "recent.txt", "new", "old.txt", "forgotten");
+            File.SetLastAccessTime(Path.Combine(dir, "old.txt"), DateTime.Now.AddYears(-2));
+            using (var big = File.Create(Path.Combine(dir, "big.iso")))
+                big.SetLength(LargeFileCleanerService.LargeSize);
+            Tool(MenuItemId.LargeAndOld, ViewModelType.LargeAndOldMain);
+            Choose("largeAndOldMain", dir);
+
+            Scan("largeAndOldMain", MainApp.LargeFileCleanerService);
+            Assert.Contains("\"fileCount\":2", Js("largeAndOldMain.getUpdateInfo()"));
+            var items = Items("largeAndOldMain");
+            Assert.Contains("\"name\":\"big.iso\"", items);
+            Assert.Contains("\"name\":\"old.txt\"", items);
+            Assert.Contains("\"daysAgo\":73", items);
+            Assert.DoesNotContain("recent.txt", items);
+        }
+
+        [Fact]
+        public void AFolderThatIsMissingIsNotAdded()
+        {
+            var home = UseHome();
+            var dir = Folder(home, "real");
+            Tool(MenuItemId.LargeAndOld, ViewModelType.LargeAndOldMain);
+            Choose("largeAndOldMain", dir);
+            NSOpenPanel.NextChoice = new[] { Path.Combine(home, "missing") };
+            Js("largeAndOldMain.addPath()");
+
+            var paths = Await("largeAndOldMain.getPaths(function (json) { r = json; })").Replace("\\/", "/");
+            Assert.Contains(dir, paths);
+            Assert.DoesNotContain("missing", paths);
+            Assert.False(OnMain(() => MainApp.LargeFileCleanerService.AddPathsAsync(new[] { dir })).Result);
+        }
+    }
+}
