@@ -23,19 +23,23 @@ namespace ApplicationFramework.Licensing
 		public LicenseStatus Status { get; private set; }
 	}
 
+	/// <summary>
+	/// The licence server's answer. The program names some answers twice (the activation window and the
+	/// activation manager each use their own names), so those names share a value.
+	/// </summary>
 	public enum ActivationResult
 	{
 		Unexpected,
-		ActivationOk,
 		Activated,
-		InvalidCode,
+		ActivationOk = Activated,
 		ActivationCodeIsNotValid,
+		InvalidCode = ActivationCodeIsNotValid,
 		ResultIsNotValid,
-		RegistrationFailed,
-		LimitReached,
+		RegistrationFailed = ResultIsNotValid,
 		ActivationsLimitReached,
-		ConnectionFailed,
+		LimitReached = ActivationsLimitReached,
 		NoInternetConnection,
+		ConnectionFailed = NoInternetConnection,
 		ActivationFailed
 	}
 }
