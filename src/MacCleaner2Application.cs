@@ -327,8 +327,8 @@ namespace MacCleaner2
 
         async void HandleLogOnStateChanged(object sender, LogOnStateEventArgs e)
         {
-            UserDefaultsPreferences.SaveKey(LogOnKey, e.IsLoggedOn ? "true" : "false");
             _accountEmail = e.IsLoggedOn ? await AuthenticationManager.GetAccountEmailAsync() : null;
+            UserDefaultsPreferences.SaveKey(LogOnKey, e.IsLoggedOn ? "true" : "false");
             LogOnStateChanged?.Invoke(this, e);
         }
 

@@ -55,7 +55,7 @@ namespace McModel
 				throw new AuthenticationFailedException (AuthenticationFailedReason.InvalidPassword);
 			var key = AccountKey (email);
 			if (await ContainsAsync (key))
-				throw new AuthenticationFailedException (AuthenticationFailedReason.EmailAddressIsAlreadyUsed);
+				throw new AuthenticationFailedException (AuthenticationFailedReason.EmailIsAlreadyUsed);
 			await SetAsync (key, Hash (email, password));
 			await LogOnAsync (email, password);
 		}
@@ -68,7 +68,7 @@ namespace McModel
 			if (!await ContainsAsync (key))
 				throw new AuthenticationFailedException (AuthenticationFailedReason.InvalidUserNameOrPassword);
 			if (await GetAsync (key) != Hash (email, password ?? ""))
-				throw new AuthenticationFailedException (AuthenticationFailedReason.InvalidUserNameOrPassword);
+				throw new AuthenticationFailedException (AuthenticationFailedReason.EnteredCombinationIsNotValid);
 			await SetAsync (CurrentKey, email.Trim ().ToLowerInvariant ());
 			RaiseLogOnState (true);
 		}

@@ -34,22 +34,25 @@ namespace Util.Net.Auth
 		protected abstract Task<bool> ContainsAsyncImpl (string userId, string key, CancellationToken token);
 	}
 
+	/// <summary>
+	/// Why the sign-in service refused. The program names some reasons twice (the registration window and
+	/// the page's authentication API each use their own names), so those names share a value.
+	/// </summary>
 	public enum AuthenticationFailedReason
 	{
 		Unknown,
 		InvalidUserNameOrPassword,
-		EmailAddressIsNotConfirmed,
-		EmailAddressIsAlreadyUsed,
+		EmailNotConfirmed,
+		EmailAddressIsNotConfirmed = EmailNotConfirmed,
+		EmailIsAlreadyUsed,
+		EmailAddressIsAlreadyUsed = EmailIsAlreadyUsed,
+		EmailExists,
 		UserNameIsAlreadyUsed,
-		EnteredCombinationIsNotValid,
+		InvalidPassword,
+		EnteredCombinationIsNotValid = InvalidPassword,
 		InvalidUserName,
 		InvalidEmail,
 		EmailNotFound,
-		EmailNotConfirmed,
-		EmailExists,
-		EmailIsAlreadyUsed,
-		InvalidPassword,
-		ConnectionFailed,
 	}
 
 	public class AuthenticationFailedException : Exception
