@@ -57,6 +57,8 @@ namespace MacCleaner2.Jsvm
 	/// </summary>
 	[JsDataClass]
 	[DataContract(Name = "QuickHelpUpdateInfo")]
+	[KnownType(typeof(Leaf))]
+	[KnownType(typeof(HtmlList))]
 	internal sealed class QuickHelpUpdateInfo
 	{
 		/// <summary>
