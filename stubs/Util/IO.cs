@@ -103,7 +103,10 @@ namespace Util.IO
 
 	public static class Bash
 	{
-		/// <summary>Runs the script with /bin/bash; returns its exit code with its standard output, or -1 when cancelled.</summary>
+		/// <summary>
+		/// Runs the script with /bin/bash; returns its exit code with its standard output, or -1 when
+		/// cancelled. The stand-in tools beside the program (Tools/) come last on its PATH.
+		/// </summary>
 		public static int ExecuteScriptAndReadOutput (string script, out string output, CancellationToken token)
 		{
 			var info = new ProcessStartInfo ("/bin/bash") {
@@ -112,6 +115,7 @@ namespace Util.IO
 				RedirectStandardOutput = true,
 				RedirectStandardError = true,
 			};
+			info.EnvironmentVariables ["PATH"] = Environment.GetEnvironmentVariable ("PATH") + ":" + System.IO.Path.Combine (AppDomain.CurrentDomain.BaseDirectory, "Tools");
 			using (var process = Process.Start (info)) {
 				process.StandardInput.Write (script);
 				process.StandardInput.Close ();

@@ -108,7 +108,8 @@ namespace Util.Statistics
 		public static bool Check_HasInternetConnection ()
 		{
 			try {
-				return NetworkInterface.GetIsNetworkAvailable ();
+				return NetworkInterface.GetAllNetworkInterfaces ()
+					.Any (n => n.NetworkInterfaceType != NetworkInterfaceType.Loopback && n.OperationalStatus == OperationalStatus.Up);
 			} catch (NetworkInformationException) {
 				return false;
 			}

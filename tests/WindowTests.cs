@@ -1,0 +1,186 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using MacCleaner2.Jsvm;
+using MonoMac.AppKit;
+using Util.IO;
+using Xunit;
+using static MacCleaner2.Tests.ProgramHost;
+
+namespace MacCleaner2.Tests
+{
+    /// <summary>The program run as a person runs it: mono MacCleaner2.exe, driven by lines on its standard input.</summary>
+    sealed class RunningProgram : IDisposable
+    {
+        readonly Process _process;
+        readonly List<string> _output = new List<string>();
+
+        public RunningProgram(string settings = null, bool offline = false)
+        {
+            var root = Path.Combine(Path.GetTempPath(), "mc2-run", Guid.NewGuid().ToString("N"));
+            var bundle = Directory.CreateDirectory(Path.Combine(root, "app")).FullName;
+            Home = Directory.CreateDirectory(Path.Combine(root, "home")).FullName;
+            var source = AppDomain.CurrentDomain.BaseDirectory;
+            foreach (var file in Directory.GetFiles(source).Where(f => f.EndsWith(".dll") || f.EndsWith(".exe") || f.EndsWith(".config")))
+                File.Copy(file, Path.Combine(bundle, Path.GetFileName(file)));
+            foreach (var file in Directory.GetFiles(Path.Combine(source, "Contents"), "*", SearchOption.AllDirectories))
+            {
+                var target = Path.Combine(bundle, file.Substring(source.Length).TrimStart('/'));
+                Directory.CreateDirectory(Path.GetDirectoryName(target));
+                File.Copy(file, target);
+            }
+            if (settings != null)
+                File.WriteAllText(Path.Combine(bundle, "Contents", "Resources", "Settings.xml"), "<settings>" + settings + "</settings>");
+            var exe = Path.Combine(bundle, "MacCleaner2.exe");
+            // Offline: a network namespace of its own, with /sys showing that namespace's interfaces.
+            var info = new ProcessStartInfo(offline ? "unshare" : "mono",
+                (offline ? "-n -m -- sh -c \"mount -t sysfs sysfs /sys && exec mono \\\"$0\\\"\" " : "") + "\"" + exe + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardInput = true,
+                RedirectStandardOutput = true,
+                RedirectStandardError = true,
+            };
+            info.EnvironmentVariables["HOME"] = Home;
+            _process = Process.Start(info);
+            _process.OutputDataReceived += (s, e) => { if (e.Data != null) lock (_output) _output.Add(e.Data); };
+            _process.ErrorDataReceived += (s, e) => { };
+            _process.BeginOutputReadLine();
+            _process.BeginErrorReadLine();
+            Assert.True(WaitForOutput("view "), "The page did not load.");
+        }
+
+        public string Home { get; private set; }
+
+        public int Id { get { return _process.Id; } }
+
+        public string Output { get { lock (_output) return string.Join("\n", _output); } }
+
+        public void Send(string line)
+        {
+            _process.StandardInput.WriteLine(line);
+            _process.StandardInput.Flush();
+        }
+
+        public bool WaitForOutput(string text, int timeoutMs = 20000)
+        {
+            var limit = DateTime.UtcNow.AddMilliseconds(timeoutMs);
+            while (!Output.Contains(text))
+            {
+                if (DateTime.UtcNow > limit || _process.HasExited && !Output.Contains(text))
+                    return false;
+                Thread.Sleep(20);
+            }
+            return true;
+        }
+
+        public bool HasExited(int timeoutMs)
+        {
+            return _process.WaitForExit(timeoutMs);
+        }
+
+        public int ExitCode { get { return _process.ExitCode; } }
+
+        public void Dispose()
+        {
+            if (!_process.HasExited)
+                _process.Kill();
+            _process.Dispose();
+        }
+    }
+
+    /// <summary>Quit, hide with the exit popup, activity, connectivity and system information.</summary>
+    public class WindowTests
+    {
+        [Fact]
+        public void QuitEndsTheProgram()
+        {
+            using (var program = new RunningProgram())
+            {
+                program.Send("menu Quit MacCleaner2");
+                program.Send("js console.log('still running')");
+                Assert.True(program.HasExited(20000));
+                Assert.Equal(0, program.ExitCode);
+                Assert.DoesNotContain("still running", program.Output);
+                var statistics = File.ReadAllText(Path.Combine(program.Home, "Library", "Application Support", "MacCleaner2", "statistics.log"));
+                Assert.Contains("UserActionProcessed\tQuit", statistics);
+            }
+        }
+
+        [Fact]
+        public void HideAsksTheExitPopupOnlyWhenItsConditionsHold()
+        {
+            UseHome();
+            Assert.False(OnMain(() => App.AskForExitPopupAsync("close")).Result);
+
+            var settings = "<setting name=\"InternalProductName\" value=\"P3\"/><setting name=\"SystemStatusStyle\" value=\"ThreeSliders\"/><setting name=\"AskForExit\" value=\"true\"/>";
+            using (var program = new RunningProgram(settings))
+            {
+                program.Send("menu Hide MacCleaner2");
+                Assert.True(program.WaitForOutput("onConfirmationRequested"));
+                Assert.DoesNotContain("[app] hidden", program.Output);
+                program.Send("js last.onConfirmationRequested.cancel()");
+                Assert.True(program.WaitForOutput("[app] hidden"));
+            }
+        }
+
+        [Fact]
+        public void TheStateFileFollowsTheAppsActivity()
+        {
+            UseHome();
+            var state = Path.Combine(UserFolders.AppSupport, "TaldaNoWS");
+            var appDelegate = (AppDelegate)OnMain(() => NSApplication.SharedApplication.Delegate);
+            OnMain(() => appDelegate.DidBecomeActive(null));
+            var active = File.ReadAllBytes(state);
+            Assert.Equal(9, active.Length);
+            Assert.Equal(1, active[0] & 1);
+            OnMain(() => appDelegate.DidResignActive(null));
+            Assert.Equal(0, File.ReadAllBytes(state)[0] & 1);
+        }
+
+        [Fact]
+        public void ConnectivityFollowsTheMachinesNetwork()
+        {
+            using (var program = new RunningProgram(offline: true))
+            {
+                program.Send("js console.log('online: ' + app.isInternetConnected())");
+                Assert.True(program.WaitForOutput("online: false"));
+                using (var ip = Process.Start("nsenter", "-t " + program.Id + " -n sh -c \"ip link add v0 type veth peer name v1 && ip link set v0 up && ip link set v1 up\""))
+                    ip.WaitForExit();
+                Assert.True(program.WaitForOutput("onInternetConnectionStateToggled true"));
+                program.Send("js console.log('online now: ' + app.isInternetConnected())");
+                Assert.True(program.WaitForOutput("online now: true"));
+            }
+        }
+
+        [Fact]
+        public void SystemInfoComesFromSystemProfilerAndAFailureRejects()
+        {
+            UseHome();
+            var info = Await("app.getSystemInfo(function (text) { r = text; }, function (e) { r = 'rejected: ' + e; })");
+            Assert.Contains("Hardware:", info);
+            Assert.Contains("Total Number of Cores:", info);
+
+            var tools = Directory.CreateDirectory(Path.Combine(UseHome(), "tools")).FullName;
+            File.WriteAllText(Path.Combine(tools, "system_profiler"), "#!/bin/sh\nexit 3\n");
+            using (var chmod = Process.Start("chmod", "+x \"" + Path.Combine(tools, "system_profiler") + "\""))
+                chmod.WaitForExit();
+            var path = Environment.GetEnvironmentVariable("PATH");
+            Environment.SetEnvironmentVariable("PATH", tools + ":" + path);
+            try
+            {
+                var mainApp = MainApp;
+                Expose(OnMain(() => new MCJsApplication(mainApp)), "freshApp");
+                Assert.Equal("rejected: Failed to get system info via system_profiler.",
+                    Await("freshApp.getSystemInfo(function (text) { r = text; }, function (e) { r = 'rejected: ' + e; })"));
+            }
+            finally
+            {
+                Environment.SetEnvironmentVariable("PATH", path);
+            }
+        }
+    }
+}
