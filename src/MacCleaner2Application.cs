@@ -141,7 +141,7 @@ namespace MacCleaner2
         public AppEventManager AppEventManager { get; private set; }
 
         /// <summary>Takes commands from outside the page (tray agent, notifications).</summary>
-        internal IInitialViewModelDelegate CommandExecutor { get; set; }
+        internal MCJsApplication CommandExecutor { get; set; }
 
         #endregion
 

@@ -75,9 +75,14 @@ namespace MacCleaner2.Tests
             return NewHome();
         }
 
+        /// <summary>The homes of this run, removed when it ends.</summary>
+        static readonly string s_homes = Path.Combine(Path.GetTempPath(), "mc2-tests-" + Guid.NewGuid().ToString("N"));
+
         static string NewHome()
         {
-            var home = Path.Combine(Path.GetTempPath(), "mc2-tests", Guid.NewGuid().ToString("N"));
+            if (!Directory.Exists(s_homes))
+                AppDomain.CurrentDomain.ProcessExit += (s, e) => Directory.Delete(s_homes, true);
+            var home = Path.Combine(s_homes, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(home);
             Environment.SetEnvironmentVariable("HOME", home);
             return home;

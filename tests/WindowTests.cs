@@ -17,10 +17,11 @@ namespace MacCleaner2.Tests
     {
         readonly Process _process;
         readonly List<string> _output = new List<string>();
+        readonly string _root;
 
         public RunningProgram(string settings = null, bool offline = false)
         {
-            var root = Path.Combine(Path.GetTempPath(), "mc2-run", Guid.NewGuid().ToString("N"));
+            var root = _root = Path.Combine(Path.GetTempPath(), "mc2-run-" + Guid.NewGuid().ToString("N"));
             var bundle = Directory.CreateDirectory(Path.Combine(root, "app")).FullName;
             Home = Directory.CreateDirectory(Path.Combine(root, "home")).FullName;
             var source = AppDomain.CurrentDomain.BaseDirectory;
@@ -88,7 +89,9 @@ namespace MacCleaner2.Tests
         {
             if (!_process.HasExited)
                 _process.Kill();
+            _process.WaitForExit();
             _process.Dispose();
+            Directory.Delete(_root, true);
         }
     }
 
