@@ -48,7 +48,6 @@ namespace MacCleaner2
 
         bool _isInternetConnected;
         NSTimer _connectivityTimer;
-        string _accountEmail;
 
         MacCleaner2Application()
         {
@@ -268,7 +267,7 @@ namespace MacCleaner2
         public event EventHandler LogOnFailed;
         public event EventHandler<LogOnStateEventArgs> LogOnStateChanged;
 
-        public string AccountEmail { get { return _accountEmail; } }
+        public string AccountEmail { get { return AuthenticationManager.CurrentEmail; } }
 
         public bool IsLoggedOn()
         {
@@ -325,9 +324,8 @@ namespace MacCleaner2
             }
         }
 
-        async void HandleLogOnStateChanged(object sender, LogOnStateEventArgs e)
+        void HandleLogOnStateChanged(object sender, LogOnStateEventArgs e)
         {
-            _accountEmail = e.IsLoggedOn ? await AuthenticationManager.GetAccountEmailAsync() : null;
             UserDefaultsPreferences.SaveKey(LogOnKey, e.IsLoggedOn ? "true" : "false");
             LogOnStateChanged?.Invoke(this, e);
         }

@@ -20,7 +20,7 @@ namespace McModel.LiteModel
 		EraserManager Manager { get { return (EraserManager)DefaultNodeManager; } }
 
 		/// <summary>Each added file or folder becomes a checked item; sizes are computed in the background.</summary>
-		public Task<bool> AddPathsAsync (string [] paths)
+		public override Task<bool> AddPathsAsync (string [] paths)
 		{
 			var known = new HashSet<string> (_paths.ToArray ());
 			var ok = _paths.Add (paths);
@@ -178,7 +178,7 @@ namespace McModel.LiteModel
 				if (file.StartsWith (own, StringComparison.Ordinal))
 					continue;
 				string threat;
-				var hash = Sha256 (file);
+				var hash = FileTree.Sha256 (file);
 				if (hash != null && signatures.TryGetValue (hash, out threat))
 					DefaultNodeManager.Add (new NodeHolder (Path.GetFileName (file) + " (" + threat + ")", file, new FileInfo (file).Length));
 				AntivirusInfo.ScannedFiles++;
@@ -189,17 +189,6 @@ namespace McModel.LiteModel
 			}
 			PersistedDate.Write (LastScanKey);
 			return Task.FromResult (0);
-		}
-
-		static string Sha256 (string file)
-		{
-			try {
-				using (var sha = SHA256.Create ())
-				using (var stream = File.OpenRead (file))
-					return string.Concat (sha.ComputeHash (stream).Select (b => b.ToString ("x2")));
-			} catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException) {
-				return null;
-			}
 		}
 
 		protected override Task CleanCoreAsync (CancellationToken token)

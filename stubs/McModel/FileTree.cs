@@ -72,6 +72,18 @@ namespace McModel.LiteModel
 			}
 		}
 
+		/// <summary>The SHA-256 of the file's contents as lowercase hex, or null when it can't be read.</summary>
+		public static string Sha256 (string file)
+		{
+			try {
+				using (var sha = System.Security.Cryptography.SHA256.Create ())
+				using (var stream = File.OpenRead (file))
+					return string.Concat (sha.ComputeHash (stream).Select (b => b.ToString ("x2")));
+			} catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException) {
+				return null;
+			}
+		}
+
 		/// <summary>Deletes a file, a link or a folder with its contents.</summary>
 		public static void Delete (string path)
 		{

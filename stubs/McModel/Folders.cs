@@ -48,7 +48,7 @@ namespace McModel.LiteModel
 				.GroupBy (f => f.Size)
 				.Where (g => g.Count () > 1);
 			foreach (var sameSize in bySize) {
-				foreach (var sameHash in sameSize.GroupBy (f => Hash (f.Path, token)).Where (g => g.Key != null && g.Count () > 1)) {
+				foreach (var sameHash in sameSize.GroupBy (f => FileTree.Sha256 (f.Path)).Where (g => g.Key != null && g.Count () > 1)) {
 					var copies = sameHash.Select (f => f.Path).OrderBy (p => p, StringComparer.Ordinal).ToList ();
 					var group = new DuplicateGroupInfo (Path.GetFileName (copies [0]), copies [0], sameSize.Key * copies.Count);
 					foreach (var copy in copies)
@@ -59,18 +59,6 @@ namespace McModel.LiteModel
 				}
 			}
 			return Task.FromResult (0);
-		}
-
-		static string Hash (string path, CancellationToken token)
-		{
-			token.ThrowIfCancellationRequested ();
-			try {
-				using (var sha = SHA256.Create ())
-				using (var stream = File.OpenRead (path))
-					return Convert.ToBase64String (sha.ComputeHash (stream));
-			} catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException) {
-				return null;
-			}
 		}
 
 		/// <summary>Deletes the checked files; a group left with one file is no longer a duplicate.</summary>

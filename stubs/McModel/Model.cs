@@ -35,7 +35,9 @@ namespace McModel
 		public static AuthenticationManager Create (SecureStorage storage, string serverUri)
 		{
 			Check.ArgumentNotNull (storage, "storage");
-			return new AuthenticationManager (storage, serverUri);
+			var manager = new AuthenticationManager (storage, serverUri);
+			manager.GetAccountEmailAsync ().ContinueWith (t => manager.CurrentEmail = t.Status == TaskStatus.RanToCompletion ? t.Result : null);
+			return manager;
 		}
 
 		public static AuthenticationManager CreateDummy ()
@@ -46,6 +48,9 @@ namespace McModel
 		public string ServerUri { get; private set; }
 
 		public event EventHandler<LogOnStateEventArgs> LogOnStateChanged;
+
+		/// <summary>The logged-on account's email, or null.</summary>
+		public string CurrentEmail { get; private set; }
 
 		public async Task SignUpAsync (string email, string password)
 		{
@@ -70,6 +75,7 @@ namespace McModel
 			if (await GetAsync (key) != Hash (email, password ?? ""))
 				throw new AuthenticationFailedException (AuthenticationFailedReason.EnteredCombinationIsNotValid);
 			await SetAsync (CurrentKey, email.Trim ().ToLowerInvariant ());
+			CurrentEmail = email.Trim ().ToLowerInvariant ();
 			RaiseLogOnState (true);
 		}
 
@@ -79,6 +85,7 @@ namespace McModel
 				_memory.Remove (CurrentKey);
 			else
 				await _storage.RemoveAsync (StorageUser, CurrentKey);
+			CurrentEmail = null;
 			RaiseLogOnState (false);
 		}
 

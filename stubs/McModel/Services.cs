@@ -232,22 +232,14 @@ namespace McModel.LiteModel
 		public Task<bool> AreAllDuplicatesCheckedAsync () { return AreAllCheckedAsync (Copies ()); }
 	}
 
-	public partial class DuplicateFinderService : PluginService, IPathableService
+	/// <summary>A tool that works on the folders (or files) the user chose; it scans only when it has some.</summary>
+	public abstract class PathablePluginService : PluginService, IPathableService
 	{
-		readonly PathList _paths;
+		protected readonly PathList _paths;
 
-		public DuplicateFinderService () : base (new DuplicateManager ())
+		protected PathablePluginService (NodeManager manager, bool allowFiles) : base (manager)
 		{
-			_paths = new PathList (this, false);
-			_model = new DuplicateFinderModel ();
-		}
-
-		readonly DuplicateFinderModel _model;
-
-		public DuplicateFinderModel GetDuplicateInfo ()
-		{
-			_model.PathCount = _paths.Count;
-			return _model;
+			_paths = new PathList (this, allowFiles);
 		}
 
 		public override bool CanScan { get { return base.CanScan && _paths.Count > 0; } }
@@ -255,9 +247,24 @@ namespace McModel.LiteModel
 		public event EventHandler<ServicePathsChangedEventArgs> PathsChanged { add { _paths.PathsChanged += value; } remove { _paths.PathsChanged -= value; } }
 		public int PathCount { get { return _paths.Count; } }
 		public Task<IEnumerable<string>> GetPathsAsync () { return Task.FromResult<IEnumerable<string>> (_paths.ToArray ()); }
-		public Task<bool> AddPathsAsync (string [] paths) { return Task.FromResult (_paths.Add (paths)); }
+		public virtual Task<bool> AddPathsAsync (string [] paths) { return Task.FromResult (_paths.Add (paths)); }
 		public Task<bool> RemovePathAsync (string path) { return Task.FromResult (_paths.Remove (path)); }
 		public Task<bool> ClearPathsAsync () { return Task.FromResult (_paths.Clear ()); }
+	}
+
+	public partial class DuplicateFinderService : PathablePluginService
+	{
+		readonly DuplicateFinderModel _model = new DuplicateFinderModel ();
+
+		public DuplicateFinderService () : base (new DuplicateManager (), false)
+		{
+		}
+
+		public DuplicateFinderModel GetDuplicateInfo ()
+		{
+			_model.PathCount = _paths.Count;
+			return _model;
+		}
 	}
 
 	public class LargeFileCleanerModel : PluginModel
@@ -271,14 +278,12 @@ namespace McModel.LiteModel
 		public Task<bool> AreAllFilesCheckedAsync () { return AreAllCheckedAsync (Roots); }
 	}
 
-	public partial class LargeFileCleanerService : PluginService, IPathableService
+	public partial class LargeFileCleanerService : PathablePluginService
 	{
-		readonly PathList _paths;
 		readonly LargeFileCleanerModel _model = new LargeFileCleanerModel ();
 
-		public LargeFileCleanerService () : base (new LargeFileCleanerManager ())
+		public LargeFileCleanerService () : base (new LargeFileCleanerManager (), false)
 		{
-			_paths = new PathList (this, false);
 		}
 
 		public LargeFileCleanerModel LargeFileCleanerInfo {
@@ -287,15 +292,6 @@ namespace McModel.LiteModel
 				return _model;
 			}
 		}
-
-		public override bool CanScan { get { return base.CanScan && _paths.Count > 0; } }
-
-		public event EventHandler<ServicePathsChangedEventArgs> PathsChanged { add { _paths.PathsChanged += value; } remove { _paths.PathsChanged -= value; } }
-		public int PathCount { get { return _paths.Count; } }
-		public Task<IEnumerable<string>> GetPathsAsync () { return Task.FromResult<IEnumerable<string>> (_paths.ToArray ()); }
-		public Task<bool> AddPathsAsync (string [] paths) { return Task.FromResult (_paths.Add (paths)); }
-		public Task<bool> RemovePathAsync (string path) { return Task.FromResult (_paths.Remove (path)); }
-		public Task<bool> ClearPathsAsync () { return Task.FromResult (_paths.Clear ()); }
 	}
 
 	public class ExtensionCleanupModel : PluginModel
@@ -331,24 +327,15 @@ namespace McModel.LiteModel
 		public Task<bool> AreAllErasesCheckedAsync () { return AreAllCheckedAsync (Roots); }
 	}
 
-	public partial class EraserService : PluginService, IPathableService
+	public partial class EraserService : PathablePluginService
 	{
-		readonly PathList _paths;
-
-		public EraserService () : base (new EraserManager ())
+		public EraserService () : base (new EraserManager (), true)
 		{
-			_paths = new PathList (this, true);
 			_paths.PathsChanged += SyncWithPaths;
 			EraserInfo = new EraserModel ();
 		}
 
 		public EraserModel EraserInfo { get; private set; }
-
-		public event EventHandler<ServicePathsChangedEventArgs> PathsChanged { add { _paths.PathsChanged += value; } remove { _paths.PathsChanged -= value; } }
-		public int PathCount { get { return _paths.Count; } }
-		public Task<IEnumerable<string>> GetPathsAsync () { return Task.FromResult<IEnumerable<string>> (_paths.ToArray ()); }
-		public Task<bool> RemovePathAsync (string path) { return Task.FromResult (_paths.Remove (path)); }
-		public Task<bool> ClearPathsAsync () { return Task.FromResult (_paths.Clear ()); }
 	}
 
 	public class ApplicationUpdaterModel

@@ -31,16 +31,14 @@ namespace MacCleaner2.Jsvm.ViewModels
 	}
 
 	/// <summary>
-	/// System Status in the three-slider style: the issue counts, criticalities and progress of the
-	/// scan.
+	/// A screen of the three-slider style: the issue counts, criticalities and progress of the scan.
 	/// </summary>
-	[JsClass("JsSystemStatus2ViewModel")]
-	internal sealed class MCJsSystemStatus2ViewModel : MCJsAutoCleanupViewModel
+	internal abstract class MCJsSystemScanScreenViewModel : MCJsAutoCleanupViewModel
 	{
 		private readonly SystemScanUpdateInfo _updateInfo;
 
-		public MCJsSystemStatus2ViewModel(AutoCleanupViewModelSwitcher switcher)
-			: base(switcher, ViewModelType.SystemStatus2)
+		protected MCJsSystemScanScreenViewModel(AutoCleanupViewModelSwitcher switcher, ViewModelType type)
+			: base(switcher, type)
 		{
 			_updateInfo = new SystemScanUpdateInfo(this);
 		}
@@ -52,24 +50,21 @@ namespace MacCleaner2.Jsvm.ViewModels
 		}
 	}
 
-	/// <summary>
-	/// The System Scan: the issue counts, criticalities and progress of the scan.
-	/// </summary>
-	[JsClass("JsSystemScanViewModel")]
-	internal sealed class MCJsSystemScanViewModel : MCJsAutoCleanupViewModel
+	[JsClass("JsSystemStatus2ViewModel")]
+	internal sealed class MCJsSystemStatus2ViewModel : MCJsSystemScanScreenViewModel
 	{
-		private readonly SystemScanUpdateInfo _updateInfo;
+		public MCJsSystemStatus2ViewModel(AutoCleanupViewModelSwitcher switcher)
+			: base(switcher, ViewModelType.SystemStatus2)
+		{
+		}
+	}
 
+	[JsClass("JsSystemScanViewModel")]
+	internal sealed class MCJsSystemScanViewModel : MCJsSystemScanScreenViewModel
+	{
 		public MCJsSystemScanViewModel(AutoCleanupViewModelSwitcher switcher)
 			: base(switcher, ViewModelType.SystemScan)
 		{
-			_updateInfo = new SystemScanUpdateInfo(this);
-		}
-
-		protected override object GetUpdateInfo()
-		{
-			_updateInfo.Update();
-			return _updateInfo;
 		}
 	}
 
