@@ -193,9 +193,7 @@ namespace McModel.LiteModel
 
 		protected override Task CleanCoreAsync (CancellationToken token)
 		{
-			foreach (var file in DefaultNodeManager.CheckedLeaves ().ToList ())
-				if (FileTree.TryDelete (file))
-					DefaultNodeManager.Remove (file);
+			FileTree.DeleteAll (DefaultNodeManager, DefaultNodeManager.CheckedLeaves ());
 			return Task.FromResult (0);
 		}
 

@@ -93,6 +93,14 @@ namespace McModel.LiteModel
 				File.Delete (path);
 		}
 
+		/// <summary>Deletes each node's file and removes the node; a file that can't be deleted keeps its node (logged).</summary>
+		public static void DeleteAll (NodeManager manager, IEnumerable<NodeHolder> nodes)
+		{
+			foreach (var node in nodes.ToList ())
+				if (TryDelete (node))
+					manager.Remove (node);
+		}
+
 		/// <summary>Deletes the node's file; a failure is logged, and false tells the caller to keep the node.</summary>
 		public static bool TryDelete (NodeHolder node)
 		{

@@ -64,9 +64,7 @@ namespace McModel.LiteModel
 		/// <summary>Deletes the checked files; a group left with one file is no longer a duplicate.</summary>
 		protected override Task CleanCoreAsync (CancellationToken token)
 		{
-			foreach (var file in DefaultNodeManager.CheckedLeaves ().ToList ())
-				if (FileTree.TryDelete (file))
-					DefaultNodeManager.Remove (file);
+			FileTree.DeleteAll (DefaultNodeManager, DefaultNodeManager.CheckedLeaves ());
 			foreach (var group in DefaultNodeManager.Roots.Where (g => g.Children.Count < 2).ToList ())
 				DefaultNodeManager.Remove (group);
 			return Task.FromResult (0);
@@ -110,9 +108,7 @@ namespace McModel.LiteModel
 
 		protected override Task CleanCoreAsync (CancellationToken token)
 		{
-			foreach (var file in DefaultNodeManager.CheckedLeaves ().ToList ())
-				if (FileTree.TryDelete (file))
-					DefaultNodeManager.Remove (file);
+			FileTree.DeleteAll (DefaultNodeManager, DefaultNodeManager.CheckedLeaves ());
 			return Task.FromResult (0);
 		}
 

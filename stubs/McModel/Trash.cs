@@ -45,9 +45,7 @@ namespace McModel.LiteModel
 		/// <summary>Deletes the checked items for good; one that can't be deleted stays and is logged.</summary>
 		protected override Task CleanCoreAsync (CancellationToken token)
 		{
-			foreach (var node in DefaultNodeManager.CheckedLeaves ().ToList ())
-				if (FileTree.TryDelete (node))
-					DefaultNodeManager.Remove (node);
+			FileTree.DeleteAll (DefaultNodeManager, DefaultNodeManager.CheckedLeaves ());
 			return Task.FromResult (0);
 		}
 

@@ -65,9 +65,7 @@ namespace McModel.LiteModel
 				apps.Add (app);
 				DefaultNodeManager.Add (app);
 			}
-			var ownMarker = AppCatalog.ReadInfo (NSBundlePath ());
-			string ownId;
-			ownMarker.TryGetValue ("CFBundleIdentifier", out ownId);
+			string ownId = MonoMac.Foundation.NSBundle.MainBundle.InfoDictionary.ObjectForKey (new MonoMac.Foundation.NSString ("CFBundleIdentifier")) as MonoMac.Foundation.NSString;
 			foreach (var folder in s_leftoverFolders.Select (f => Path.Combine (UserFolders.Library, f))) {
 				foreach (var entry in FileTree.Entries (folder)) {
 					token.ThrowIfCancellationRequested ();
@@ -82,11 +80,6 @@ namespace McModel.LiteModel
 				}
 			}
 			return Task.FromResult (0);
-		}
-
-		static string NSBundlePath ()
-		{
-			return MonoMac.Foundation.NSBundle.MainBundle.BundlePath;
 		}
 
 		static bool Matches (string entryName, AppBundleNode app)
@@ -104,13 +97,9 @@ namespace McModel.LiteModel
 				if (!FileTree.TryDelete (app))
 					continue;
 				DefaultNodeManager.Remove (app);
-				foreach (var leftover in leftovers.Where (l => l.Owner == app))
-					if (FileTree.TryDelete (leftover))
-						DefaultNodeManager.Remove (leftover);
+				FileTree.DeleteAll (DefaultNodeManager, leftovers.Where (l => l.Owner == app));
 			}
-			foreach (var leftover in Manager.LooseLeftovers ().Where (l => l.IsChecked).ToList ())
-				if (FileTree.TryDelete (leftover))
-					DefaultNodeManager.Remove (leftover);
+			FileTree.DeleteAll (DefaultNodeManager, Manager.LooseLeftovers ().Where (l => l.IsChecked));
 			return Task.FromResult (0);
 		}
 
@@ -210,9 +199,7 @@ namespace McModel.LiteModel
 
 		protected override Task CleanCoreAsync (CancellationToken token)
 		{
-			foreach (var item in DefaultNodeManager.CheckedLeaves ().Where (n => n.Info.FullPath != null).ToList ())
-				if (FileTree.TryDelete (item))
-					DefaultNodeManager.Remove (item);
+			FileTree.DeleteAll (DefaultNodeManager, DefaultNodeManager.CheckedLeaves ().Where (n => n.Info.FullPath != null));
 			return Task.FromResult (0);
 		}
 

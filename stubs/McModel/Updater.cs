@@ -11,6 +11,7 @@ using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using System.Xml.Linq;
+using MonoMac.Foundation;
 using Util.IO;
 
 namespace McModel.LiteModel
@@ -31,31 +32,18 @@ namespace McModel.LiteModel
 			return AppFolders ().SelectMany (FileTree.Entries).Where (p => p.EndsWith (".app", StringComparison.OrdinalIgnoreCase) && Directory.Exists (p));
 		}
 
-		/// <summary>The string values of a bundle's Contents/Info.plist.</summary>
-		public static Dictionary<string, string> ReadInfo (string bundle)
-		{
-			var info = new Dictionary<string, string> ();
-			var path = Path.Combine (bundle, "Contents", "Info.plist");
-			try {
-				var nodes = XDocument.Load (path).Root.Element ("dict").Elements ().ToList ();
-				for (int i = 0; i + 1 < nodes.Count; i++)
-					if (nodes [i].Name == "key" && nodes [i + 1].Name == "string")
-						info [nodes [i].Value] = nodes [i + 1].Value;
-			} catch (Exception ex) when (ex is IOException || ex is System.Xml.XmlException || ex is NullReferenceException) {
-				Log.Debug ("No readable Info.plist in {0}", bundle);
-			}
-			return info;
-		}
-
 		public static AppUpdateInfo Describe (string bundle)
 		{
-			var info = ReadInfo (bundle);
-			string name, version, id, feed;
-			info.TryGetValue ("CFBundleName", out name);
-			if (!info.TryGetValue ("CFBundleShortVersionString", out version))
-				info.TryGetValue ("CFBundleVersion", out version);
-			info.TryGetValue ("CFBundleIdentifier", out id);
-			info.TryGetValue ("SUFeedURL", out feed);
+			var info = NSDictionary.FromFile (Path.Combine (bundle, "Contents", "Info.plist"));
+			if (info == null) {
+				Log.Debug ("No readable Info.plist in {0}", bundle);
+				info = new NSDictionary ();
+			}
+			Func<string, string> text = key => info.ObjectForKey (new NSString (key)) as NSString;
+			var name = text ("CFBundleName");
+			var version = text ("CFBundleShortVersionString") ?? text ("CFBundleVersion");
+			var id = text ("CFBundleIdentifier");
+			var feed = text ("SUFeedURL");
 			return new AppUpdateInfo (name ?? Path.GetFileNameWithoutExtension (bundle), bundle, FileTree.SizeOf (bundle)) {
 				BundleId = id,
 				CurrentVersion = version ?? "0",

@@ -272,6 +272,24 @@ namespace MonoMac.Foundation
 			NSObject value;
 			return key != null && _dict.TryGetValue (key, out value) ? value : null;
 		}
+
+		public NSObject [] Keys { get { return _dict.Keys.ToArray (); } }
+
+		/// <summary>The string values of a plist file's top dictionary; null when the file is missing or unreadable.</summary>
+		public static NSDictionary FromFile (string path)
+		{
+			try {
+				var dict = new NSMutableDictionary ();
+				var top = XDocument.Load (path).Root.Element ("dict");
+				var nodes = top == null ? new List<XElement> () : top.Elements ().ToList ();
+				for (int i = 0; i + 1 < nodes.Count; i++)
+					if (nodes [i].Name == "key" && nodes [i + 1].Name == "string")
+						dict.Add (new NSString (nodes [i].Value), new NSString (nodes [i + 1].Value));
+				return dict;
+			} catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException || ex is System.Xml.XmlException) {
+				return null;
+			}
+		}
 	}
 
 	public class NSMutableDictionary : NSDictionary
@@ -406,22 +424,7 @@ namespace MonoMac.Foundation
 		}
 
 		public NSDictionary InfoDictionary {
-			get { return _info ?? (_info = ReadPlist (System.IO.Path.Combine (BundlePath, "Contents", "Info.plist"))); }
-		}
-
-		/// <summary>Reads the string values of a plist's top dictionary.</summary>
-		static NSDictionary ReadPlist (string path)
-		{
-			var dict = new NSMutableDictionary ();
-			if (!File.Exists (path))
-				return dict;
-			var top = XDocument.Load (path).Root.Element ("dict");
-			var nodes = top == null ? new List<XElement> () : top.Elements ().ToList ();
-			for (int i = 0; i + 1 < nodes.Count; i += 2) {
-				if (nodes [i].Name == "key" && nodes [i + 1].Name == "string")
-					dict.Add (new NSString (nodes [i].Value), new NSString (nodes [i + 1].Value));
-			}
-			return dict;
+			get { return _info ?? (_info = NSDictionary.FromFile (System.IO.Path.Combine (BundlePath, "Contents", "Info.plist")) ?? new NSMutableDictionary ()); }
 		}
 	}
 

@@ -50,13 +50,21 @@ namespace Util.Diagnostics
 			set { s_filePath = value; }
 		}
 
+		static Tuple<string, DateTime, IDictionary<string, string>> s_read;
+
+		/// <summary>The file's settings; the file is read again only when it is another one or has changed.</summary>
 		public static IDictionary<string, string> ReadAll ()
 		{
+			var path = FilePath;
+			var written = File.Exists (path) ? File.GetLastWriteTimeUtc (path) : DateTime.MinValue;
+			var read = s_read;
+			if (read != null && read.Item1 == path && read.Item2 == written)
+				return read.Item3;
 			var result = new Dictionary<string, string> ();
-			if (!File.Exists (FilePath))
-				return result;
-			foreach (var e in XDocument.Load (FilePath).Root.Elements ("setting"))
-				result [(string)e.Attribute ("name")] = (string)e.Attribute ("value");
+			if (written != DateTime.MinValue)
+				foreach (var e in XDocument.Load (path).Root.Elements ("setting"))
+					result [(string)e.Attribute ("name")] = (string)e.Attribute ("value");
+			s_read = Tuple.Create (path, written, (IDictionary<string, string>)result);
 			return result;
 		}
 
@@ -150,13 +158,8 @@ namespace Util.Configuration
 
 		static Dictionary<string, string> ReadAll ()
 		{
-			var result = new Dictionary<string, string> ();
-			if (!File.Exists (FilePath))
-				return result;
-			var nodes = XDocument.Load (FilePath).Root.Element ("dict").Elements ().ToList ();
-			for (int i = 0; i + 1 < nodes.Count; i += 2)
-				result [nodes [i].Value] = nodes [i + 1].Value;
-			return result;
+			var dict = NSDictionary.FromFile (FilePath);
+			return dict == null ? new Dictionary<string, string> () : dict.Keys.ToDictionary (k => k.ToString (), k => dict.ObjectForKey (k).ToString ());
 		}
 	}
 }

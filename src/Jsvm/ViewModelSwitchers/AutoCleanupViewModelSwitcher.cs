@@ -34,80 +34,69 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 	}
 
 	/// <summary>
-	/// System Status in the three-slider style.
+	/// A screen of the three-slider style: an intro and a main view, and its menu item.
 	/// </summary>
-	internal sealed class SystemStatus2ViewModelSwitcher : AutoCleanupViewModelSwitcher
+	internal abstract class SystemScanScreenViewModelSwitcher : AutoCleanupViewModelSwitcher
 	{
-		/// <summary>The one instance, which the page can reach by its view model id.</summary>
-		internal static SystemStatus2ViewModelSwitcher _instance;
+		private readonly ViewModelType[] _viewModelTypes;
+		private readonly string _label;
+		private readonly string _image;
 
-		private static readonly ViewModelType[] s_viewModelTypes =
+		protected SystemScanScreenViewModelSwitcher(MCJsApplication app, MenuItemId id, AutoCleanupService service,
+			ViewModelType introType, ViewModelType mainType, string label, string image)
+			: base(app, id, service)
 		{
-			ViewModelType.SystemStatus2Intro,
-			ViewModelType.SystemStatus2
-		};
-
-		public SystemStatus2ViewModelSwitcher(MCJsApplication app, AutoCleanupService service)
-			: base(app, MenuItemId.SystemStatus2, service)
-		{
-			_instance = this;
+			_viewModelTypes = new[] { introType, mainType };
+			_label = label;
+			_image = image;
 		}
 
 		protected override MCJsMenuItem CreateMenuItem()
 		{
-			return CreateMenuItemImpl(MenuItemResources.SystemStatusLabel, MenuItemResources.SystemStatusMenuImage);
+			return CreateMenuItemImpl(_label, _image);
 		}
 
 		protected override ViewModelType GetMainViewModelType()
 		{
-			return ViewModelType.SystemStatus2;
+			return _viewModelTypes[1];
 		}
 
 		protected override ViewModelType GetIntroViewModelType()
 		{
-			return ViewModelType.SystemStatus2Intro;
+			return _viewModelTypes[0];
 		}
 
 		protected override IReadOnlyList<ViewModelType> ViewModelTypes
 		{
-			get { return s_viewModelTypes; }
+			get { return _viewModelTypes; }
+		}
+	}
+
+	/// <summary>
+	/// System Status in the three-slider style.
+	/// </summary>
+	internal sealed class SystemStatus2ViewModelSwitcher : SystemScanScreenViewModelSwitcher
+	{
+		/// <summary>The one instance, which the page can reach by its view model id.</summary>
+		internal static SystemStatus2ViewModelSwitcher _instance;
+
+		public SystemStatus2ViewModelSwitcher(MCJsApplication app, AutoCleanupService service)
+			: base(app, MenuItemId.SystemStatus2, service, ViewModelType.SystemStatus2Intro, ViewModelType.SystemStatus2,
+				MenuItemResources.SystemStatusLabel, MenuItemResources.SystemStatusMenuImage)
+		{
+			_instance = this;
 		}
 	}
 
 	/// <summary>
 	/// The System Scan of the three-slider style, the default tool of that style.
 	/// </summary>
-	internal sealed class SystemScanViewModelSwitcher : AutoCleanupViewModelSwitcher
+	internal sealed class SystemScanViewModelSwitcher : SystemScanScreenViewModelSwitcher
 	{
-		private static readonly ViewModelType[] s_viewModelTypes =
-		{
-			ViewModelType.SystemScanIntro,
-			ViewModelType.SystemScan
-		};
-
 		public SystemScanViewModelSwitcher(MCJsApplication app, AutoCleanupService service)
-			: base(app, MenuItemId.SystemScan, service)
+			: base(app, MenuItemId.SystemScan, service, ViewModelType.SystemScanIntro, ViewModelType.SystemScan,
+				MenuItemResources.SystemScanLabel, MenuItemResources.SystemScanMenuImage)
 		{
-		}
-
-		protected override MCJsMenuItem CreateMenuItem()
-		{
-			return CreateMenuItemImpl(MenuItemResources.SystemScanLabel, MenuItemResources.SystemScanMenuImage);
-		}
-
-		protected override ViewModelType GetMainViewModelType()
-		{
-			return ViewModelType.SystemScan;
-		}
-
-		protected override ViewModelType GetIntroViewModelType()
-		{
-			return ViewModelType.SystemScanIntro;
-		}
-
-		protected override IReadOnlyList<ViewModelType> ViewModelTypes
-		{
-			get { return s_viewModelTypes; }
 		}
 	}
 }
