@@ -169,9 +169,10 @@ namespace MacCleaner2
             switch (groupMenuItemId)
             {
                 case MenuItemId.FindFixGroup:
-                    // SystemStatus2 is listed here whichever menu style is active.
+                    // SystemStatus and SystemStatus2 are both listed; the menu keeps the one the active style has a switcher for.
                     return new[]
                     {
+                        MenuItemId.SystemStatus,
                         MenuItemId.FindFix,
                         MenuItemId.SystemStatus2,
                         MenuItemId.SystemScan

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using MacCleaner2.Jsvm;
+using MacCleaner2.Resources;
 using McModel.LiteModel;
 using Xunit;
 using static MacCleaner2.Tests.ProgramHost;
@@ -115,6 +116,37 @@ namespace MacCleaner2.Tests
                 Rescan();
                 Js("app.selectMenuItem(app.menuItem('systemStatusMenuItem'))");
                 Assert.Contains("\"totalStatusText\":\"" + level.Text + "\"", Js("app.currentViewModel().getUpdateInfo()"));
+            }
+        }
+
+        [Fact]
+        public void F_TheScanAndChatScreensSendTheirTexts()
+        {
+            var findFix = OnMain(() => App.Switchers.First(s => s.MenuItemId == MenuItemId.FindFix));
+            Expose(OnMain(() => findFix.GetViewModel(ViewModelType.FindFixScan)), "scanScreen");
+            Expose(OnMain(() => findFix.GetViewModel(ViewModelType.FindFixChat)), "chatScreen");
+
+            Js("window.scan = JSON.parse(scanScreen.getInitialInfo()); window.chat = JSON.parse(chatScreen.getInitialInfo());");
+            Assert.Equal(FindFixScanResources.Title + "|" + FindFixScanResources.TimeTitle + "|" + FindFixScanResources.PercentTitle, Js("[scan.title, scan.timeTitle, scan.percentTitle].join('|')"));
+            Assert.Equal("4", Js("String(scan.steps.length)"));
+            Assert.Equal(FindFixScanResources.StepName4 + "|" + FindFixScanResources.StepDescription4 + "|" + FindFixScanResources.StepImage4,
+                Js("[scan.steps[3].name, scan.steps[3].description, scan.steps[3].image].join('|')"));
+            Assert.Equal(FindFixChatInitialInfoResources.TimeTitle + "|" + AssistantInfoResources.SupportName + "|" + AssistantInfoResources.Degree,
+                Js("[chat.timerText, chat.bot.name, chat.bot.degree].join('|')"));
+        }
+
+        [Fact]
+        public void G_InP3WithTwoCirclesSystemStatusIsInTheMenuAndReadsTheScan()
+        {
+            using (var program = new RunningProgram("<setting name=\"InternalProductName\" value=\"P3\"/><setting name=\"SystemStatusStyle\" value=\"TwoCircles\"/>"))
+            {
+                Directory.CreateDirectory(Path.Combine(program.Home, "Library", "Logs"));
+                File.WriteAllBytes(Path.Combine(program.Home, "Library", "Logs", "app.log"), new byte[1234]);
+                program.Send("js app.currentViewModel().performMainButtonAction(function (ok) { console.log('scanned ' + ok); })");
+                Assert.True(program.WaitForOutput("scanned true"));
+                program.Send("js app.selectMenuItem(app.menuItem('systemStatusMenuItem')); console.log('status ' + app.currentViewModel().getUpdateInfo())");
+                Assert.True(program.WaitForOutput("status {"));
+                Assert.Contains("\"cleaningCount\":\"1\"", program.Output.Split('\n').Last(l => l.StartsWith("status ")));
             }
         }
     }

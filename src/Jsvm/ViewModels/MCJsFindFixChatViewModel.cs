@@ -99,6 +99,7 @@ namespace MacCleaner2.Jsvm.ViewModels
 
 	[JsDataClass]
 	[DataContract(Name = "FindFixChatInitialInfo")]
+	[KnownType(typeof(AssistantInfo))]
 	sealed class FindFixChatInitialInfo
 	{
 		/// <summary>

@@ -65,6 +65,7 @@ namespace MacCleaner2.Jsvm.ViewModels
 
 	[JsDataClass]
 	[DataContract(Name = "FindFixScanInitialInfo")]
+	[KnownType(typeof(StepInfo))]
 	sealed class FindFixScanInitialInfo
 	{
 		public FindFixScanInitialInfo()
@@ -74,7 +75,7 @@ namespace MacCleaner2.Jsvm.ViewModels
 			this.PercentTitle = FindFixScanResources.PercentTitle;
 			// The step list is fixed at four slides. Adding a step needs a new set of name,
 			// description and image resources.
-			this.Steps = new[]
+			this.Steps = new object[]
 			{
 				new StepInfo(FindFixScanResources.StepName1, FindFixScanResources.StepDescription1, FindFixScanResources.StepImage1),
 				new StepInfo(FindFixScanResources.StepName2, FindFixScanResources.StepDescription2, FindFixScanResources.StepImage2),
