@@ -42,6 +42,11 @@ namespace MacCleaner2.Tests
             WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
         }
 
+        static long Bytes(string folder)
+        {
+            return Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Sum(f => new FileInfo(f).Length);
+        }
+
         static string Items(string vm, string grid)
         {
             return Await(vm + ".getNodeManager('" + grid + "').getItemsAsync('" + grid + "', function (json) { r = json; }, function (e) { r = e; })");
@@ -55,13 +60,14 @@ namespace MacCleaner2.Tests
         }
 
         [Fact]
-        public void AnAppIsUninstalledWithItsLeftoversAndAnUncheckedAppIsKept()
+        public void AnAppIsUninstalledWithItsCheckedLeftoversAndAnUncheckedAppIsKept()
         {
             var home = UseHome();
             var apps = Path.Combine(home, "Applications");
             var foo = Bundle(apps, "Foo", "com.vendor.foo", "1.0");
             var bar = Bundle(apps, "Bar", "com.vendor.bar", "1.0");
             var support = Write(Path.Combine(home, "Library", "Application Support", "com.vendor.foo", "data"), "x");
+            var cache = Write(Path.Combine(home, "Library", "Caches", "com.vendor.foo.helper", "cache"), "kept by the user");
             var prefs = Write(Path.Combine(home, "Library", "Preferences", "com.vendor.foo.plist"), "x");
             var barPrefs = Write(Path.Combine(home, "Library", "Preferences", "com.vendor.bar.plist"), "x");
             Write(Path.Combine(home, "Library", "Caches", "com.gone.app", "cache"), "x");
@@ -71,14 +77,19 @@ namespace MacCleaner2.Tests
             Scan("uninstallerMain", service);
             var info = Js("uninstallerMain.getUpdateInfo()");
             Assert.Contains("\"appCount\":2", info);
-            Assert.Contains("\"totalLeftoverCount\":4", info);
+            Assert.Contains("\"totalLeftoverCount\":5", info);
             Assert.Contains("\"name\":\"com.gone.app\"", Items("uninstallerMain", "secondGrid"));
             Assert.Equal("done", Toggle("uninstallerMain", "firstGrid", "Foo"));
+            Assert.Equal("done", Toggle("uninstallerMain", "secondGrid", "com.vendor.foo.helper"));
             Assert.Contains("\"checkedAppCount\":1", Js("uninstallerMain.getUpdateInfo()"));
+            var shown = long.Parse(Js("String(JSON.parse(uninstallerMain.getUpdateInfo()).totalCheckedSize)"));
+            var before = Bytes(home);
 
             Clean(service);
             Assert.False(Directory.Exists(foo));
             Assert.False(File.Exists(support) || File.Exists(prefs));
+            Assert.True(File.Exists(cache));
+            Assert.Equal(shown, before - Bytes(home));
             Assert.True(Directory.Exists(bar));
             Assert.True(File.Exists(barPrefs));
             Assert.Contains("\"appCount\":1", Js("uninstallerMain.getUpdateInfo()"));
@@ -91,6 +102,7 @@ namespace MacCleaner2.Tests
             var library = Path.Combine(home, "Library");
             Write(Path.Combine(library, "Safari", "Extensions", "Reader.safariextz"), "ext");
             var chrome = Write(Path.Combine(library, "Application Support", "Google", "Chrome", "Default", "Extensions", "abcdef", "1.0", "manifest.json"), "{\"name\": \"Chrome Helper\"}");
+            var other = Write(Path.Combine(library, "Application Support", "Google", "Chrome", "Default", "Extensions", "ghijkl", "1.0", "manifest.json"), "{\"name\": \"Chrome Other\", \"version\": \"1.0\"}");
             var xpi = Path.Combine(library, "Application Support", "Firefox", "Profiles", "x.default", "extensions", "tool@fox.xpi");
             Directory.CreateDirectory(Path.GetDirectoryName(xpi));
             using (var zip = ZipFile.Open(xpi, ZipArchiveMode.Create))
@@ -100,19 +112,23 @@ namespace MacCleaner2.Tests
 
             var service = MainApp.ExtensionCleanupService;
             Scan("extensionManagerMain", service);
-            Assert.Contains("\"totalCount\":3", Js("extensionManagerMain.getUpdateInfo()"));
+            Assert.Contains("\"totalCount\":4", Js("extensionManagerMain.getUpdateInfo()"));
             var categories = Items("extensionManagerMain", "common");
             Assert.Contains("\"name\":\"Chrome Extensions\"", categories);
-            var chromeItems = Await("var nm = extensionManagerMain.getNodeManager('common'); nm.getItemsAsync('common', function (json) {" +
-                " var cat = JSON.parse(json).filter(function (i) { return i.name === 'Chrome Extensions'; })[0];" +
-                " nm.getSubItemsAsync(cat.id, 'common', function (items) { r = items; }, function (e) { r = e; }); }, function (e) { r = e; });");
-            Assert.Contains("\"name\":\"Chrome Helper\"", chromeItems);
+            const string chromeItems = "var nm = extensionManagerMain.getNodeManager('common'); nm.getItemsAsync('common', function (json) {" +
+                " window.cat = JSON.parse(json).filter(function (i) { return i.name === 'Chrome Extensions'; })[0];" +
+                " nm.getSubItemsAsync(cat.id, 'common', function (items) { window.subs = JSON.parse(items); r = items; }, function (e) { r = e; }); }, function (e) { r = e; });";
+            Assert.Contains("\"name\":\"Chrome Helper\"", Await(chromeItems));
             Assert.Equal("done", Toggle("extensionManagerMain", "common", "Firefox Extensions"));
+            Assert.Equal("done", Await("nm.toggleCheckStateAsync(subs.filter(function (i) { return i.name === 'Chrome Other'; })[0].id, 'common'," +
+                " function () { r = 'done'; }, function (e) { r = e; })"));
 
             Clean(service);
-            Assert.False(File.Exists(xpi));
+            Assert.False(File.Exists(xpi) || File.Exists(other));
             Assert.True(File.Exists(chrome));
             Assert.Contains("\"totalCount\":2", Js("extensionManagerMain.getUpdateInfo()"));
+            Await(chromeItems);
+            Assert.Equal(new FileInfo(chrome).Length.ToString(), Js("String(cat.size)"));
         }
 
         [Fact]
@@ -164,7 +180,8 @@ namespace MacCleaner2.Tests
             Assert.Contains("<string>2.0</string>", File.ReadAllText(Path.Combine(old, "Contents", "Info.plist")));
             Assert.Contains("<string>0.1</string>", File.ReadAllText(Path.Combine(broken, "Contents", "Info.plist")));
             Assert.Equal("[]", Items("updaterMain", "firstGrid"));
-            Assert.Contains("\"name\":\"Old\"", Items("updaterMain", "secondGrid"));
+            Assert.Equal(Bytes(old) + " 0", Await("updaterMain.getNodeManager('secondGrid').getItemsAsync('secondGrid', function (json) {" +
+                " var app = JSON.parse(json).filter(function (i) { return i.name === 'Old'; })[0]; r = app.size + ' ' + app.updateSize; }, function (e) { r = e; })"));
         }
 
         static string Feed(string version, string url)

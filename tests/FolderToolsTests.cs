@@ -33,6 +33,13 @@ namespace MacCleaner2.Tests
             WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
         }
 
+        /// <summary>Scans with the service's own rescan, whatever state an earlier test left it in.</summary>
+        static void Rescan(PluginService service)
+        {
+            Assert.True(OnMain(() => service.RescanAsync()).Result);
+            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
+        }
+
         static string Items(string vm)
         {
             return Await(vm + ".getNodeManager('common').getItemsAsync('common', function (json) { r = json; }, function (e) { r = e; })");
@@ -51,7 +58,7 @@ namespace MacCleaner2.Tests
             WaitFor(() => Js("folders").Replace("\\/", "/").Contains(two));
 
             var service = MainApp.DuplicateFinderService;
-            Scan("duplicateFinderMain", service);
+            Rescan(service);
             var info = Js("duplicateFinderMain.getUpdateInfo()");
             Assert.Contains("\"duplicateCount\":1", info);
             Assert.Contains("\"duplicateSize\":11", info);
@@ -90,7 +97,7 @@ namespace MacCleaner2.Tests
             Tool(MenuItemId.LargeAndOld, ViewModelType.LargeAndOldMain);
             Choose("largeAndOldMain", dir);
 
-            Scan("largeAndOldMain", MainApp.LargeFileCleanerService);
+            Rescan(MainApp.LargeFileCleanerService);
             Assert.Contains("\"fileCount\":2", Js("largeAndOldMain.getUpdateInfo()"));
             var items = Items("largeAndOldMain");
             Assert.Contains("\"name\":\"big.iso\"", items);
@@ -113,6 +120,65 @@ namespace MacCleaner2.Tests
             Assert.Contains(dir, paths);
             Assert.DoesNotContain("missing", paths);
             Assert.False(OnMain(() => MainApp.LargeFileCleanerService.AddPathsAsync(new[] { dir })).Result);
+        }
+
+        [Fact]
+        public void AnEmptyLargeAndOldScanOffersRescanAndFindsWhatWasAddedSince()
+        {
+            var dir = Folder(UseHome(), "empty");
+            Tool(MenuItemId.LargeAndOld, ViewModelType.LargeAndOldMain);
+            Choose("largeAndOldMain", dir);
+            var service = MainApp.LargeFileCleanerService;
+            Rescan(service);
+            Assert.Equal(Resources.SystemStatusResources.Rescan + " true", Js("largeAndOldMain.getMainButtonLabel() + ' ' + largeAndOldMain.isMainButtonEnabled()"));
+
+            File.WriteAllText(Path.Combine(dir, "old.txt"), "forgotten");
+            File.SetLastAccessTime(Path.Combine(dir, "old.txt"), DateTime.Now.AddYears(-2));
+            Scan("largeAndOldMain", service);
+            Assert.Contains("\"name\":\"old.txt\"", Items("largeAndOldMain"));
+        }
+
+        [Fact]
+        public void HashingDuplicatesLeavesOldFilesOld()
+        {
+            var dir = Folder(UseHome(), "archive", "a.txt", "same", "b.txt", "same");
+            foreach (var file in Directory.GetFiles(dir))
+                File.SetLastAccessTime(file, DateTime.Now.AddDays(-800));
+            Tool(MenuItemId.DuplicateFinder, ViewModelType.DuplicateFinderMain);
+            Tool(MenuItemId.LargeAndOld, ViewModelType.LargeAndOldMain);
+            Choose("duplicateFinderMain", dir);
+            Choose("largeAndOldMain", dir);
+
+            Rescan(MainApp.DuplicateFinderService);
+            Assert.Contains("\"duplicateCount\":1", Js("duplicateFinderMain.getUpdateInfo()"));
+            Rescan(MainApp.LargeFileCleanerService);
+            var items = Items("largeAndOldMain");
+            Assert.Contains("\"name\":\"a.txt\"", items);
+            Assert.Contains("\"name\":\"b.txt\"", items);
+            Assert.Contains("\"daysAgo\":800", items);
+        }
+
+        [Fact]
+        public void ADuplicateGroupLeftAfterACleanShowsTheSizeOfItsRemainingFiles()
+        {
+            var dir = Folder(UseHome(), "copies", "a.txt", "twelve bytes", "b.txt", "twelve bytes", "c.txt", "twelve bytes");
+            Tool(MenuItemId.DuplicateFinder, ViewModelType.DuplicateFinderMain);
+            Choose("duplicateFinderMain", dir);
+            var service = MainApp.DuplicateFinderService;
+            Rescan(service);
+            Assert.Contains("\"size\":36", Items("duplicateFinderMain"));
+            Assert.Equal("done", Await(@"var nm = duplicateFinderMain.getNodeManager('common');
+                nm.getItemsAsync('common', function (json) {
+                    nm.getSubItemsAsync(JSON.parse(json)[0].id, 'common', function (files) {
+                        nm.toggleCheckStateAsync(JSON.parse(files)[2].id, 'common', function () { r = 'done'; }, function (e) { r = e; });
+                    }, function (e) { r = e; });
+                }, function (e) { r = e; });"));
+
+            Assert.True(OnMain(() => service.CleanAsync()).Result);
+            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
+            Assert.False(File.Exists(Path.Combine(dir, "b.txt")));
+            Assert.True(File.Exists(Path.Combine(dir, "c.txt")));
+            Assert.Contains("\"size\":24", Items("duplicateFinderMain"));
         }
     }
 }

@@ -72,13 +72,20 @@ namespace McModel.LiteModel
 			}
 		}
 
-		/// <summary>The SHA-256 of the file's contents as lowercase hex, or null when it can't be read.</summary>
+		/// <summary>
+		/// The SHA-256 of the file's contents as lowercase hex, or null when it can't be read. Reading it to hash
+		/// it is not the user opening it: the file's last access time stays as it was.
+		/// </summary>
 		public static string Sha256 (string file)
 		{
 			try {
+				var accessed = File.GetLastAccessTimeUtc (file);
+				string hash;
 				using (var sha = System.Security.Cryptography.SHA256.Create ())
 				using (var stream = File.OpenRead (file))
-					return string.Concat (sha.ComputeHash (stream).Select (b => b.ToString ("x2")));
+					hash = string.Concat (sha.ComputeHash (stream).Select (b => b.ToString ("x2")));
+				File.SetLastAccessTimeUtc (file, accessed);
+				return hash;
 			} catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException) {
 				return null;
 			}

@@ -439,7 +439,7 @@ namespace McModel.LiteModel
 				_roots.Add (root);
 		}
 
-		/// <summary>Removes a node (a root or a child), and a parent it leaves empty.</summary>
+		/// <summary>Removes a node (a root or a child), and a parent it leaves empty; a parent's size loses the node's.</summary>
 		public void Remove (NodeHolder node)
 		{
 			var parent = node.Parent;
@@ -449,6 +449,7 @@ namespace McModel.LiteModel
 				return;
 			}
 			parent.RemoveChild (node);
+			parent.Info.Size -= node.Info.Size;
 			if (parent.Children.Count == 0)
 				Remove (parent);
 			else
@@ -476,7 +477,7 @@ namespace McModel.LiteModel
 		{
 			var affected = new List<NodeHolder> ();
 			var state = isChecked ? CheckState.Checked : CheckState.Unchecked;
-			foreach (var node in nodes.ToList ()) {
+			foreach (var node in Following (nodes.ToList ())) {
 				foreach (var n in node.SelfAndDescendants ())
 					if (n.Info.CheckState != state) {
 						n.Info.CheckState = state;
@@ -495,6 +496,12 @@ namespace McModel.LiteModel
 			});
 			if (Owner != null)
 				Owner.RaiseDataChanged ();
+		}
+
+		/// <summary>The nodes a check change reaches: these nodes, and what follows their check.</summary>
+		protected virtual IEnumerable<NodeHolder> Following (List<NodeHolder> nodes)
+		{
+			return nodes;
 		}
 
 		static void UpdateFromChildren (NodeHolder parent, List<NodeHolder> affected)

@@ -37,6 +37,12 @@ namespace McModel.LiteModel
 	{
 		internal IEnumerable<NodeHolder> Apps () { return Roots.OfType<AppBundleNode> (); }
 		internal IEnumerable<NodeHolder> LooseLeftovers () { return Roots.OfType<LeftoverNode> (); }
+
+		/// <summary>An app's own leftovers follow its check, so by default they go with it.</summary>
+		protected override IEnumerable<NodeHolder> Following (List<NodeHolder> nodes)
+		{
+			return nodes.Concat (LooseLeftovers ().Cast<LeftoverNode> ().Where (l => nodes.Contains (l.Owner)));
+		}
 	}
 
 	public partial class UninstallerService
@@ -88,7 +94,7 @@ namespace McModel.LiteModel
 				|| string.Equals (entryName, app.Info.Name, StringComparison.OrdinalIgnoreCase);
 		}
 
-		/// <summary>Removes the checked apps with all their leftovers, and the checked leftovers.</summary>
+		/// <summary>Removes the checked apps with their checked leftovers, and the other checked leftovers.</summary>
 		protected override Task CleanCoreAsync (CancellationToken token)
 		{
 			var leftovers = Manager.LooseLeftovers ().Cast<LeftoverNode> ().ToList ();
@@ -97,7 +103,7 @@ namespace McModel.LiteModel
 				if (!FileTree.TryDelete (app))
 					continue;
 				DefaultNodeManager.Remove (app);
-				FileTree.DeleteAll (DefaultNodeManager, leftovers.Where (l => l.Owner == app));
+				FileTree.DeleteAll (DefaultNodeManager, leftovers.Where (l => l.Owner == app && l.IsChecked));
 			}
 			FileTree.DeleteAll (DefaultNodeManager, Manager.LooseLeftovers ().Where (l => l.IsChecked));
 			return Task.FromResult (0);

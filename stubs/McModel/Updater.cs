@@ -184,6 +184,8 @@ namespace McModel.LiteModel
 					AppCatalog.Install (app);
 					app.CurrentVersion = app.AvailableVersion;
 					app.IsOutOfDate = false;
+					app.UpdateSize = 0;
+					app.Info.Size = FileTree.SizeOf (app.Info.FullPath);
 					app.Info.CheckState = CheckState.Unchecked;
 					app.LastUpdateTime = DateTime.Now;
 				} catch (Exception ex) when (ex is IOException || ex is WebException || ex is InvalidDataException || ex is UnauthorizedAccessException) {

@@ -48,14 +48,14 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
         }
 
         /// <summary>
-        /// Rescan is offered only when a finished scan found nothing: the service is ready, its
+        /// Rescan is offered only when a finished scan found nothing: the service has completed, its
         /// last operation was a scan, and the total count is zero.
         /// </summary>
         public override bool IsRescanAllowed(MCJsViewModel vm)
         {
             var service = Service;
             var info = service.LargeFileCleanerInfo;
-            if (service.State == ServiceState.Ready && service.IsOperationScan && info.TotalCount == 0)
+            if (service.State == ServiceState.Completed && service.IsOperationScan && info.TotalCount == 0)
                 return true;
 
             return false;
