@@ -1,3 +1,4 @@
+using System.IO;
 using MacCleaner2.Jsvm;
 using MacCleaner2.Jsvm.ViewModelSwitchers;
 using MacCleaner2.Resources;
@@ -69,14 +70,22 @@ namespace MacCleaner2.Tests
 
             Js("w.signUp('thief@catcher.com', false)");
             WaitFor(() => Js("app.currentViewModel().id()") == "antiTheftMain");
-            Js("window.main = app.currentViewModel(); window.busy = []; main.onProcessStartedOrStoped.connect(function (b) { busy.push(b); });");
+            Js("window.main = app.currentViewModel(); window.busy = []; main.onProcessStartedOrStoped.connect(function (b) { busy.push(b); });" +
+               "window.activated = []; main.onAntiTheftActivated.connect(function () { activated.push('antiTheft'); }); app.onSecurityActivated.connect(function () { activated.push('security'); });");
             Js("main.activateAntiTheft()");
             WaitFor(() => Js("String(main.isAntiTheftActivated())") == "true");
             Assert.Equal("true,false", Js("busy.join(',')"));
+            Assert.Equal("antiTheft,security", Js("activated.join(',')"));
 
-            // Without an account the server refuses the device.
+            // The status outlasts a restart: the manager the program makes anew reads it from its storage.
+            var mainApp = MainApp;
+            var restarted = OnMain(() => new P2ProductHelper(mainApp).GetAntitheftManager());
+            WaitFor(() => OnMain(() => restarted.IsActivated));
+
+            // Without an account the server refuses the device; the log-off returns Anti-Theft to its intro.
             Js("app.getAuthenticationManager().logOffAsync(function () {}, function () {})");
             WaitFor(() => Js("String(app.isLoggedOn())") == "false");
+            Assert.Equal("antiTheftIntro", Js("app.currentViewModel().id()"));
             Js("main.activateAntiTheft()");
             WaitFor(() => Js("String(main.errorWindowViewModel().isOpened())") == "true");
             Assert.Equal("false", Js("String(main.isAntiTheftActivated())"));
@@ -102,6 +111,32 @@ namespace MacCleaner2.Tests
             Assert.True(UserDefaultsPreferences.TryReadString("_isSecurityActivated", out flag));
             Assert.Equal("true", flag);
             WaitFor(() => Js("String(securityMain.isMainButtonEnabled())") == "false");
+        }
+
+        [Fact]
+        public void InP3ThePagesSignUpLogOffAndLogOnResolve()
+        {
+            using (var program = new RunningProgram("<setting name=\"InternalProductName\" value=\"P3\"/>"))
+            {
+                program.Send("js window.am = app.getAuthenticationManager(); function done(what) { return function () { console.log(what + ' resolved'); }; }" +
+                    " function failed(e) { console.log('rejected ' + e); }");
+                program.Send("js am.signUpAsync('p3@user.com', 'unused', done('sign-up'), failed)");
+                Assert.True(program.WaitForOutput("sign-up resolved"));
+
+                // The account the log-on needs, made through the registration window; its password goes to the log.
+                program.Send("js app.selectMenuItem(app.menuItem('systemStatusMenuItem')); app.currentViewModel().signUp(); app.modalWindow('registration').signUp('p3@user.com', false)");
+                Assert.True(program.WaitForOutput("onLogOnStateToggled true"));
+                var log = Path.Combine(program.Home, "Library", "Application Support", "MacCleaner2", "MacCleaner2.log");
+                var mail = new System.Text.RegularExpressions.Regex("Account mail to p3@user.com: password (\\w+)");
+                WaitFor(() => File.Exists(log) && mail.IsMatch(File.ReadAllText(log)));
+                var password = mail.Match(File.ReadAllText(log)).Groups[1].Value;
+
+                program.Send("js am.logOffAsync(done('log-off'), failed)");
+                Assert.True(program.WaitForOutput("log-off resolved"));
+                program.Send("js am.logOnAsync('p3@user.com', '" + password + "', done('log-on'), failed)");
+                Assert.True(program.WaitForOutput("log-on resolved"));
+                Assert.DoesNotContain("rejected", program.Output);
+            }
         }
     }
 }

@@ -1,7 +1,9 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
+using System.Threading;
 using SupportServer;
 using Util.Diagnostics;
 using Xunit;
@@ -116,6 +118,51 @@ namespace MacCleaner2.Tests
                    " chat.onMessageSendingFailed.connect(function () { r = 'failed'; }); chat.sendMessage('Anybody?'); };");
                 Assert.Equal("failed", Await("contact.sendUserCredentials('Ann', '555', 'ann@example.com')"));
                 Assert.Equal("failed", Js("state"));
+            }
+        }
+
+        [Fact]
+        public void TheServerOutlivesASessionThatQuitsDuringAPollAndTheNextSessionGetsItsHistory()
+        {
+            var port = FreePort();
+            var exe = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ChatServer.exe");
+            using (var server = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + port) { UseShellExecute = false, RedirectStandardInput = true, RedirectStandardOutput = true }))
+            {
+                try
+                {
+                    var settings = "<setting name=\"ChatServerUrl\" value=\"http://127.0.0.1:" + port + "/\"/>";
+                    const string chat = "js window.contact = app.liveSupportPaneViewModel().getTabs().filter(function (t) { return t.id() === 'contactTab'; })[0];" +
+                        " contact.onUserAuthenticated.connect(function (e) { window.chat = e.chatClient; console.log('authenticated');" +
+                        " chat.onMessageSent.connect(function (e) { console.log('message ' + e.message.status()); });" +
+                        " chat.onHistoryReceived.connect(function (list) { console.log('history ' + list.map(function (m) { return m.text(); }).join()); }); });" +
+                        " contact.sendUserCredentials('Ann', '555', 'gone@example.com')";
+                    WaitFor(() => { try { return Get("http://127.0.0.1:" + port + "/support") != null; } catch (WebException) { return false; } });
+                    using (var program = new RunningProgram(settings))
+                    {
+                        program.Send(chat);
+                        Assert.True(program.WaitForOutput("authenticated"));
+                        program.Send("js chat.sendMessage('Before I go')");
+                        Assert.True(program.WaitForOutput("message Sent"));
+                        program.Send("menu Quit MacCleaner2");
+                        Assert.True(program.HasExited(20000));
+                    }
+                    // The poll the app left open times out (3 s), and its answer goes to a client that has gone.
+                    Thread.Sleep(4000);
+                    Assert.False(server.HasExited);
+
+                    using (var program = new RunningProgram(settings))
+                    {
+                        program.Send(chat);
+                        Assert.True(program.WaitForOutput("authenticated"));
+                        program.Send("js chat.loadHistory()");
+                        Assert.True(program.WaitForOutput("history Before I go"));
+                    }
+                }
+                finally
+                {
+                    if (!server.HasExited)
+                        server.Kill();
+                }
             }
         }
     }

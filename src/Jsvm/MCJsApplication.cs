@@ -861,8 +861,7 @@ namespace MacCleaner2.Jsvm {
 		}
 
 		/// <summary>
-		/// Any log-on change resets the AntiTheft page to its initial view. First throws if there
-		/// is no AntiTheft switcher.
+		/// Any log-on change resets the AntiTheft page to its initial view, where the edition has one.
 		/// </summary>
 		void HandleLogOnStateChanged( object sender, LogOnStateEventArgs e ) {
 			var isLoggedOn = e.IsLoggedOn;
@@ -870,8 +869,8 @@ namespace MacCleaner2.Jsvm {
 			GUILogger.JsEvent( string.Format( "_onLogOnStateToggled: {0}", isLoggedOn ) );
 			_onLogOnStateToggled.Raise( CNConsts.NumberFromBool( isLoggedOn ) );
 
-			var switcher = _switchers.First( s => s.MenuItemId == MenuItemId.AntiTheft );
-			switcher.SwitchToInitialView();
+			var switcher = _switchers.FirstOrDefault( s => s.MenuItemId == MenuItemId.AntiTheft );
+			switcher?.SwitchToInitialView();
 		}
 
 		void HandleAntivirusStatusChanged( object sender, ActivationStatusChangedEventArgs e ) {

@@ -83,6 +83,8 @@ namespace SupportServer
 				response.StatusCode = 404;
 			} catch (Exception ex) when (ex is ArgumentException || ex is FormatException || ex is InvalidOperationException) {
 				response.StatusCode = 400;
+			} catch (Exception ex) when (ex is IOException || ex is HttpListenerException) {
+				// The client has gone (it hung up during a long poll): not an error of the server.
 			}
 			try {
 				response.Close ();

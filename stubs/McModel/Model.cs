@@ -190,9 +190,15 @@ namespace McModel.Model
 		}
 	}
 
-	/// <summary>Anti-theft: registers this Mac for the logged-on account and starts the tracking agent.</summary>
+	/// <summary>
+	/// Anti-theft: registers this Mac for the logged-on account and starts the tracking agent. The status is kept
+	/// in the secure storage it is handed, so it outlasts a restart.
+	/// </summary>
 	public class AntitheftManager
 	{
+		const string StorageUser = "antitheft";
+		const string StatusKey = "status";
+		readonly SecureStorage _storage;
 		readonly AntitheftServiceClient _client;
 		readonly TaldaNoEngine.ServiceLauncher _launcher;
 		readonly SynchronizationContext _context;
@@ -202,8 +208,9 @@ namespace McModel.Model
 		{
 		}
 
-		AntitheftManager (AntitheftServiceClient client, TaldaNoEngine.ServiceLauncher launcher)
+		AntitheftManager (SecureStorage storage, AntitheftServiceClient client, TaldaNoEngine.ServiceLauncher launcher)
 		{
+			_storage = storage;
 			_client = client;
 			_launcher = launcher;
 			_context = SynchronizationContext.Current;
@@ -211,7 +218,15 @@ namespace McModel.Model
 
 		public static AntitheftManager Create (SecureStorage storage, AuthenticationManager authenticationManager, AntitheftServiceClient client, TaldaNoEngine.ServiceLauncher launcher)
 		{
-			return new AntitheftManager (client, launcher);
+			var manager = new AntitheftManager (storage, client, launcher);
+			manager.RestoreStatusAsync ();
+			return manager;
+		}
+
+		async void RestoreStatusAsync ()
+		{
+			if (await _storage.ContainsAsync (StorageUser, StatusKey))
+				SetStatus ((AntitheftStatus)Enum.Parse (typeof (AntitheftStatus), await _storage.GetAsync (StorageUser, StatusKey)));
 		}
 
 		public bool IsActivated { get { return Status == AntitheftStatus.Activated; } }
@@ -220,13 +235,15 @@ namespace McModel.Model
 
 		public virtual event EventHandler<AntitheftStatusChangedEventArgs> StatusChanged;
 
-		/// <summary>Installing, then Activated when the server takes the device, else Denied.</summary>
+		/// <summary>Installing; then, when the server takes the device, Confirm and Activated, else Denied.</summary>
 		public virtual async Task ActivateAsync (CancellationToken token)
 		{
 			SetStatus (AntitheftStatus.Installing);
 			var accepted = await _client.RegisterDeviceAsync (token);
-			if (accepted)
+			if (accepted) {
+				SetStatus (AntitheftStatus.Confirm);
 				_launcher.Launch ("antitheft-agent");
+			}
 			SetStatus (accepted ? AntitheftStatus.Activated : AntitheftStatus.Denied);
 		}
 
@@ -234,6 +251,8 @@ namespace McModel.Model
 		{
 			var prev = _status;
 			_status = status;
+			if (_storage != null)
+				_storage.SetAsync (StorageUser, StatusKey, status.ToString ());
 			Action raise = () => {
 				var h = StatusChanged;
 				if (h != null)
