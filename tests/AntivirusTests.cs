@@ -77,8 +77,7 @@ namespace MacCleaner2.Tests
             Assert.Contains("\"infectedFiles\":1", info);
             Assert.Contains("\"infectedFilesSize\":68", info);
 
-            Assert.True(OnMain(() => Service.CleanAsync()).Result);
-            WaitFor(() => OnMain(() => Service.State) == ServiceState.Completed);
+            Clean(Service);
             Assert.False(File.Exists(virus));
             Assert.True(File.Exists(Path.Combine(home, "Downloads", "clean.txt")));
         }

@@ -30,18 +30,6 @@ namespace MacCleaner2.Tests
             return path;
         }
 
-        static void Scan(string vm, PluginService service)
-        {
-            Assert.Equal("true", Await(vm + ".performMainButtonAction(function (ok) { r = ok; })"));
-            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
-        }
-
-        static void Clean(PluginService service)
-        {
-            Assert.True(OnMain(() => service.CleanAsync()).Result);
-            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
-        }
-
         static long Bytes(string folder)
         {
             return Directory.GetFiles(folder, "*", SearchOption.AllDirectories).Sum(f => new FileInfo(f).Length);

@@ -25,14 +25,6 @@ namespace MacCleaner2.Tests
             return home;
         }
 
-        /// <summary>Scans again, as the licensed path does once the first scan is done.</summary>
-        static void Rescan()
-        {
-            var service = MainApp.AutoCleanupService;
-            Assert.True(OnMain(() => service.RescanAsync()).Result);
-            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
-        }
-
         static void ShowFindFixResult()
         {
             Js("app.selectMenuItem(app.menuItem('findFixMenuItem')); window.result = app.currentViewModel();");
@@ -55,7 +47,7 @@ namespace MacCleaner2.Tests
         public void B_ScanFindsThePlantedCachesAndLogsInTheResultGrids()
         {
             PlantJunk();
-            Rescan();
+            Rescan(MainApp.AutoCleanupService);
             ShowFindFixResult();
 
             var info = Js("result.getUpdateInfo()");
@@ -74,7 +66,7 @@ namespace MacCleaner2.Tests
         public void C_WithoutLicenceTheFixStopsAtTheTrialLimit()
         {
             var home = PlantJunk();
-            Rescan();
+            Rescan(MainApp.AutoCleanupService);
             ShowFindFixResult();
             Js("window.limit = 0; result.onTrialIssueLimitExceeded.connect(function () { limit++; });");
 
@@ -87,15 +79,14 @@ namespace MacCleaner2.Tests
         public void D_BehindTheGateAFixDeletesOnlyCheckedItemsAndCountsThem()
         {
             var home = PlantJunk();
-            Rescan();
+            Rescan(MainApp.AutoCleanupService);
             ShowFindFixResult();
             var service = MainApp.AutoCleanupService;
             var fixedBefore = OnMain(() => service.GetIssues().TotalFixedCount);
             var log = OnMain(() => service.DefaultNodeManager.Roots.First(n => n.Info.Name == "app.log"));
             Assert.True(OnMain(() => log.ToggleCheckStateAsync()).Result);
 
-            Assert.True(OnMain(() => service.CleanAsync()).Result);
-            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
+            Clean(service);
             Assert.False(Directory.Exists(Path.Combine(home, "Library", "Caches", "com.app.one")));
             Assert.True(File.Exists(Path.Combine(home, "Library", "Logs", "app.log")));
             var info = Js("result.getUpdateInfo()");
@@ -113,7 +104,7 @@ namespace MacCleaner2.Tests
                 Directory.CreateDirectory(Path.Combine(home, "Library", "Caches"));
                 using (var file = File.Create(Path.Combine(home, "Library", "Caches", "big.cache")))
                     file.SetLength(level.Size);
-                Rescan();
+                Rescan(MainApp.AutoCleanupService);
                 Js("app.selectMenuItem(app.menuItem('systemStatusMenuItem'))");
                 Assert.Contains("\"totalStatusText\":\"" + level.Text + "\"", Js("app.currentViewModel().getUpdateInfo()"));
             }

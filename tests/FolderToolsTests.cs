@@ -27,19 +27,6 @@ namespace MacCleaner2.Tests
             Js(vm + ".addPath()");
         }
 
-        static void Scan(string vm, PluginService service)
-        {
-            Assert.Equal("true", Await(vm + ".performMainButtonAction(function (ok) { r = ok; })"));
-            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
-        }
-
-        /// <summary>Scans with the service's own rescan, whatever state an earlier test left it in.</summary>
-        static void Rescan(PluginService service)
-        {
-            Assert.True(OnMain(() => service.RescanAsync()).Result);
-            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
-        }
-
         static string Items(string vm)
         {
             return Await(vm + ".getNodeManager('common').getItemsAsync('common', function (json) { r = json; }, function (e) { r = e; })");
@@ -78,8 +65,7 @@ namespace MacCleaner2.Tests
             Assert.Contains("\"checkState\":\"indeterminate\"", Items("duplicateFinderMain"));
             Assert.Equal("true", Await("nm.areAllItemsCheckedAsync('common', function (all) { r = all; }, function (e) { r = e; })"));
 
-            Assert.True(OnMain(() => service.CleanAsync()).Result);
-            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
+            Clean(service);
             Assert.True(File.Exists(Path.Combine(one, "a.txt")));
             Assert.False(File.Exists(Path.Combine(two, "b.txt")));
             Assert.True(File.Exists(Path.Combine(two, "c.txt")));
@@ -174,8 +160,7 @@ namespace MacCleaner2.Tests
                     }, function (e) { r = e; });
                 }, function (e) { r = e; });"));
 
-            Assert.True(OnMain(() => service.CleanAsync()).Result);
-            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
+            Clean(service);
             Assert.False(File.Exists(Path.Combine(dir, "b.txt")));
             Assert.True(File.Exists(Path.Combine(dir, "c.txt")));
             Assert.Contains("\"size\":24", Items("duplicateFinderMain"));

@@ -8,6 +8,7 @@ using MacCleaner2.Jsvm;
 using MonoMac.AppKit;
 using MonoMac.Foundation;
 using MonoMac.WebKit;
+using McModel.LiteModel;
 using Xunit;
 using Xunit.Abstractions;
 using Xunit.Sdk;
@@ -155,6 +156,27 @@ namespace MacCleaner2.Tests
             Js(code);
             WaitFor(() => Js("String(window.r)") != "undefined");
             return Js("String(window.r)");
+        }
+
+        /// <summary>Presses the view model's main button to scan, and waits for the service to complete.</summary>
+        public static void Scan(string vm, PluginService service)
+        {
+            Assert.Equal("true", Await(vm + ".performMainButtonAction(function (ok) { r = ok; })"));
+            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
+        }
+
+        /// <summary>Scans with the service's own rescan, whatever state an earlier test left it in.</summary>
+        public static void Rescan(PluginService service)
+        {
+            Assert.True(OnMain(() => service.RescanAsync()).Result);
+            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
+        }
+
+        /// <summary>Cleans the checked items, as the licensed button does, and waits for the service to complete.</summary>
+        public static void Clean(PluginService service)
+        {
+            Assert.True(OnMain(() => service.CleanAsync()).Result);
+            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
         }
 
         public static void WaitFor(Func<bool> condition, int timeoutMs = 20000)
