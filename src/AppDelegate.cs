@@ -217,6 +217,8 @@ namespace MacCleaner2
 
             _mainWindowController = new MainWindowController();
             _mainWindowController.Window.MakeKeyAndOrderFront(this);
+            if (_app.IsQASession)
+                AddDebugMenus();
 
             Log.Trace("Main window controller has created.");
         }

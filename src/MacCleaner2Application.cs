@@ -112,6 +112,8 @@ namespace MacCleaner2
             _antitheftManagerField = helper.GetAntitheftManager();
             _antitheftManagerField.StatusChanged += (sender, e) => AntiTheftStatusChanged?.Invoke(this, e);
             _authenticationManagerField.LogOnStateChanged += HandleLogOnStateChanged;
+            foreach (RemoteMessages message in Enum.GetValues(typeof(RemoteMessages)))
+                NSDistributedNotificationCenter.DefaultCenter.AddObserver(new NSString(message.ToString()), n => HandleRemoteMessage(message, n.Object as NSString));
 
             // Connectivity is checked every few seconds, and a change is reported once.
             _connectivityTimer = NSTimer.CreateRepeatingScheduledTimer(TimeSpan.FromSeconds(5), CheckInternetConnection);
@@ -429,6 +431,26 @@ namespace MacCleaner2
             Log.Info("Message to the tray agent (stand-in): {0}", message);
         }
 
+        /// <summary>A message of the tray agent: a command to the page, or the start view or nag funnel flag.</summary>
+        void HandleRemoteMessage(RemoteMessages message, string argument)
+        {
+            Log.Info("Message from the tray agent: {0} {1}", message, argument);
+            switch (message)
+            {
+                case RemoteMessages.DoAction: CommandExecutor.DoAction(); break;
+                case RemoteMessages.StartAutomaticScan: CommandExecutor.StartAutomaticScan(); break;
+                case RemoteMessages.ShowLicenseWindow: CommandExecutor.ShowLicenseWindow(); break;
+                case RemoteMessages.SelectTrashCleaner: CommandExecutor.SelectTrashCleaner(argument == "true"); break;
+                case RemoteMessages.SelectUninstaller: CommandExecutor.SelectUninstaller(); break;
+                case RemoteMessages.SelectAutoCleanup: CommandExecutor.SelectAutoCleanup(); break;
+                case RemoteMessages.HideStartView: new ApplicationEventArgs().Raise(this, ref HideStartView_Event); break;
+                case RemoteMessages.ShowNagPAFunnel:
+                    _showNagPAFunnel = true;
+                    new ShowNagPAFunnel_EventArgs().Raise(this, ref ShowNagPAFunnel_Changed);
+                    break;
+            }
+        }
+
         /// <summary>Ends the program: the delegate answers Cancel to terminate:, so nothing else does.</summary>
         public void TryClose()
         {
@@ -450,10 +472,18 @@ namespace MacCleaner2
         }
     }
 
-    /// <summary>Messages the tray agent accepts.</summary>
+    /// <summary>Messages between the app and the tray agent: the agent accepts TestMessage and sends the others.</summary>
     public enum RemoteMessages
     {
-        TestMessage
+        TestMessage,
+        DoAction,
+        StartAutomaticScan,
+        ShowLicenseWindow,
+        SelectTrashCleaner,
+        SelectUninstaller,
+        SelectAutoCleanup,
+        HideStartView,
+        ShowNagPAFunnel
     }
 
     public enum SimulationState

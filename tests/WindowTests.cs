@@ -131,6 +131,40 @@ namespace MacCleaner2.Tests
         }
 
         [Fact]
+        public void TheTrayAgentsMessagesSelectToolsScanAndSetTheStartViewAndNagFlags()
+        {
+            using (var program = new RunningProgram("<setting name=\"InternalProductName\" value=\"P3\"/>"))
+            {
+                program.Send("tray SelectTrashCleaner true");
+                Assert.True(program.WaitForOutput("view trashIntro"));
+                program.Send("tray SelectUninstaller");
+                Assert.True(program.WaitForOutput("view uninstallerIntro"));
+                program.Send("tray SelectAutoCleanup");
+                Assert.True(program.WaitForOutput("onSelectedMenuItemChanged findFixMenuItem"));
+                program.Send("js console.log('start view ' + app.shouldShowStartView())");
+                program.Send("tray HideStartView");
+                program.Send("js console.log('start view ' + app.shouldShowStartView())");
+                Assert.True(program.WaitForOutput("start view true\nonHideStartView [object Object]\nstart view false"));
+                program.Send("tray ShowNagPAFunnel");
+                program.Send("js console.log('nag ' + app.getShowNagPAFunnel())");
+                Assert.True(program.WaitForOutput("onShowNagPAFunnel [object Object]\nnag true"));
+                program.Send("tray StartAutomaticScan");
+                Assert.True(program.WaitForOutput("view findFixResult"));
+            }
+        }
+
+        [Fact]
+        public void InAQASessionTheDebugMenuSendsTheTrayAgentATestMessage()
+        {
+            using (var program = new RunningProgram("<setting name=\"IsQASession\" value=\"true\"/>"))
+            {
+                program.Send("menu __SendGSMsgToTray__");
+                var log = Path.Combine(program.Home, "Library", "Application Support", "MacCleaner2", "MacCleaner2.log");
+                WaitFor(() => File.ReadAllText(log).Contains("Message to the tray agent (stand-in): TestMessage"));
+            }
+        }
+
+        [Fact]
         public void TheStateFileFollowsTheAppsActivity()
         {
             UseHome();

@@ -458,6 +458,12 @@ namespace MonoMac.Foundation
 		}
 	}
 
+	/// <summary>Notifications between programs: here those the host plays the tray agent sending (`tray`).</summary>
+	public class NSDistributedNotificationCenter : NSNotificationCenter
+	{
+		public static NSDistributedNotificationCenter DefaultCenter { get; } = new NSDistributedNotificationCenter ();
+	}
+
 	public class NSTimer : NSObject
 	{
 		volatile bool _valid = true;

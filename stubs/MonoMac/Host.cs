@@ -73,6 +73,10 @@ namespace MonoMac.AppKit
 				if (!NSAppleEventManager.SharedAppleEventManager.Dispatch (AEEventClass.Internet, AEEventID.GetUrl, evt))
 					Console.Error.WriteLine ("open: no handler for URLs");
 				break;
+			case "tray":
+				var message = rest.Split (new [] { ' ' }, 2);
+				NSDistributedNotificationCenter.DefaultCenter.PostNotificationName (message [0], message.Length > 1 ? new NSString (message [1]) : null);
+				break;
 			case "click":
 				var xy = rest.Split (new [] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select (float.Parse).ToArray ();
 				var point = new PointF (xy [0], xy [1]);
@@ -93,7 +97,7 @@ namespace MonoMac.AppKit
 				NSOpenPanel.NextChoice = rest.Split (new [] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 				break;
 			default:
-				Console.Error.WriteLine ("unknown action: " + verb + " (js, menu, open, click, key, activate, deactivate, choose)");
+				Console.Error.WriteLine ("unknown action: " + verb + " (js, menu, open, tray, click, key, activate, deactivate, choose)");
 				break;
 			}
 		}
