@@ -515,7 +515,8 @@ namespace MacCleaner2
 
     public class EventArgs_WebFrame_LoadError : EventArgs
     {
-        public int HttpStatus { get; set; }
+        /// <summary>Null when the load failed without an HTTP response.</summary>
+        public int? HttpStatus { get; set; }
         public string RequestUrl { get; set; }
         public string LoadedUrl { get; set; }
     }

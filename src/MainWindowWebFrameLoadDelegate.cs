@@ -44,8 +44,7 @@ namespace MacCleaner2
         {
             _app.RaiseWebFrameLoadError(new EventArgs_WebFrame_LoadError
             {
-                HttpStatus = error.Code,
-                RequestUrl = error.LocalizedDescription,
+                RequestUrl = forFrame.ProvisionalDataSource.Request.Url.AbsoluteString,
                 LoadedUrl = string.Empty
             });
         }

@@ -72,6 +72,10 @@ namespace MacCleaner2.Tests
             Js("window.hidden = 0; app.onHideStartView.connect(function () { hidden++; });");
             Open("maccleaner2://hidestartview");
             Assert.Equal("1", Js("String(hidden)"));
+
+            // The bundle declares the scheme, so the system hands the app its URLs.
+            var plist = System.Xml.Linq.XDocument.Load(Path.Combine(NSBundle.MainBundle.BundlePath, "Contents", "Info.plist"));
+            Assert.Contains(plist.Descendants("key"), key => key.Value == "CFBundleURLSchemes" && ((System.Xml.Linq.XElement)key.NextNode).Value == "maccleaner2");
         }
     }
 }

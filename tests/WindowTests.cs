@@ -6,6 +6,8 @@ using System.Linq;
 using System.Threading;
 using MacCleaner2.Jsvm;
 using MonoMac.AppKit;
+using MonoMac.Foundation;
+using MonoMac.WebKit;
 using Util.IO;
 using Xunit;
 using static MacCleaner2.Tests.ProgramHost;
@@ -165,17 +167,48 @@ namespace MacCleaner2.Tests
         }
 
         [Fact]
-        public void TheStateFileFollowsTheAppsActivity()
+        public void TheStateFileCarriesTheWindowNumberAndFollowsTheAppsActivity()
         {
-            UseHome();
-            var state = Path.Combine(UserFolders.AppSupport, "TaldaNoWS");
-            var appDelegate = (AppDelegate)OnMain(() => NSApplication.SharedApplication.Delegate);
-            OnMain(() => appDelegate.DidBecomeActive(null));
-            var active = File.ReadAllBytes(state);
-            Assert.Equal(9, active.Length);
-            Assert.Equal(1, active[0] & 1);
-            OnMain(() => appDelegate.DidResignActive(null));
-            Assert.Equal(0, File.ReadAllBytes(state)[0] & 1);
+            using (var program = new RunningProgram())
+            {
+                var state = Path.Combine(program.Home, "Library", "Application Support", "MacCleaner2", "TaldaNoWS");
+                WaitFor(() => File.ReadAllBytes(state)[0] == (byte)(MainWindowStates.Active | MainWindowStates.EverActive));
+                var number = BitConverter.ToUInt64(File.ReadAllBytes(state), 1);
+                Assert.NotEqual(0UL, number);
+                program.Send("deactivate");
+                WaitFor(() => File.ReadAllBytes(state)[0] == (byte)MainWindowStates.EverActive);
+                Assert.Equal(number, BitConverter.ToUInt64(File.ReadAllBytes(state), 1));
+                program.Send("activate");
+                WaitFor(() => File.ReadAllBytes(state)[0] == (byte)(MainWindowStates.Active | MainWindowStates.EverActive));
+            }
+        }
+
+        [Fact]
+        public void TheTitleStripMovesTheWindowByDragAndZoomsItByDoubleClick()
+        {
+            using (var program = new RunningProgram())
+            {
+                program.Send("drag 10 670 110 675");
+                Assert.True(program.WaitForOutput("[window] origin: 100 5"));
+                program.Send("click 10 670");
+                program.Send("click 10 670 2");
+                program.Send("menu Take Screenshot");
+                var desktop = Path.Combine(program.Home, "Desktop");
+                WaitFor(() => Directory.Exists(desktop) && Directory.GetFiles(desktop).Length == 1);
+                Assert.Equal(1, program.Output.Split('\n').Count(line => line.StartsWith("[window] zoomed")));
+                var png = File.ReadAllBytes(Directory.GetFiles(desktop).Single());
+                Assert.Equal(new byte[] { 0, 0, 5, 160, 0, 0, 3, 110 }, png.Skip(16).Take(8));
+            }
+        }
+
+        [Fact]
+        public void AFailedPageLoadReportsTheUrlThatFailedAndNoHttpStatus()
+        {
+            var missing = NSUrl.FromFilename(Path.Combine(UseHome(), "missing", "index.html"));
+            var loadDelegate = OnMain(() => ((MainWindow)NSApplication.SharedApplication.MainWindow).WindowController.GetWebFrameLoadDelegate(null));
+            OnMain(() => new WebView { FrameLoadDelegate = loadDelegate }.MainFrame.LoadRequest(new NSUrlRequest(missing)));
+            WaitFor(() => Js("String(last.on_WebFrame_LoadError && last.on_WebFrame_LoadError.RequestUrl)") == missing.AbsoluteString);
+            Assert.Equal("null", Js("String(last.on_WebFrame_LoadError.HttpStatus)"));
         }
 
         [Fact]
@@ -213,6 +246,14 @@ namespace MacCleaner2.Tests
                 Expose(OnMain(() => new MCJsApplication(mainApp)), "freshApp");
                 Assert.Equal("rejected: Failed to get system info via system_profiler.",
                     Await("freshApp.getSystemInfo(function (text) { r = text; }, function (e) { r = 'rejected: ' + e; })"));
+
+                // A system_profiler that hangs is ended after 15 s, with the children it started.
+                File.WriteAllText(Path.Combine(tools, "system_profiler"), "#!/bin/sh\nsleep 25\necho late\n");
+                Expose(OnMain(() => new MCJsApplication(mainApp)), "slowApp");
+                var watch = Stopwatch.StartNew();
+                Assert.Equal("rejected: Failed to get system info via system_profiler.",
+                    Await("slowApp.getSystemInfo(function (text) { r = text; }, function (e) { r = 'rejected: ' + e; })"));
+                Assert.InRange(watch.Elapsed.TotalSeconds, 14, 20);
             }
             finally
             {

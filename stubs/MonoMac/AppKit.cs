@@ -182,11 +182,13 @@ namespace MonoMac.AppKit
 			app.IsRunning = true;
 			NSRunLoop.Main.Post (() => {
 				var n = new NSNotification ("NSApplicationDidFinishLaunchingNotification", app);
+				// A launched app is active when its window is made; DidBecomeActive follows the launch.
+				app.Active = true;
 				if (app.Delegate != null) {
 					app.Delegate.WillFinishLaunching (new NSNotification ("NSApplicationWillFinishLaunchingNotification", app));
 					app.Delegate.DidFinishLaunching (n);
+					app.Delegate.DidBecomeActive (new NSNotification ("NSApplicationDidBecomeActiveNotification", app));
 				}
-				app.SetActive (true);
 				HeadlessHost.StartReading (app);
 			});
 			NSRunLoop.Main.Run ();
@@ -366,6 +368,7 @@ namespace MonoMac.AppKit
 		public void SetFrameOrigin (PointF point)
 		{
 			_frame.Location = point;
+			Console.WriteLine ("[window] origin: {0} {1}", point.X, point.Y);
 		}
 
 		public void SetFrame (RectangleF frame, bool display)
@@ -378,10 +381,18 @@ namespace MonoMac.AppKit
 				DidResize (this, EventArgs.Empty);
 		}
 
+		/// <summary>The visible frame of the headless screen (1440 x 900, less the menu bar): what a zoomed window fills.</summary>
+		static readonly RectangleF s_screenVisibleFrame = new RectangleF (0, 0, 1440, 878);
+		RectangleF _userFrame;
+
+		/// <summary>Toggles between the screen's visible frame and the frame the window had before.</summary>
 		[Export ("zoom:")]
 		public void Zoom (NSObject sender)
 		{
 			IsZoomed = !IsZoomed;
+			if (IsZoomed)
+				_userFrame = _frame;
+			SetFrame (IsZoomed ? s_screenVisibleFrame : _userFrame, true);
 			Console.WriteLine ("[window] zoomed: " + IsZoomed);
 		}
 

@@ -80,8 +80,20 @@ namespace MonoMac.AppKit
 			case "click":
 				var xy = rest.Split (new [] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select (float.Parse).ToArray ();
 				var point = new PointF (xy [0], xy [1]);
-				SendToWindow (window, new NSEvent (NSEventType.LeftMouseDown, point, 1));
-				SendToWindow (window, new NSEvent (NSEventType.LeftMouseUp, point, 1));
+				// A double click is two clicks, the second one's events counting 2.
+				for (var count = 1; count <= (xy.Length > 2 ? (int)xy [2] : 1); count++) {
+					SendToWindow (window, new NSEvent (NSEventType.LeftMouseDown, point, count));
+					SendToWindow (window, new NSEvent (NSEventType.LeftMouseUp, point, count));
+				}
+				break;
+			case "drag":
+				var points = rest.Split (new [] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select (float.Parse).ToArray ();
+				var to = new PointF (points [2], points [3]);
+				SendToWindow (window, new NSEvent (NSEventType.LeftMouseDown, new PointF (points [0], points [1]), 1));
+				// The mouse on the screen: the window's origin plus the point in the window where the drag ends.
+				NSEvent.CurrentMouseLocation = window == null ? to : new PointF (window.Frame.X + to.X, window.Frame.Y + to.Y);
+				SendToWindow (window, new NSEvent (NSEventType.LeftMouseDragged, to, 1));
+				SendToWindow (window, new NSEvent (NSEventType.LeftMouseUp, to, 1));
 				break;
 			case "key":
 				SendToWindow (window, new NSEvent (NSEventType.KeyDown, PointF.Empty, 0));
@@ -97,7 +109,7 @@ namespace MonoMac.AppKit
 				NSOpenPanel.NextChoice = rest.Split (new [] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
 				break;
 			default:
-				Console.Error.WriteLine ("unknown action: " + verb + " (js, menu, open, tray, click, key, activate, deactivate, choose)");
+				Console.Error.WriteLine ("unknown action: " + verb + " (js, menu, open, tray, click, drag, key, activate, deactivate, choose)");
 				break;
 			}
 		}

@@ -96,6 +96,9 @@ namespace MonoMac.WebKit
 
 		internal Engine Engine { get; private set; }
 
+		/// <summary>The data source of the load that has not been committed yet.</summary>
+		public WebDataSource ProvisionalDataSource { get; private set; }
+
 		/// <summary>Loads the page on the main loop, as WebKit loads asynchronously.</summary>
 		public void LoadRequest (NSUrlRequest request)
 		{
@@ -109,6 +112,7 @@ namespace MonoMac.WebKit
 			var path = url != null && url.IsFileUrl ? url.Path : null;
 			var dataSource = new WebDataSource (request);
 			var identifier = Identify (request, dataSource);
+			ProvisionalDataSource = dataSource;
 			frameDelegate.StartedProvisionalLoad (_webView, this);
 			if (path == null || !File.Exists (path)) {
 				var error = new NSError (new NSString ("NSURLErrorDomain"), -1100, "The requested URL was not found on this server: " + url);
@@ -118,6 +122,7 @@ namespace MonoMac.WebKit
 				return;
 			}
 			var html = File.ReadAllText (path);
+			ProvisionalDataSource = null;
 			frameDelegate.CommitedLoad (_webView, this);
 			var title = s_title.Match (html);
 			if (title.Success)

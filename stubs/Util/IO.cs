@@ -5,6 +5,7 @@ using System.Drawing;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Runtime.InteropServices;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
@@ -103,13 +104,17 @@ namespace Util.IO
 
 	public static class Bash
 	{
+		[DllImport ("libc")]
+		static extern int kill (int pid, int signal);
+
 		/// <summary>
-		/// Runs the script with /bin/bash; returns its exit code with its standard output, or -1 when
-		/// cancelled. The stand-in tools beside the program (Tools/) come last on its PATH.
+		/// Runs the script with /bin/bash in a process group of its own; returns its exit code with its
+		/// standard output, or -1 with no output when cancelled, which kills the whole group. The stand-in
+		/// tools beside the program (Tools/) come last on its PATH.
 		/// </summary>
 		public static int ExecuteScriptAndReadOutput (string script, out string output, CancellationToken token)
 		{
-			var info = new ProcessStartInfo ("/bin/bash") {
+			var info = new ProcessStartInfo ("setsid", "/bin/bash") {
 				UseShellExecute = false,
 				RedirectStandardInput = true,
 				RedirectStandardOutput = true,
@@ -121,15 +126,10 @@ namespace Util.IO
 				process.StandardInput.Close ();
 				var stdout = process.StandardOutput.ReadToEndAsync ();
 				process.StandardError.ReadToEndAsync ();
-				using (token.Register (() => {
-					try {
-						process.Kill ();
-					} catch (InvalidOperationException) {
-					}
-				})) {
+				using (token.Register (() => kill (-process.Id, 9))) {
 					process.WaitForExit ();
 				}
-				output = stdout.Result;
+				output = token.IsCancellationRequested ? "" : stdout.Result;
 				return token.IsCancellationRequested ? -1 : process.ExitCode;
 			}
 		}
