@@ -110,7 +110,7 @@ namespace MacCleaner2
 
             _authenticationManagerField = helper.GetAuthenticationManager();
             _antitheftManagerField = helper.GetAntitheftManager();
-            _antitheftManagerField.StatusChanged += (sender, e) => AntiTheftStatusChanged?.Invoke(this, e);
+            _antitheftManagerField.StatusChanged += (sender, e) => e.Raise(this, ref AntiTheftStatusChanged);
             _authenticationManagerField.LogOnStateChanged += HandleLogOnStateChanged;
             foreach (RemoteMessages message in Enum.GetValues(typeof(RemoteMessages)))
                 NSDistributedNotificationCenter.DefaultCenter.AddObserver(new NSString(message.ToString()), n => HandleRemoteMessage(message, n.Object as NSString));
@@ -207,7 +207,7 @@ namespace MacCleaner2
             MainThreadContext.Post(_ =>
             {
                 callback(ActivationResult.ActivationCodeIsNotValid);
-                LicenseStatusChanged?.Invoke(this, new LicenseStatusChangedEventArgs(LicenseStatus));
+                new LicenseStatusChangedEventArgs(LicenseStatus).Raise(this, ref LicenseStatusChanged);
             }, null);
         }
 
@@ -258,7 +258,7 @@ namespace MacCleaner2
                 return;
             }
             SimulationState = state;
-            SimulationStateChanged?.Invoke(this, new SimulationStateChangedEventArgs(state));
+            new SimulationStateChangedEventArgs(state).Raise(this, ref SimulationStateChanged);
         }
 
         #endregion
@@ -266,7 +266,7 @@ namespace MacCleaner2
         #region Account
 
         public event EventHandler<AuthenticationFailedEventArgs> SignUpFailed;
-        public event EventHandler LogOnFailed;
+        public event EventHandler<EventArgs> LogOnFailed;
         public event EventHandler<LogOnStateEventArgs> LogOnStateChanged;
 
         public string AccountEmail { get { return AuthenticationManager.CurrentEmail; } }
@@ -290,7 +290,7 @@ namespace MacCleaner2
             }
             catch (AuthenticationFailedException ex)
             {
-                SignUpFailed?.Invoke(this, new AuthenticationFailedEventArgs(ex.FailureReason));
+                new AuthenticationFailedEventArgs(ex.FailureReason).Raise(this, ref SignUpFailed);
             }
         }
 
@@ -303,7 +303,7 @@ namespace MacCleaner2
             catch (AuthenticationFailedException ex)
             {
                 Log.Info("Log-on failed: {0}", ex.FailureReason);
-                LogOnFailed?.Invoke(this, EventArgs.Empty);
+                EventArgs.Empty.Raise(this, ref LogOnFailed);
             }
         }
 
@@ -329,7 +329,7 @@ namespace MacCleaner2
         void HandleLogOnStateChanged(object sender, LogOnStateEventArgs e)
         {
             UserDefaultsPreferences.SaveKey(LogOnKey, e.IsLoggedOn ? "true" : "false");
-            LogOnStateChanged?.Invoke(this, e);
+            e.Raise(this, ref LogOnStateChanged);
         }
 
         /// <summary>Find &amp; Fix of the account edition asks for an account before it fixes.</summary>
@@ -373,12 +373,12 @@ namespace MacCleaner2
             if (connected == _isInternetConnected)
                 return;
             _isInternetConnected = connected;
-            Observers_InternetConnection_Toggled?.Invoke(this, new InternetConnectionStateChangedEventArgs(connected));
+            new InternetConnectionStateChangedEventArgs(connected).Raise(this, ref Observers_InternetConnection_Toggled);
         }
 
         internal void RaiseWebFrameLoadError(EventArgs_WebFrame_LoadError e)
         {
-            Observers_WebFrame_LoadError?.Invoke(this, e);
+            e.Raise(this, ref Observers_WebFrame_LoadError);
         }
 
         public Task<PreferredBrowserInfo> GetPreferredBrowserAsync()

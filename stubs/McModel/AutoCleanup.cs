@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Threading;
 using System.Threading.Tasks;
 using Util.Configuration;
@@ -48,11 +47,7 @@ namespace McModel.LiteModel
 				token.ThrowIfCancellationRequested ();
 				Visit (bundle);
 				var app = AppCatalog.Describe (bundle);
-				try {
-					AppCatalog.CheckFeed (app);
-				} catch (Exception ex) when (ex is IOException || ex is WebException || ex is System.Xml.XmlException || ex is UriFormatException) {
-					Log.Warn ("The update feed of " + bundle + " can't be read.", ex);
-				}
+				AppCatalog.CheckFeed (app);
 				if (app.IsOutOfDate)
 					DefaultNodeManager.Add (app);
 				_progress.Report (++done / total);

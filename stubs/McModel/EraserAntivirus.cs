@@ -191,12 +191,6 @@ namespace McModel.LiteModel
 			return Task.FromResult (0);
 		}
 
-		protected override Task CleanCoreAsync (CancellationToken token)
-		{
-			FileTree.DeleteAll (DefaultNodeManager, DefaultNodeManager.CheckedLeaves ());
-			return Task.FromResult (0);
-		}
-
 		protected internal override void UpdateTotals ()
 		{
 			var scanned = AntivirusInfo.ScannedFiles;

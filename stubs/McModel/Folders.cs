@@ -64,7 +64,7 @@ namespace McModel.LiteModel
 		/// <summary>Deletes the checked files; a group left with one file is no longer a duplicate.</summary>
 		protected override Task CleanCoreAsync (CancellationToken token)
 		{
-			FileTree.DeleteAll (DefaultNodeManager, DefaultNodeManager.CheckedLeaves ());
+			base.CleanCoreAsync (token);
 			foreach (var group in DefaultNodeManager.Roots.Where (g => g.Children.Count < 2).ToList ())
 				DefaultNodeManager.Remove (group);
 			return Task.FromResult (0);
@@ -103,12 +103,6 @@ namespace McModel.LiteModel
 				node.Info.LastOpenedDate = lastOpened;
 				DefaultNodeManager.Add (node);
 			}
-			return Task.FromResult (0);
-		}
-
-		protected override Task CleanCoreAsync (CancellationToken token)
-		{
-			FileTree.DeleteAll (DefaultNodeManager, DefaultNodeManager.CheckedLeaves ());
 			return Task.FromResult (0);
 		}
 

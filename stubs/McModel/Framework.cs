@@ -146,8 +146,15 @@ namespace McModel.LiteModel
 		/// <summary>The tool's scan: fills the node manager; checks the token between items.</summary>
 		protected abstract Task ScanCoreAsync (CancellationToken token);
 
-		/// <summary>The tool's clean: processes the checked nodes.</summary>
-		protected abstract Task CleanCoreAsync (CancellationToken token);
+		/// <summary>
+		/// The tool's clean: processes the checked nodes. Unless the tool says otherwise, it deletes the
+		/// checked items for good; one that can't be deleted stays and is logged.
+		/// </summary>
+		protected virtual Task CleanCoreAsync (CancellationToken token)
+		{
+			FileTree.DeleteAll (DefaultNodeManager, DefaultNodeManager.CheckedLeaves ());
+			return Task.FromResult (0);
+		}
 
 		/// <summary>Called after each operation and check change, to recompute the tool's totals.</summary>
 		protected internal virtual void UpdateTotals ()

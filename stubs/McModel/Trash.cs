@@ -42,13 +42,6 @@ namespace McModel.LiteModel
 			return Task.FromResult (0);
 		}
 
-		/// <summary>Deletes the checked items for good; one that can't be deleted stays and is logged.</summary>
-		protected override Task CleanCoreAsync (CancellationToken token)
-		{
-			FileTree.DeleteAll (DefaultNodeManager, DefaultNodeManager.CheckedLeaves ());
-			return Task.FromResult (0);
-		}
-
 		protected internal override void UpdateTotals ()
 		{
 			TrashInfo.Count (DefaultNodeManager.Leaves (), SeriousSize);

@@ -55,14 +55,20 @@ namespace McModel.LiteModel
 
 		/// <summary>
 		/// Reads the app's feed: when its newest version is above the installed one, the app is out of
-		/// date. An app without a feed is up to date; a feed that can't be read throws.
+		/// date. An app without a feed, or whose feed can't be read (logged), is up to date.
 		/// </summary>
 		public static void CheckFeed (AppUpdateInfo app)
 		{
 			app.IsOutOfDate = false;
 			if (string.IsNullOrEmpty (app.FeedUrl))
 				return;
-			var feed = XDocument.Parse (System.Text.Encoding.UTF8.GetString (Fetch (app.FeedUrl)));
+			XDocument feed;
+			try {
+				feed = XDocument.Parse (System.Text.Encoding.UTF8.GetString (Fetch (app.FeedUrl)));
+			} catch (Exception ex) when (ex is IOException || ex is WebException || ex is System.Xml.XmlException || ex is UriFormatException) {
+				Log.Warn ("The update feed of " + app.Info.FullPath + " can't be read.", ex);
+				return;
+			}
 			var newest = feed.Descendants ("enclosure")
 				.Select (e => new {
 					Version = (string)e.Attribute (s_sparkle + "shortVersionString") ?? (string)e.Attribute (s_sparkle + "version"),
@@ -163,11 +169,7 @@ namespace McModel.LiteModel
 			foreach (var bundle in AppCatalog.Bundles ()) {
 				token.ThrowIfCancellationRequested ();
 				var app = AppCatalog.Describe (bundle);
-				try {
-					AppCatalog.CheckFeed (app);
-				} catch (Exception ex) when (ex is IOException || ex is WebException || ex is System.Xml.XmlException || ex is UriFormatException) {
-					Log.Warn ("The update feed of " + bundle + " can't be read.", ex);
-				}
+				AppCatalog.CheckFeed (app);
 				if (!app.IsOutOfDate)
 					app.Info.CheckState = CheckState.Unchecked;
 				DefaultNodeManager.Add (app);

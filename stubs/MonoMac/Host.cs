@@ -1,5 +1,5 @@
 // The headless host of the MonoMac stand-in: what a person or the system does comes from standard input,
-// one action a line, run on the main loop in order (shared/DESIGN.md, README "Driving the program").
+// one action a line, run on the main loop in order (README "Driving the program").
 using System;
 using System.Drawing;
 using System.IO;

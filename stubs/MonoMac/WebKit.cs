@@ -1,6 +1,6 @@
 // Stand-in for MonoMac.WebKit: a web view that draws nothing. Loading a file URL reads the page, calls the
 // frame-load delegate in WebKit's order and runs the page's <script>s in one Jint engine; values cross
-// between JS and NSObjects as WebKit's script bridge maps them (shared/DESIGN.md "WebKit stand-in").
+// between JS and NSObjects as WebKit's script bridge maps them.
 using System;
 using System.Collections.Generic;
 using System.IO;
