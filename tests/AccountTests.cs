@@ -25,8 +25,21 @@ namespace MacCleaner2.Tests
             return Js("error");
         }
 
+        /// <summary>Signs up through the registration window and logs off; returns the password mailed to the account.</summary>
+        static string SignUpAndLogOff(string email)
+        {
+            OpenRegistration("signUp");
+            Js("w.signUp('" + email + "', false)");
+            WaitFor(() => Js("String(app.isLoggedOn())") == "true");
+            var mail = new System.Text.RegularExpressions.Regex("Account mail to " + email + ": password (\\w+)");
+            WaitFor(() => File.Exists(Util.IO.Log.FilePath) && mail.IsMatch(File.ReadAllText(Util.IO.Log.FilePath)));
+            Js("app.currentViewModel().logOut()");
+            WaitFor(() => Js("String(app.isLoggedOn())") == "false");
+            return mail.Match(File.ReadAllText(Util.IO.Log.FilePath)).Groups[1].Value;
+        }
+
         [Fact]
-        public void SignUpLogOffAndLogOnThroughTheRegistrationWindow()
+        public void SignUpThroughTheRegistrationWindowLogsTheNewAccountOn()
         {
             UseHome();
             OpenRegistration("signUp");
@@ -41,21 +54,30 @@ namespace MacCleaner2.Tests
             WaitFor(() => Js("String(app.isLoggedOn())") == "false");
             OpenRegistration("signUp");
             Assert.Equal(RegistrationWindowResources.EmailIsAlreadyUsed, ErrorOf("w.signUp('new@user.com', false)"));
-            Assert.Equal(RegistrationWindowResources.EnteredCombinationIsNotValid, ErrorOf("w.logIn('new@user.com', 'wrong')"));
-            Assert.Equal(RegistrationWindowResources.EnteredCombinationIsNotValid, ErrorOf("w.logIn('nobody@user.com', 'x')"));
-            Assert.Equal(RegistrationWindowResources.EmailNotFound, ErrorOf("w.send('nobody@user.com')"));
-            Assert.Equal(RegistrationWindowResources.CheckYourInbox,
-                Await("w.onPasswordRestoreMailSent.connect(function (text) { r = text; }); w.send('new@user.com')"));
+        }
 
-            // An account whose password is known, made through the sign-in stand-in.
-            var manager = MainApp.AuthenticationManager;
-            OnMain(() => manager.SignUpAsync("known@user.com", "secret")).Wait();
-            Js("app.currentViewModel().logOut()");
-            WaitFor(() => Js("String(app.isLoggedOn())") == "false");
+        [Fact]
+        public void LogOnThroughTheRegistrationWindowTakesOnlyTheMailedPassword()
+        {
+            UseHome();
+            var password = SignUpAndLogOff("known@user.com");
             OpenRegistration("logIn");
-            Js("w.logIn('known@user.com', 'secret')");
+            Assert.Equal(RegistrationWindowResources.EnteredCombinationIsNotValid, ErrorOf("w.logIn('known@user.com', 'wrong')"));
+            Assert.Equal(RegistrationWindowResources.EnteredCombinationIsNotValid, ErrorOf("w.logIn('nobody@user.com', 'x')"));
+            Js("w.logIn('known@user.com', '" + password + "')");
             WaitFor(() => Js("String(app.isLoggedOn())") == "true");
             Assert.Equal("known@user.com", Js("app.accountEmail()"));
+        }
+
+        [Fact]
+        public void APasswordResetMailGoesOnlyToAKnownAddress()
+        {
+            UseHome();
+            SignUpAndLogOff("forgetful@user.com");
+            OpenRegistration("logIn");
+            Assert.Equal(RegistrationWindowResources.EmailNotFound, ErrorOf("w.send('nobody@user.com')"));
+            Assert.Equal(RegistrationWindowResources.CheckYourInbox,
+                Await("w.onPasswordRestoreMailSent.connect(function (text) { r = text; }); w.send('forgetful@user.com')"));
         }
 
         [Fact]

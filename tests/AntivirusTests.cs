@@ -77,7 +77,7 @@ namespace MacCleaner2.Tests
             Assert.Contains("\"infectedFiles\":1", info);
             Assert.Contains("\"infectedFilesSize\":68", info);
 
-            Clean(Service);
+            Assert.True(Clean("antivirusMain"));
             Assert.False(File.Exists(virus));
             Assert.True(File.Exists(Path.Combine(home, "Downloads", "clean.txt")));
         }
@@ -94,7 +94,8 @@ namespace MacCleaner2.Tests
                     File.WriteAllText(Path.Combine(dir, f + ".txt"), "file " + d + "/" + f);
             }
             Tool(MenuItemId.Antivirus, ViewModelType.AntivirusMain);
-            Assert.True(OnMain(() => Service.InstallAsync()).Result);
+            if (Js("antivirusMain.getMainButtonLabel()") == "Download Antivirus")
+                Assert.Equal("true", Press());
 
             Js("antivirusMain.performMainButtonAction(function (ok) { window.scanned = ok; })");
             Assert.Equal("Stop Scan", Js("antivirusMain.getMainButtonLabel()"));

@@ -61,8 +61,7 @@ namespace MacCleaner2.Tests
             Write(Path.Combine(home, "Library", "Caches", "com.gone.app", "cache"), "x");
             Tool(MenuItemId.Uninstaller, ViewModelType.UninstallerMain);
 
-            var service = MainApp.UninstallerService;
-            Scan("uninstallerMain", service);
+            Scan("uninstallerMain");
             var info = Js("uninstallerMain.getUpdateInfo()");
             Assert.Contains("\"appCount\":2", info);
             Assert.Contains("\"totalLeftoverCount\":5", info);
@@ -73,7 +72,7 @@ namespace MacCleaner2.Tests
             var shown = long.Parse(Js("String(JSON.parse(uninstallerMain.getUpdateInfo()).totalCheckedSize)"));
             var before = Bytes(home);
 
-            Clean(service);
+            Assert.True(Clean("uninstallerMain"));
             Assert.False(Directory.Exists(foo));
             Assert.False(File.Exists(support) || File.Exists(prefs));
             Assert.True(File.Exists(cache));
@@ -98,8 +97,7 @@ namespace MacCleaner2.Tests
                 writer.Write("{\"name\": \"Fox Tool\"}");
             Tool(MenuItemId.ExtensionManager, ViewModelType.ExtensionManagerMain);
 
-            var service = MainApp.ExtensionCleanupService;
-            Scan("extensionManagerMain", service);
+            Scan("extensionManagerMain");
             Assert.Contains("\"totalCount\":4", Js("extensionManagerMain.getUpdateInfo()"));
             var categories = Items("extensionManagerMain", "common");
             Assert.Contains("\"name\":\"Chrome Extensions\"", categories);
@@ -111,7 +109,7 @@ namespace MacCleaner2.Tests
             Assert.Equal("done", Await("nm.toggleCheckStateAsync(subs.filter(function (i) { return i.name === 'Chrome Other'; })[0].id, 'common'," +
                 " function () { r = 'done'; }, function (e) { r = e; })"));
 
-            Clean(service);
+            Assert.True(Clean("extensionManagerMain"));
             Assert.False(File.Exists(xpi) || File.Exists(other));
             Assert.True(File.Exists(chrome));
             Assert.Contains("\"totalCount\":2", Js("extensionManagerMain.getUpdateInfo()"));
@@ -155,8 +153,7 @@ namespace MacCleaner2.Tests
             var broken = Bundle(apps, "Broken", "com.vendor.broken", "0.1", "file://" + Path.Combine(feeds, "missing.xml"));
             Tool(MenuItemId.Updater, ViewModelType.UpdaterMain);
 
-            var service = MainApp.ApplicationUpdaterService;
-            Scan("updaterMain", service);
+            Scan("updaterMain");
             var info = Js("updaterMain.getUpdateInfo()");
             Assert.Contains("\"totalOutOfDateAppCount\":1", info);
             Assert.Contains("\"totalUpToDateAppCount\":2", info);
@@ -164,7 +161,7 @@ namespace MacCleaner2.Tests
             Assert.Contains("\"availableVersion\":\"2.0\"", outOfDate);
             Assert.Contains("\"currentVersion\":\"1.0\"", outOfDate);
 
-            Clean(service);
+            Assert.True(Clean("updaterMain"));
             Assert.Contains("<string>2.0</string>", File.ReadAllText(Path.Combine(old, "Contents", "Info.plist")));
             Assert.Contains("<string>0.1</string>", File.ReadAllText(Path.Combine(broken, "Contents", "Info.plist")));
             Assert.Equal("[]", Items("updaterMain", "firstGrid"));

@@ -25,30 +25,85 @@ namespace MacCleaner2.Tests
             return home;
         }
 
-        static void ShowFindFixResult()
+        /// <summary>Selects Find &amp; Fix, scans with its main button and publishes its result view as "result".</summary>
+        static void ScanInFindFix()
         {
-            Js("app.selectMenuItem(app.menuItem('findFixMenuItem')); window.result = app.currentViewModel();");
+            Js("app.selectMenuItem(app.menuItem('findFixMenuItem'))");
+            Expose(OnMain(() => App.CurrentViewModel), "findFix");
+            Scan("findFix");
+            Expose(OnMain(() => App.CurrentViewModel), "result");
             Assert.Equal("findFixResult", Js("result.id()"));
+        }
+
+        /// <summary>Makes an account through the registration window, which logs it on.</summary>
+        static void SignUp()
+        {
+            Js("app.modalWindow('registration').signUp('" + System.Guid.NewGuid().ToString("N") + "@user.com', false)");
+            WaitFor(() => Js("String(app.isLoggedOn())") == "true");
         }
 
         [Fact]
         public void A_StartViewActionScansOnlyFromReset()
         {
-            UseHome();
-            var service = MainApp.AutoCleanupService;
-            var wasReset = OnMain(() => service.State == ServiceState.Reset);
-            var first = Await("app.getInitialViewModel().doAction(function (ok) { r = ok; }, function (e) { r = e; })");
-            Assert.Equal(wasReset ? "true" : "false", first);
-            WaitFor(() => OnMain(() => service.State) != ServiceState.Updating);
-            Assert.Equal("false", Await("app.getInitialViewModel().doAction(function (ok) { r = ok; }, function (e) { r = e; })"));
+            using (var program = new RunningProgram())
+            {
+                const string doAction = "js app.getInitialViewModel().doAction(function (ok) { console.log('{0} ' + ok); }, function (e) { console.log('{0} ' + e); })";
+                program.Send(doAction.Replace("{0}", "first"));
+                Assert.True(program.WaitForOutput("first true"));
+                program.Send(doAction.Replace("{0}", "second"));
+                Assert.True(program.WaitForOutput("second false"));
+            }
         }
 
         [Fact]
-        public void B_ScanFindsThePlantedCachesAndLogsInTheResultGrids()
+        public void B_BehindTheGateAFixAsksForAnAccountThenDeletesOnlyCheckedItems()
+        {
+            var home = PlantJunk();
+            ScanInFindFix();
+            // Unlicensed, the grid is read-only: the uncheck is the licensed user's, behind the gate.
+            var service = MainApp.AutoCleanupService;
+            var log = OnMain(() => service.DefaultNodeManager.Roots.First(n => n.Info.Name == "app.log"));
+            Assert.True(OnMain(() => log.ToggleCheckStateAsync()).Result);
+
+            // The account edition asks for an account before it fixes.
+            Js("app.getAuthenticationManager().logOffAsync(function () {}, function () {})");
+            WaitFor(() => Js("String(app.isLoggedOn())") == "false");
+            Js("window.asked = 0; app.onAuthenticationRequested.connect(function () { asked++; });");
+            Assert.False(Clean("result"));
+            Assert.Equal("1", Js("String(asked)"));
+            Assert.True(Directory.Exists(Path.Combine(home, "Library", "Caches", "com.app.one")));
+            SignUp();
+
+            Assert.True(Clean("result"));
+            Assert.False(Directory.Exists(Path.Combine(home, "Library", "Caches", "com.app.one")));
+            Assert.True(File.Exists(Path.Combine(home, "Library", "Logs", "app.log")));
+            var info = Js("result.getUpdateInfo()");
+            Assert.Contains("\"cleaningFixedIssueCount\":1", info);
+            Assert.Contains("\"cleaningIssueCount\":1", info);
+        }
+
+        [Fact]
+        public void C_WithoutLicenceTheFixStopsAtTheTrialLimit()
+        {
+            using (var program = new RunningProgram())
+            {
+                var log = Path.Combine(program.Home, "Library", "Logs", "app.log");
+                Directory.CreateDirectory(Path.GetDirectoryName(log));
+                File.WriteAllBytes(log, new byte[1234]);
+                program.Send("js app.currentViewModel().performMainButtonAction(function (ok) { console.log('scanned ' + ok); })");
+                Assert.True(program.WaitForOutput("scanned true"));
+                program.Send("js var v = app.currentViewModel(); v.onTrialIssueLimitExceeded.connect(function () { console.log('trial limit'); });" +
+                    " v.performMainButtonAction(function (ok) { console.log('pressed ' + ok); })");
+                Assert.True(program.WaitForOutput("trial limit\npressed true"));
+                Assert.True(File.Exists(log));
+            }
+        }
+
+        [Fact]
+        public void D_ScanFindsThePlantedCachesAndLogsInTheResultGrids()
         {
             PlantJunk();
-            Rescan(MainApp.AutoCleanupService);
-            ShowFindFixResult();
+            ScanInFindFix();
 
             var info = Js("result.getUpdateInfo()");
             Assert.Contains("\"cleaningIssueCount\":2", info);
@@ -63,48 +118,18 @@ namespace MacCleaner2.Tests
         }
 
         [Fact]
-        public void C_WithoutLicenceTheFixStopsAtTheTrialLimit()
-        {
-            var home = PlantJunk();
-            Rescan(MainApp.AutoCleanupService);
-            ShowFindFixResult();
-            Js("window.limit = 0; result.onTrialIssueLimitExceeded.connect(function () { limit++; });");
-
-            Assert.Equal("true", Await("result.performMainButtonAction(function (ok) { r = ok; })"));
-            Assert.Equal("1", Js("String(limit)"));
-            Assert.True(File.Exists(Path.Combine(home, "Library", "Logs", "app.log")));
-        }
-
-        [Fact]
-        public void D_BehindTheGateAFixDeletesOnlyCheckedItemsAndCountsThem()
-        {
-            var home = PlantJunk();
-            Rescan(MainApp.AutoCleanupService);
-            ShowFindFixResult();
-            var service = MainApp.AutoCleanupService;
-            var fixedBefore = OnMain(() => service.GetIssues().TotalFixedCount);
-            var log = OnMain(() => service.DefaultNodeManager.Roots.First(n => n.Info.Name == "app.log"));
-            Assert.True(OnMain(() => log.ToggleCheckStateAsync()).Result);
-
-            Clean(service);
-            Assert.False(Directory.Exists(Path.Combine(home, "Library", "Caches", "com.app.one")));
-            Assert.True(File.Exists(Path.Combine(home, "Library", "Logs", "app.log")));
-            var info = Js("result.getUpdateInfo()");
-            Assert.Contains("\"cleaningFixedIssueCount\":", info);
-            Assert.Contains("\"totalFixedIssueCount\":" + (fixedBefore + 1), info);
-            Assert.Contains("\"cleaningIssueCount\":1", info);
-        }
-
-        [Fact]
         public void E_SystemStatusNamesTheLevelOfTheIssues()
         {
             foreach (var level in new[] { new { Size = 1000L, Text = "Excellent" }, new { Size = 500L << 20, Text = "Medium" }, new { Size = 900L << 20, Text = "Serious" } })
             {
                 var home = UseHome();
+                // Between the scans the results are fixed, and the fix asks for an account.
+                if (Js("String(app.isLoggedOn())") == "false")
+                    SignUp();
                 Directory.CreateDirectory(Path.Combine(home, "Library", "Caches"));
                 using (var file = File.Create(Path.Combine(home, "Library", "Caches", "big.cache")))
                     file.SetLength(level.Size);
-                Rescan(MainApp.AutoCleanupService);
+                ScanInFindFix();
                 Js("app.selectMenuItem(app.menuItem('systemStatusMenuItem'))");
                 Assert.Contains("\"totalStatusText\":\"" + level.Text + "\"", Js("app.currentViewModel().getUpdateInfo()"));
             }

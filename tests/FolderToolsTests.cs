@@ -32,6 +32,12 @@ namespace MacCleaner2.Tests
             return Await(vm + ".getNodeManager('common').getItemsAsync('common', function (json) { r = json; }, function (e) { r = e; })");
         }
 
+        static string DaysAgo(string name)
+        {
+            return Await("largeAndOldMain.getNodeManager('common').getItemsAsync('common', function (json) {" +
+                " r = JSON.parse(json).filter(function (i) { return i.name === '" + name + "'; })[0].daysAgo; }, function (e) { r = e; })");
+        }
+
         [Fact]
         public void DuplicatesAcrossFoldersKeepOneOriginalAndCleanTheCopies()
         {
@@ -44,8 +50,7 @@ namespace MacCleaner2.Tests
             Choose("duplicateFinderMain", one, two);
             WaitFor(() => Js("folders").Replace("\\/", "/").Contains(two));
 
-            var service = MainApp.DuplicateFinderService;
-            Rescan(service);
+            Scan("duplicateFinderMain");
             var info = Js("duplicateFinderMain.getUpdateInfo()");
             Assert.Contains("\"duplicateCount\":1", info);
             Assert.Contains("\"duplicateSize\":11", info);
@@ -65,7 +70,7 @@ namespace MacCleaner2.Tests
             Assert.Contains("\"checkState\":\"indeterminate\"", Items("duplicateFinderMain"));
             Assert.Equal("true", Await("nm.areAllItemsCheckedAsync('common', function (all) { r = all; }, function (e) { r = e; })"));
 
-            Clean(service);
+            Assert.True(Clean("duplicateFinderMain"));
             Assert.True(File.Exists(Path.Combine(one, "a.txt")));
             Assert.False(File.Exists(Path.Combine(two, "b.txt")));
             Assert.True(File.Exists(Path.Combine(two, "c.txt")));
@@ -77,18 +82,18 @@ namespace MacCleaner2.Tests
         {
             var home = UseHome();
             var dir = Folder(home, "stuff", "recent.txt", "new", "old.txt", "forgotten");
-            File.SetLastAccessTime(Path.Combine(dir, "old.txt"), DateTime.Now.AddYears(-2));
+            var twoYearsAgo = DateTime.Now.AddYears(-2);
+            File.SetLastAccessTime(Path.Combine(dir, "old.txt"), twoYearsAgo);
             using (var big = File.Create(Path.Combine(dir, "big.iso")))
                 big.SetLength(LargeFileCleanerService.LargeSize);
             Tool(MenuItemId.LargeAndOld, ViewModelType.LargeAndOldMain);
             Choose("largeAndOldMain", dir);
 
-            Rescan(MainApp.LargeFileCleanerService);
+            Scan("largeAndOldMain");
             Assert.Contains("\"fileCount\":2", Js("largeAndOldMain.getUpdateInfo()"));
             var items = Items("largeAndOldMain");
             Assert.Contains("\"name\":\"big.iso\"", items);
-            Assert.Contains("\"name\":\"old.txt\"", items);
-            Assert.Contains("\"daysAgo\":73", items);
+            Assert.Equal((DateTime.Now - twoYearsAgo).Days.ToString(), DaysAgo("old.txt"));
             Assert.DoesNotContain("recent.txt", items);
         }
 
@@ -102,10 +107,13 @@ namespace MacCleaner2.Tests
             NSOpenPanel.NextChoice = new[] { Path.Combine(home, "missing") };
             Js("largeAndOldMain.addPath()");
 
+            NSOpenPanel.NextChoice = new[] { dir };
+            Js("largeAndOldMain.addPath()");
+
             var paths = Await("largeAndOldMain.getPaths(function (json) { r = json; })").Replace("\\/", "/");
             Assert.Contains(dir, paths);
             Assert.DoesNotContain("missing", paths);
-            Assert.False(OnMain(() => MainApp.LargeFileCleanerService.AddPathsAsync(new[] { dir })).Result);
+            Assert.Equal("1", Await("largeAndOldMain.getPaths(function (json) { r = JSON.parse(json).length; })"));
         }
 
         [Fact]
@@ -114,13 +122,12 @@ namespace MacCleaner2.Tests
             var dir = Folder(UseHome(), "empty");
             Tool(MenuItemId.LargeAndOld, ViewModelType.LargeAndOldMain);
             Choose("largeAndOldMain", dir);
-            var service = MainApp.LargeFileCleanerService;
-            Rescan(service);
+            Scan("largeAndOldMain");
             Assert.Equal(Resources.SystemStatusResources.Rescan + " true", Js("largeAndOldMain.getMainButtonLabel() + ' ' + largeAndOldMain.isMainButtonEnabled()"));
 
             File.WriteAllText(Path.Combine(dir, "old.txt"), "forgotten");
             File.SetLastAccessTime(Path.Combine(dir, "old.txt"), DateTime.Now.AddYears(-2));
-            Scan("largeAndOldMain", service);
+            Scan("largeAndOldMain");
             Assert.Contains("\"name\":\"old.txt\"", Items("largeAndOldMain"));
         }
 
@@ -135,13 +142,11 @@ namespace MacCleaner2.Tests
             Choose("duplicateFinderMain", dir);
             Choose("largeAndOldMain", dir);
 
-            Rescan(MainApp.DuplicateFinderService);
+            Scan("duplicateFinderMain");
             Assert.Contains("\"duplicateCount\":1", Js("duplicateFinderMain.getUpdateInfo()"));
-            Rescan(MainApp.LargeFileCleanerService);
-            var items = Items("largeAndOldMain");
-            Assert.Contains("\"name\":\"a.txt\"", items);
-            Assert.Contains("\"name\":\"b.txt\"", items);
-            Assert.Contains("\"daysAgo\":800", items);
+            Scan("largeAndOldMain");
+            Assert.Equal("800", DaysAgo("a.txt"));
+            Assert.Equal("800", DaysAgo("b.txt"));
         }
 
         [Fact]
@@ -150,8 +155,7 @@ namespace MacCleaner2.Tests
             var dir = Folder(UseHome(), "copies", "a.txt", "twelve bytes", "b.txt", "twelve bytes", "c.txt", "twelve bytes");
             Tool(MenuItemId.DuplicateFinder, ViewModelType.DuplicateFinderMain);
             Choose("duplicateFinderMain", dir);
-            var service = MainApp.DuplicateFinderService;
-            Rescan(service);
+            Scan("duplicateFinderMain");
             Assert.Contains("\"size\":36", Items("duplicateFinderMain"));
             Assert.Equal("done", Await(@"var nm = duplicateFinderMain.getNodeManager('common');
                 nm.getItemsAsync('common', function (json) {
@@ -160,7 +164,7 @@ namespace MacCleaner2.Tests
                     }, function (e) { r = e; });
                 }, function (e) { r = e; });"));
 
-            Clean(service);
+            Assert.True(Clean("duplicateFinderMain"));
             Assert.False(File.Exists(Path.Combine(dir, "b.txt")));
             Assert.True(File.Exists(Path.Combine(dir, "c.txt")));
             Assert.Contains("\"size\":24", Items("duplicateFinderMain"));

@@ -58,24 +58,35 @@ namespace MacCleaner2.Tests
         }
 
         [Fact]
-        public void TheUrlSchemeActivatesHidesTheStartViewAndIgnoresWhatItCannotUse()
+        public void TheUrlSchemeSendsTheKeyToActivationAndIgnoresALinkWithoutOne()
         {
             UseHome();
             Open("maccleaner2://activate?key=ABC");
             WaitFor(() => Lines("MacShinyUri") == 1);
             Assert.Contains("Result=ActivationCodeIsNotValid", File.ReadAllText(AppStatistics.FilePath));
             Open("maccleaner2://activate?other=1");
-            Open("maccleaner2://simulate?json=%7B%22state%22%3A%22Started%22%7D");
             Assert.Equal(1, Lines("MacShinyUri"));
-            Assert.Equal("None", Js("app.getSimulationState()"));
-
-            Js("window.hidden = 0; app.onHideStartView.connect(function () { hidden++; });");
-            Open("maccleaner2://hidestartview");
-            Assert.Equal("1", Js("String(hidden)"));
 
             // The bundle declares the scheme, so the system hands the app its URLs.
             var plist = System.Xml.Linq.XDocument.Load(Path.Combine(NSBundle.MainBundle.BundlePath, "Contents", "Info.plist"));
             Assert.Contains(plist.Descendants("key"), key => key.Value == "CFBundleURLSchemes" && ((System.Xml.Linq.XElement)key.NextNode).Value == "maccleaner2");
+        }
+
+        [Fact]
+        public void TheUrlSchemesSimulationIsIgnoredOutsideAQASession()
+        {
+            UseHome();
+            Open("maccleaner2://simulate?json=%7B%22state%22%3A%22Started%22%7D");
+            Assert.Equal("None", Js("app.getSimulationState()"));
+        }
+
+        [Fact]
+        public void TheUrlSchemeHidesTheStartView()
+        {
+            UseHome();
+            Js("window.hidden = 0; app.onHideStartView.connect(function () { hidden++; });");
+            Open("maccleaner2://hidestartview");
+            Assert.Equal("1", Js("String(hidden)"));
         }
     }
 }

@@ -2,9 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.IO;
+using System.Reflection;
 using System.Threading;
+using System.Threading.Tasks;
 using MacCleaner2;
 using MacCleaner2.Jsvm;
+using MacCleaner2.Jsvm.ViewModelSwitchers;
 using MonoMac.AppKit;
 using MonoMac.Foundation;
 using MonoMac.WebKit;
@@ -145,6 +148,8 @@ namespace MacCleaner2.Tests
         /// <summary>Publishes a native object in the page as window[name].</summary>
         public static void Expose(NSObject obj, string name)
         {
+            if (obj is MCJsViewModel)
+                s_views[name] = (MCJsViewModel)obj;
             var view = PageView();
             OnMain(() => view.WindowScriptObject.SetValueForKey(obj, new NSString(name)));
         }
@@ -158,25 +163,37 @@ namespace MacCleaner2.Tests
             return Js("String(window.r)");
         }
 
-        /// <summary>Presses the view model's main button to scan, and waits for the service to complete.</summary>
-        public static void Scan(string vm, PluginService service)
+        /// <summary>The view models the tests published in the page, by their names there.</summary>
+        static readonly Dictionary<string, MCJsViewModel> s_views = new Dictionary<string, MCJsViewModel>();
+
+        /// <summary>
+        /// Presses the view model's main button to scan, and waits for the service to complete. Unlicensed,
+        /// the button scans from the start, after an empty scan or after a clean; results an earlier test
+        /// left are first cleaned behind the gate, as the licensed button does.
+        /// </summary>
+        public static void Scan(string vm)
         {
+            var view = s_views[vm];
+            var switcher = (NodeBasedViewModelSwitcher)view.Switcher;
+            if (OnMain(() => switcher.ShouldDisplayTrialLimitationWindow(view)))
+                Assert.True(Clean(vm));
             Assert.Equal("true", Await(vm + ".performMainButtonAction(function (ok) { r = ok; })"));
-            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
+            WaitFor(() => OnMain(() => switcher.Service.State) == ServiceState.Completed);
         }
 
-        /// <summary>Scans with the service's own rescan, whatever state an earlier test left it in.</summary>
-        public static void Rescan(PluginService service)
+        /// <summary>
+        /// The clean the licensed main button reaches after the trial check: the switcher's own CleanAsync,
+        /// with its rules. False when it does not clean; else waits for the service to complete.
+        /// </summary>
+        public static bool Clean(string vm)
         {
-            Assert.True(OnMain(() => service.RescanAsync()).Result);
-            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
-        }
-
-        /// <summary>Cleans the checked items, as the licensed button does, and waits for the service to complete.</summary>
-        public static void Clean(PluginService service)
-        {
-            Assert.True(OnMain(() => service.CleanAsync()).Result);
-            WaitFor(() => OnMain(() => service.State) == ServiceState.Completed);
+            var view = s_views[vm];
+            var switcher = (NodeBasedViewModelSwitcher)view.Switcher;
+            var clean = typeof(NodeBasedViewModelSwitcher).GetMethod("CleanAsync", BindingFlags.Instance | BindingFlags.NonPublic);
+            if (!OnMain(() => (Task<bool>)clean.Invoke(switcher, new object[] { view })).Result)
+                return false;
+            WaitFor(() => OnMain(() => switcher.Service.State) == ServiceState.Completed);
+            return true;
         }
 
         public static void WaitFor(Func<bool> condition, int timeoutMs = 20000)

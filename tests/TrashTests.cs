@@ -23,7 +23,7 @@ namespace MacCleaner2.Tests
             File.WriteAllBytes(Path.Combine(trash, "folder", "inner.bin"), new byte[700]);
             CreateSwitcher();
 
-            Assert.Equal("true", Await("trashMain.performMainButtonAction(function (ok) { r = ok; })"));
+            Scan("trashMain");
             var info = Js("trashMain.getUpdateInfo()");
             Assert.Contains("\"totalCount\":2", info);
             Assert.Contains("\"totalSize\":1000", info);
@@ -44,8 +44,7 @@ namespace MacCleaner2.Tests
             Assert.Contains("\"checkedSize\":300", afterUncheck);
 
             // The clean itself lies behind the trial limit: it starts where the licensed button leads.
-            var service = MainApp.TrashCleanupService;
-            Assert.True(OnMain(() => service.CleanAsync()).Result);
+            Assert.True(Clean("trashMain"));
             WaitFor(() => Js("trashMain.getUpdateInfo()").Contains("\"totalCount\":1"));
             Assert.False(File.Exists(Path.Combine(trash, "old.txt")));
             Assert.True(File.Exists(Path.Combine(trash, "folder", "inner.bin")));
@@ -57,7 +56,7 @@ namespace MacCleaner2.Tests
             UseHome();
             CreateSwitcher();
 
-            Assert.Equal("true", Await("trashMain.performMainButtonAction(function (ok) { r = ok; })"));
+            Scan("trashMain");
             var info = Js("trashMain.getUpdateInfo()");
             Assert.Contains("\"totalCount\":0", info);
             Assert.Contains("\"trashCount\":0", info);
