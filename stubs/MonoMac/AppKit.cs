@@ -64,13 +64,7 @@ namespace MonoMac.AppKit
 
 		public NSWindow MainWindow { get; internal set; }
 
-		public NSWindow KeyWindow { get { return MainWindow; } }
-
-		public NSWindow [] Windows { get { return _windows.ToArray (); } }
-
 		public bool Active { get; private set; }
-
-		public bool IsHidden { get; private set; }
 
 		public bool IsRunning { get; private set; }
 
@@ -80,28 +74,11 @@ namespace MonoMac.AppKit
 				_windows.Add (window);
 		}
 
-		internal void WindowClosed (NSWindow window)
-		{
-			_windows.Remove (window);
-			if (MainWindow == window)
-				MainWindow = null;
-			if (!_windows.Any (w => w.IsVisible) && Delegate != null && Delegate.ApplicationShouldTerminateAfterLastWindowClosed (this))
-				Terminate (this);
-		}
-
 		[Export ("hide:")]
 		public virtual void Hide (NSObject sender)
 		{
-			IsHidden = true;
 			Console.WriteLine ("[app] hidden");
 			SetActive (false);
-		}
-
-		[Export ("unhide:")]
-		public virtual void Unhide (NSObject sender)
-		{
-			IsHidden = false;
-			SetActive (true);
 		}
 
 		[Export ("miniaturizeAll:")]
@@ -276,12 +253,6 @@ namespace MonoMac.AppKit
 					value.WindowController = this;
 			}
 		}
-
-		public void ShowWindow (NSObject sender)
-		{
-			if (Window != null)
-				Window.MakeKeyAndOrderFront (sender);
-		}
 	}
 
 	[Flags]
@@ -353,8 +324,6 @@ namespace MonoMac.AppKit
 
 		public RectangleF Frame { get { return _frame; } }
 
-		public bool IsVisible { get; private set; }
-
 		public bool IsMiniaturized { get; private set; }
 
 		public bool IsZoomed { get; private set; }
@@ -409,19 +378,6 @@ namespace MonoMac.AppKit
 			Miniaturize (sender);
 		}
 
-		[Export ("performClose:")]
-		public void PerformClose (NSObject sender)
-		{
-			Close ();
-		}
-
-		public void Close ()
-		{
-			IsVisible = false;
-			if (NSApplication.SharedApplication != null)
-				NSApplication.SharedApplication.WindowClosed (this);
-		}
-
 		public virtual bool CanBecomeKeyWindow { get { return true; } }
 
 		public virtual bool CanBecomeMainWindow { get { return true; } }
@@ -454,7 +410,6 @@ namespace MonoMac.AppKit
 		[Export ("makeKeyAndOrderFront:")]
 		public void MakeKeyAndOrderFront (NSObject sender)
 		{
-			IsVisible = true;
 			IsMiniaturized = false;
 			var app = NSApplication.SharedApplication;
 			if (app != null) {
@@ -522,12 +477,6 @@ namespace MonoMac.AppKit
 	public class NSControl : NSView
 	{
 		public event EventHandler Activated;
-
-		public void PerformClick (NSObject sender)
-		{
-			if (Activated != null)
-				Activated (this, EventArgs.Empty);
-		}
 	}
 
 	public class NSButton : NSControl

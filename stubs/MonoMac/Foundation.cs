@@ -93,12 +93,6 @@ namespace MonoMac.Foundation
 		{
 		}
 
-		/// <summary>Sends the selector to the [Export]ed method of this object (performSelector:withObject:).</summary>
-		public void PerformSelector (Selector sel, NSObject obj, double delay)
-		{
-			NSRunLoop.Main.Post (TimeSpan.FromSeconds (delay), () => SelectorDispatch.Send (this, sel.Name, obj));
-		}
-
 		public override string ToString ()
 		{
 			return "<" + Class.Name + ": 0x" + Handle.ToInt64 ().ToString ("x") + ">";
@@ -496,8 +490,6 @@ namespace MonoMac.Foundation
 			NSRunLoop.Main.Post (when, tick);
 			return timer;
 		}
-
-		public bool IsValid { get { return _valid; } }
 
 		public void Invalidate ()
 		{

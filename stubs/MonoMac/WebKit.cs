@@ -376,22 +376,12 @@ namespace MonoMac.WebKit
 			});
 		}
 
-		public NSObject EvaluateWebScript (string script)
-		{
-			return OnMainLoop (() => _frame.ToNS (_frame.Engine.Evaluate (script)));
-		}
-
 		public void SetValueForKey (NSObject value, NSString key)
 		{
 			OnMainLoop (() => {
 				Value.AsObject ().Set (key.ToString (), _frame.ToJs (value));
 				return null;
 			});
-		}
-
-		public NSObject ValueForKey (NSString key)
-		{
-			return OnMainLoop (() => _frame.ToNS (Value.AsObject ().Get (key.ToString ())));
 		}
 
 		static NSObject OnMainLoop (Func<NSObject> work)

@@ -31,9 +31,6 @@ namespace Util.WebX
 {
 	public enum WebBrowserType
 	{
-		Default,
-		Safari,
-		Chrome,
-		Firefox
+		Default
 	}
 }

@@ -70,15 +70,10 @@ namespace Util.Statistics
 	{
 		static readonly object s_lock = new object ();
 
-		/// <summary>When the user last did something in the app.</summary>
-		public static DateTime LastUserActivityUtc { get; private set; }
-
 		public static string FilePath { get { return UserFolders.AppFile ("statistics.log"); } }
 
 		public static void TrackUserActivity (bool isBackground = false, bool isTimer = false)
 		{
-			if (!isBackground)
-				LastUserActivityUtc = DateTime.UtcNow;
 		}
 
 		/// <summary>Appends an event: its key, value and (EventParameter, value) pairs, one line a event.</summary>
