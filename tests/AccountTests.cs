@@ -31,11 +31,18 @@ namespace MacCleaner2.Tests
             OpenRegistration("signUp");
             Js("w.signUp('" + email + "', false)");
             WaitFor(() => Js("String(app.isLoggedOn())") == "true");
-            var mail = new System.Text.RegularExpressions.Regex("Account mail to " + email + ": password (\\w+)");
-            WaitFor(() => File.Exists(Util.IO.Log.FilePath) && mail.IsMatch(File.ReadAllText(Util.IO.Log.FilePath)));
+            var password = MailedPassword(Util.IO.Log.FilePath, email);
             Js("app.currentViewModel().logOut()");
             WaitFor(() => Js("String(app.isLoggedOn())") == "false");
-            return mail.Match(File.ReadAllText(Util.IO.Log.FilePath)).Groups[1].Value;
+            return password;
+        }
+
+        /// <summary>The password of the account mail, which the sign-in stand-in writes to the program's log.</summary>
+        static string MailedPassword(string log, string email)
+        {
+            var mail = new System.Text.RegularExpressions.Regex("Account mail to " + email + ": password (\\w+)");
+            WaitFor(() => File.Exists(log) && mail.IsMatch(File.ReadAllText(log)));
+            return mail.Match(File.ReadAllText(log)).Groups[1].Value;
         }
 
         [Fact]
@@ -148,10 +155,7 @@ namespace MacCleaner2.Tests
                 // The account the log-on needs, made through the registration window; its password goes to the log.
                 program.Send("js app.selectMenuItem(app.menuItem('systemStatusMenuItem')); app.currentViewModel().signUp(); app.modalWindow('registration').signUp('p3@user.com', false)");
                 Assert.True(program.WaitForOutput("onLogOnStateToggled true"));
-                var log = Path.Combine(program.Home, "Library", "Application Support", "MacCleaner2", "MacCleaner2.log");
-                var mail = new System.Text.RegularExpressions.Regex("Account mail to p3@user.com: password (\\w+)");
-                WaitFor(() => File.Exists(log) && mail.IsMatch(File.ReadAllText(log)));
-                var password = mail.Match(File.ReadAllText(log)).Groups[1].Value;
+                var password = MailedPassword(program.AppFile("MacCleaner2.log"), "p3@user.com");
 
                 program.Send("js am.logOffAsync(done('log-off'), failed)");
                 Assert.True(program.WaitForOutput("log-off resolved"));

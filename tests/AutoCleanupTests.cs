@@ -42,6 +42,17 @@ namespace MacCleaner2.Tests
             WaitFor(() => Js("String(app.isLoggedOn())") == "true");
         }
 
+        /// <summary>Plants a log in the running program's home and scans with the shown view's main button; returns the log's path.</summary>
+        static string PlantLogAndScan(RunningProgram program)
+        {
+            var log = Path.Combine(program.Home, "Library", "Logs", "app.log");
+            Directory.CreateDirectory(Path.GetDirectoryName(log));
+            File.WriteAllBytes(log, new byte[1234]);
+            program.Send("js app.currentViewModel().performMainButtonAction(function (ok) { console.log('scanned ' + ok); })");
+            Assert.True(program.WaitForOutput("scanned true"));
+            return log;
+        }
+
         [Fact]
         public void A_StartViewActionScansOnlyFromReset()
         {
@@ -87,11 +98,7 @@ namespace MacCleaner2.Tests
         {
             using (var program = new RunningProgram())
             {
-                var log = Path.Combine(program.Home, "Library", "Logs", "app.log");
-                Directory.CreateDirectory(Path.GetDirectoryName(log));
-                File.WriteAllBytes(log, new byte[1234]);
-                program.Send("js app.currentViewModel().performMainButtonAction(function (ok) { console.log('scanned ' + ok); })");
-                Assert.True(program.WaitForOutput("scanned true"));
+                var log = PlantLogAndScan(program);
                 program.Send("js var v = app.currentViewModel(); v.onTrialIssueLimitExceeded.connect(function () { console.log('trial limit'); });" +
                     " v.performMainButtonAction(function (ok) { console.log('pressed ' + ok); })");
                 Assert.True(program.WaitForOutput("trial limit\npressed true"));
@@ -156,10 +163,7 @@ namespace MacCleaner2.Tests
         {
             using (var program = new RunningProgram("<setting name=\"InternalProductName\" value=\"P3\"/><setting name=\"SystemStatusStyle\" value=\"TwoCircles\"/>"))
             {
-                Directory.CreateDirectory(Path.Combine(program.Home, "Library", "Logs"));
-                File.WriteAllBytes(Path.Combine(program.Home, "Library", "Logs", "app.log"), new byte[1234]);
-                program.Send("js app.currentViewModel().performMainButtonAction(function (ok) { console.log('scanned ' + ok); })");
-                Assert.True(program.WaitForOutput("scanned true"));
+                PlantLogAndScan(program);
                 program.Send("js app.selectMenuItem(app.menuItem('systemStatusMenuItem')); console.log('status ' + app.currentViewModel().getUpdateInfo())");
                 Assert.True(program.WaitForOutput("status {"));
                 Assert.Contains("\"cleaningCount\":\"1\"", program.Output.Split('\n').Last(l => l.StartsWith("status ")));

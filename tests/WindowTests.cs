@@ -58,6 +58,12 @@ namespace MacCleaner2.Tests
 
         public string Home { get; private set; }
 
+        /// <summary>A file the program keeps in ~/Library/Application Support/MacCleaner2.</summary>
+        public string AppFile(string name)
+        {
+            return Path.Combine(Home, "Library", "Application Support", "MacCleaner2", name);
+        }
+
         public int Id { get { return _process.Id; } }
 
         public string Output { get { lock (_output) return string.Join("\n", _output); } }
@@ -110,7 +116,7 @@ namespace MacCleaner2.Tests
                 Assert.True(program.HasExited(20000));
                 Assert.Equal(0, program.ExitCode);
                 Assert.DoesNotContain("still running", program.Output);
-                var statistics = File.ReadAllText(Path.Combine(program.Home, "Library", "Application Support", "MacCleaner2", "statistics.log"));
+                var statistics = File.ReadAllText(program.AppFile("statistics.log"));
                 Assert.Contains("UserActionProcessed\tQuit", statistics);
             }
         }
@@ -161,7 +167,7 @@ namespace MacCleaner2.Tests
             using (var program = new RunningProgram("<setting name=\"IsQASession\" value=\"true\"/>"))
             {
                 program.Send("menu __SendGSMsgToTray__");
-                var log = Path.Combine(program.Home, "Library", "Application Support", "MacCleaner2", "MacCleaner2.log");
+                var log = program.AppFile("MacCleaner2.log");
                 WaitFor(() => File.ReadAllText(log).Contains("Message to the tray agent (stand-in): TestMessage"));
             }
         }
@@ -171,7 +177,7 @@ namespace MacCleaner2.Tests
         {
             using (var program = new RunningProgram())
             {
-                var state = Path.Combine(program.Home, "Library", "Application Support", "MacCleaner2", "TaldaNoWS");
+                var state = program.AppFile("TaldaNoWS");
                 WaitFor(() => File.ReadAllBytes(state)[0] == (byte)(MainWindowStates.Active | MainWindowStates.EverActive));
                 var number = BitConverter.ToUInt64(File.ReadAllBytes(state), 1);
                 Assert.NotEqual(0UL, number);

@@ -78,7 +78,7 @@ namespace MonoMac.AppKit
 				NSDistributedNotificationCenter.DefaultCenter.PostNotificationName (message [0], message.Length > 1 ? new NSString (message [1]) : null);
 				break;
 			case "click":
-				var xy = rest.Split (new [] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select (float.Parse).ToArray ();
+				var xy = Numbers (rest);
 				var point = new PointF (xy [0], xy [1]);
 				// A double click is two clicks, the second one's events counting 2.
 				for (var count = 1; count <= (xy.Length > 2 ? (int)xy [2] : 1); count++) {
@@ -87,7 +87,7 @@ namespace MonoMac.AppKit
 				}
 				break;
 			case "drag":
-				var points = rest.Split (new [] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select (float.Parse).ToArray ();
+				var points = Numbers (rest);
 				var to = new PointF (points [2], points [3]);
 				SendToWindow (window, new NSEvent (NSEventType.LeftMouseDown, new PointF (points [0], points [1]), 1));
 				// The mouse on the screen: the window's origin plus the point in the window where the drag ends.
@@ -112,6 +112,11 @@ namespace MonoMac.AppKit
 				Console.Error.WriteLine ("unknown action: " + verb + " (js, menu, open, tray, click, drag, key, activate, deactivate, choose)");
 				break;
 			}
+		}
+
+		static float [] Numbers (string text)
+		{
+			return text.Split (new [] { ' ' }, StringSplitOptions.RemoveEmptyEntries).Select (float.Parse).ToArray ();
 		}
 
 		static void SendToWindow (NSWindow window, NSEvent theEvent)
