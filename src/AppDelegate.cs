@@ -115,7 +115,7 @@ namespace MacCleaner2
                         Log.Warn("No key '{0}' in query string", "json");
                         return;
                     }
-                    _app.SimulateSession(HttpUtility.UrlDecode(json));
+                    _app.SimulateSession(json);
                     break;
                 case UriSchemeAction.HideStartView:
                     if (_mainWindowController != null)

@@ -242,7 +242,7 @@ namespace MacCleaner2
                         // A mouse-up within 200 ms of the app becoming active, or the first click
                         // after activation, usually only brings the app to the front, so it is not
                         // recorded as a missed click.
-                        if (offset.TotalMilliseconds > 200 && !AppDelegate._clickAfterDidBecomeActive)
+                        if (offset.TotalMilliseconds > 200 && AppDelegate._clickAfterDidBecomeActive)
                         {
                             Log.Error("No DomClick for mouse up!!! DidBecomeActive {0}ms ago", offset.TotalMilliseconds);
 

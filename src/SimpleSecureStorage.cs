@@ -91,7 +91,7 @@ namespace MacCleaner2
 
         private void WriteData(string key, string value)
         {
-            _context.Post(() =>
+            _context.Send(() =>
             {
                 _application.SetCustomInfo(key, value);
             });

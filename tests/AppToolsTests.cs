@@ -51,6 +51,10 @@ namespace MacCleaner2.Tests
         public void AnAppIsUninstalledWithItsCheckedLeftoversAndAnUncheckedAppIsKept()
         {
             var home = UseHome();
+            Tool(MenuItemId.Uninstaller, ViewModelType.UninstallerMain);
+            Scan("uninstallerMain");
+            Assert.Equal(Resources.SystemStatusResources.Rescan + " true", Js("uninstallerMain.getMainButtonLabel() + ' ' + uninstallerMain.isMainButtonEnabled()"));
+
             var apps = Path.Combine(home, "Applications");
             var foo = Bundle(apps, "Foo", "com.vendor.foo", "1.0");
             var bar = Bundle(apps, "Bar", "com.vendor.bar", "1.0");
@@ -59,8 +63,6 @@ namespace MacCleaner2.Tests
             var prefs = Write(Path.Combine(home, "Library", "Preferences", "com.vendor.foo.plist"), "x");
             var barPrefs = Write(Path.Combine(home, "Library", "Preferences", "com.vendor.bar.plist"), "x");
             Write(Path.Combine(home, "Library", "Caches", "com.gone.app", "cache"), "x");
-            Tool(MenuItemId.Uninstaller, ViewModelType.UninstallerMain);
-
             Scan("uninstallerMain");
             var info = Js("uninstallerMain.getUpdateInfo()");
             Assert.Contains("\"appCount\":2", info);

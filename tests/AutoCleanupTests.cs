@@ -116,6 +116,8 @@ namespace MacCleaner2.Tests
             Assert.Contains("\"cleaningIssueCount\":2", info);
             Assert.Contains("\"cleaningIssueSize\":\"6.1 KB\"", info);
             Assert.Contains("\"lastScanDateTimeUtcTicks\":", info);
+            Assert.Equal(FindFixResultResources.ExcellentPointImagePath + "|" + FindFixResultResources.ExcellentEmotionImagePath,
+                Js("var i = JSON.parse(result.getInitialInfo()); i.excellentPointImage + '|' + i.excellentEmotionImage"));
             var cleaning = Await("result.getNodeManager('firstGrid').getItemsAsync('firstGrid', function (json) { r = json; }, function (e) { r = e; })");
             Assert.Contains("\"name\":\"com.app.one\"", cleaning);
             Assert.Contains("\"size\":5000", cleaning);

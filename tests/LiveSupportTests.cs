@@ -66,6 +66,9 @@ namespace MacCleaner2.Tests
             var answer = Js("help.quickHelpViewModel().getUpdateInfo()");
             Assert.Contains("MacCleaner2 finds the junk", answer);
             Assert.Contains("Scan your Mac with Find", answer);
+            // The pane hidden and shown again on the help tab shows the selected answer again.
+            Js("pane.selectTab(help); window.footer = app.footerViewModel(); if (pane.isVisible()) footer.toggleLiveSupport(); footer.toggleLiveSupport();");
+            Assert.Equal("true", Js("String(help.quickHelpViewModel().isVisible())"));
             Js("help.toggleTopic(topics[1])");
             Assert.Equal("true", Js("String(topics[1].isOpened())"));
         }
@@ -92,13 +95,19 @@ namespace MacCleaner2.Tests
             {
                 server.Start();
                 ContactTab();
-                Js("window.received = ''; on.onUserAuthenticated = function (e) {" +
+                Js("window.received = ''; window.seen = ''; on.onUserAuthenticated = function (e) {" +
                    " window.chat = e.chatClient; chat.onMessagesReceived.connect(function (list) { received += list.map(function (m) { return m.text(); }).join(); });" +
-                   " chat.onMessageSent.connect(function (e) { r = e.message.status(); }); chat.sendMessage('Hello support'); };");
-                Assert.Equal("Sent", Await("contact.sendUserCredentials('Ann', '555', 'ann@example.com')"));
-
+                   " chat.onMessageSeen.connect(function (m) { seen += m.text(); }); chat.onHistoryReceived.connect(function () { r = 'connected'; }); chat.loadHistory(); };");
+                Assert.Equal("connected", Await("contact.sendUserCredentials('Ann', '555', 'ann@example.com')"));
                 var conversation = Get(server.BaseUrl + "support").Split(' ')[0];
+                // A message of the conversation that this session never held, as one sent in an earlier session.
+                using (var client = new WebClient())
+                    client.UploadString(server.BaseUrl + "chat/" + conversation + "/send", "{\"type\":\"User\",\"text\":\"Earlier\"}");
+                Assert.Equal("Sent", Await("chat.onMessageSent.connect(function (e) { r = e.message.status(); }); chat.sendMessage('Hello support')"));
+
+                // Support reads both: the receipt of the message this session never held comes first.
                 Assert.Contains("customer : Hello support", Get(server.BaseUrl + "support/" + conversation));
+                WaitFor(() => Js("seen") == "Hello support");
                 using (var client = new WebClient())
                     client.UploadString(server.BaseUrl + "support/" + conversation + "/send", "Hi Ann, how can I help?");
                 WaitFor(() => Js("received") != "");

@@ -222,13 +222,29 @@ namespace MacCleaner2.Tests
         {
             using (var program = new RunningProgram(offline: true))
             {
+                Action<string> link = command =>
+                {
+                    using (var ip = Process.Start("nsenter", "-t " + program.Id + " -n sh -c \"" + command + "\""))
+                        ip.WaitForExit();
+                };
                 program.Send("js console.log('online: ' + app.isInternetConnected())");
                 Assert.True(program.WaitForOutput("online: false"));
-                using (var ip = Process.Start("nsenter", "-t " + program.Id + " -n sh -c \"ip link add v0 type veth peer name v1 && ip link set v0 up && ip link set v1 up\""))
-                    ip.WaitForExit();
+                link("ip link add v0 type veth peer name v1 && ip link set v0 up && ip link set v1 up");
                 Assert.True(program.WaitForOutput("onInternetConnectionStateToggled true"));
                 program.Send("js console.log('online now: ' + app.isInternetConnected())");
                 Assert.True(program.WaitForOutput("online now: true"));
+
+                // Find & Fix shows the no-internet window on its chat and result screens only.
+                var log = program.AppFile("MacCleaner2.log");
+                link("ip link del v0");
+                Assert.True(program.WaitForOutput("onInternetConnectionStateToggled false"));
+                Assert.DoesNotContain("NoInternet window is opened", File.ReadAllText(log));
+                program.Send("js app.currentViewModel().performMainButtonAction(function (ok) { console.log('scanned ' + app.currentViewModel().id()); })");
+                Assert.True(program.WaitForOutput("scanned findFixChat"));
+                link("ip link add v0 type veth peer name v1 && ip link set v0 up && ip link set v1 up");
+                WaitFor(() => program.Output.Split('\n').Count(line => line == "onInternetConnectionStateToggled true") == 2);
+                link("ip link del v0");
+                WaitFor(() => File.ReadAllText(log).Contains("NoInternet window is opened"));
             }
         }
 

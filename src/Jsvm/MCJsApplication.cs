@@ -1605,8 +1605,12 @@ namespace MacCleaner2.Jsvm {
 							// Kill SupportWizard process.
 							await Task.Factory.StartNew( () => {
 								var processes = new List<Process>( Process.GetProcessesByName( "SupportWizardMo" ) );
-								if( !KillAndWait( processes, TimeSpan.FromSeconds( 15 ) ) ) {
-									throw new IOException( "Failed to kill and wait SupportWizard" );
+								try {
+									if( !KillAndWait( processes, TimeSpan.FromSeconds( 15 ) ) ) {
+										throw new IOException( "Failed to kill and wait SupportWizard" );
+									}
+								} finally {
+									processes.ForEach( process => process.Dispose() );
 								}
 							},
 							TaskCreationOptions.LongRunning );

@@ -141,7 +141,7 @@ namespace MacCleaner2.Jsvm
             // name or email cannot break the query. The serial number and user id are inserted as
             // they are.
             builder.ResponseProcessor = ChatMessageProcessor.Create(ChatMessageProcessorType.Metadata,
-                String.Format("http://crm-api.vendor.example/chat/connect?email={0}&phone={1}&name={2}&product={3}&source={4}&cid={5}&uid={6}",
+                String.Format("https://crm-api.vendor.example/chat/connect?email={0}&phone={1}&name={2}&product={3}&source={4}&cid={5}&uid={6}",
                               Uri.EscapeDataString(email), Uri.EscapeDataString(phone), Uri.EscapeDataString(name), "MacCleaner2",
                               Uri.EscapeDataString(source), IOKit.SerialNumber, Native.CurrentUserInfo.UserId));
 
@@ -296,11 +296,13 @@ namespace MacCleaner2.Jsvm
                         switch (infoMessage.SenderType)
                         {
                             // A User-typed entry sent by this user is treated as a read receipt
-                            // for a message already in _messages. If no message has that id, Find
-                            // returns null and MakeSeen fails. The exception is caught by the Post
-                            // error handler.
+                            // for a message already in _messages. A receipt for a message that is
+                            // not among them, such as one from history, is passed over.
                             case ChatMessageSenderType.User:
                                 var message = _messages.Find(msg => msg.Id == infoMessage.Id);
+
+                                if (message == null)
+                                    break;
 
                                 message.MakeSeen();
 

@@ -200,9 +200,8 @@ namespace MacCleaner2.Jsvm
                                                                               [JsParameter("phone", typeof(NSString))] NSObject fieldPhone,
                                                                               [JsParameter("email", typeof(NSString))] NSObject fieldEmail)
         {
-            // Only name and email are checked here; the email is checked twice and the phone is
-            // not checked at all.
-            if (!VerifyDefined(fieldName, "name") || !VerifyDefined(fieldEmail, "email") || !VerifyDefined(fieldEmail, "message"))
+            // All three fields must be defined before any of them is read.
+            if (!VerifyDefined(fieldName, "name") || !VerifyDefined(fieldEmail, "email") || !VerifyDefined(fieldPhone, "phone"))
                 return this;
 
             var userName = (string)Cast<NSString>(fieldName);
@@ -222,10 +221,13 @@ namespace MacCleaner2.Jsvm
                 return this;
             }
 
-            // The chat client is written straight into the field through out; a failed attempt
-            // returns with no event and does not change the authenticated flag.
-            if (!MCJsChatClient.TryCreate(String.Format("{0}.LiveSupport", Parent.App.Name), userName, userPhone, userEmail, out _chatClient))
+            // A failed attempt returns with no event and keeps the client and the authenticated
+            // flag it had.
+            MCJsChatClient chatClient;
+            if (!MCJsChatClient.TryCreate(String.Format("{0}.LiveSupport", Parent.App.Name), userName, userPhone, userEmail, out chatClient))
                 return this;
+
+            _chatClient = chatClient;
 
             // Once set, this flag is never cleared here, so later startLiveChat calls reuse the
             // client that already exists.

@@ -126,7 +126,6 @@ namespace MacCleaner2.Jsvm
                 if (_openedTopic != null)
                     _openedTopic.IsOpened = false;
 
-                // A null topic from JS reaches this point, and the next line then throws on it.
                 _openedTopic = topic;
                 // The new topic is flipped here rather than set to true; a topic that was not the
                 // tracked one is normally closed, so this opens it.
@@ -265,8 +264,7 @@ namespace MacCleaner2.Jsvm
         {
             var topic = topicObj as MCJsLiveSupportTopic;
 
-            // Unlike selectQuestion:, a null topic gets past this check and reaches ToggleTopic.
-            if (topic == null && topicObj != null)
+            if (topic == null)
             {
                 NotifyError("The specified object is not a live support topic.");
                 return this;

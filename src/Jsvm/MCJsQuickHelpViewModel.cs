@@ -51,9 +51,7 @@ namespace MacCleaner2.Jsvm
 			_info = info.ToDictionary(item => item.Key, item => item.Value);
 			_initialInfo = new QuickHelpInitialInfo();
 
-			// Hiding the pane forces the page hidden directly, whatever the current tab or
-			// selected question.
-			_liveSupportPane.VisibilityToggled += (sender, e) => { IsVisible = false; };
+			_liveSupportPane.VisibilityToggled += (sender, e) => { SetVisibility(); };
 			_liveSupportPane.CurrentTabChanged += (sender, e) => { SetVisibility(); };
 			_parent.SelectedQuestionChanged += (sender, e) =>
 			{

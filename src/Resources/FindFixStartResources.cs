@@ -27,7 +27,7 @@ namespace MacCleaner2.Resources
 		/// This default text is what the page shows wherever no translation replaces it.
 		/// </summary>
 		[Resource("secureYourMac")]
-		public static string SecureYourMac = "Secure yuor Mac";
+		public static string SecureYourMac = "Secure your Mac";
 
 		[Resource("removeJunkFiles")]
 		public static string RemoveJunkFiles = "Remove junk files";

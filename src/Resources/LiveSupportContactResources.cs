@@ -143,7 +143,7 @@ namespace MacCleaner2.Resources
 		/// <summary>
 		/// Изображение для телефона в США.
 		/// </summary>
-		[Resource("imageUS")]
+		[Resource("imageUS", IsLocalizable = false)]
 		public static string ImageUS = "images/icon-us-flag.png";
 
 		/// <summary>

@@ -35,13 +35,14 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
         public FindFixViewModelSwitcher(MCJsApplication app, AutoCleanupService service)
             : base(app, MenuItemId.FindFix, service)
         {
-            // The no-internet window opens and closes on every connectivity change, whichever
-            // screen is showing.
+            // The no-internet window opens when the connection drops while this tool shows its chat
+            // or result screen, and closes when the connection comes back.
             app.MainApp.Observers_InternetConnection_Toggled += (sender, e) =>
             {
                 if (!e.IsConnected)
                 {
-                    ShowNoInternetWindow();
+                    if (IsEnabled && IsCurrentViewSupportNoInternetWindow())
+                        ShowNoInternetWindow();
                 }
                 else
                 {

@@ -37,8 +37,7 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
         }
 
         /// <summary>
-        /// Rescan is allowed only while a scan is running and it has found no apps and no
-        /// leftovers.
+        /// Rescan is allowed only when a finished scan found no apps and no leftovers.
         /// </summary>
         public override bool IsRescanAllowed(MCJsViewModel vm)
         {
@@ -47,9 +46,9 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 
             // Adds the app count to the leftover count, so this sum is 0 only when both are 0.
             var leftoversCount = model.AppCount + model.TotalLeftoverCount;
-            var isScanning = service.State == ServiceState.Running && service.IsOperationScan;
+            var isScanned = service.State == ServiceState.Completed && service.IsOperationScan;
 
-            return isScanning && leftoversCount == 0;
+            return isScanned && leftoversCount == 0;
         }
 
         /// <summary>

@@ -202,15 +202,10 @@ namespace MacCleaner2.Jsvm.ViewModels
         [DataMember(Name = "fixItemsSafelyButtonTitle")]
         public string FixItemsSafelyButtonTitle { get; private set; }
 
-        /// <summary>
-        /// This member, keyed "excellentPointImage", holds ExcellentEmotionImagePath. The next
-        /// member, keyed "excellentEmotionImage", holds ExcellentPointImagePath. The page sees the
-        /// images under these keys.
-        /// </summary>
-        [DataMember(Name = "excellentPointImage")]
+        [DataMember(Name = "excellentEmotionImage")]
         public string ExcellentEmotionImagePath { get; private set; }
 
-        [DataMember(Name = "excellentEmotionImage")]
+        [DataMember(Name = "excellentPointImage")]
         public string ExcellentPointImagePath { get; private set; }
 
         [DataMember(Name = "mediumPointImage")]

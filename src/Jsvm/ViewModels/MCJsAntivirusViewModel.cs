@@ -122,8 +122,8 @@ namespace MacCleaner2.Jsvm.ViewModels
         [JsMethod("getInstallationState", ReturnType = typeof(JsInstallationState))]
         private NSString Js_GetInstallationState()
         {
-            // This returns the C# enum name, while the change event sends the JS enum form.
-            return (NSString)this.Service.ServiceInstallationState.ToString();
+            // The JS enum form, as the change event sends it.
+            return (NSString)EnumHelper.ToJsEnum(this.Service.ServiceInstallationState).ToString();
         }
 
         [Connect("onInstallationStateChanged")]

@@ -173,9 +173,8 @@ namespace MacCleaner2.Jsvm.ViewModels
 			ProgressModel progress = _service.GetProgress();
 			var remainingTime = progress.RemainingTime;
 			Progress = progress.Progress;
-			// Only the seconds component of the TimeSpan is taken, so 2 minutes 5 seconds gives 5,
-			// not 125.
-			ProgressTime = remainingTime == null ? (int?)null : remainingTime.Value.Seconds;
+			// The whole remaining time in seconds, so 2 minutes 5 seconds gives 125.
+			ProgressTime = remainingTime == null ? (int?)null : (int)remainingTime.Value.TotalSeconds;
 
 			var lastScanDateTimeUtc = _service.LastScanDateTimeUtc;
 
