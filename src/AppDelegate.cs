@@ -40,12 +40,12 @@ namespace MacCleaner2
         {
             _app = MacCleaner2Application.SharedApplication;
 
-            var nc1 = NSWorkspace.SharedWorkspace.NotificationCenter;
-            nc1.AddObserver(NSWorkspace.WillSleepNotification, (notice) =>
+            var notificationCenter = NSWorkspace.SharedWorkspace.NotificationCenter;
+            notificationCenter.AddObserver(NSWorkspace.WillSleepNotification, (notice) =>
             {
                 AddNotificationToStats(notice, EventKey.WillSleepNotification);
             });
-            nc1.AddObserver(NSWorkspace.DidWakeNotification, notice =>
+            notificationCenter.AddObserver(NSWorkspace.DidWakeNotification, notice =>
             {
                 AddNotificationToStats(notice, EventKey.DidWakeNotification);
             });
@@ -82,7 +82,7 @@ namespace MacCleaner2
             }
 
             var query = nsUrl.Query;
-            NameValueCollection queryPairs = new NameValueCollection(); ;
+            NameValueCollection queryPairs = new NameValueCollection();
             if (!string.IsNullOrEmpty(query))
             {
                 queryPairs = HttpUtility.ParseQueryString(query);
@@ -151,35 +151,25 @@ namespace MacCleaner2
             _debugMenusAdded = true;
             try
             {
-                var nSApplication = NSApplication.SharedApplication;
-                if (nSApplication != null)
+                var application = NSApplication.SharedApplication;
+                if (application != null)
                 {
+                    var menuItems = application.Menu.ItemArray();
+                    var first = menuItems[0];
+                    var submenu = first.Submenu;
+
+                    submenu.AddItem(new NSMenuItem("__SendGSMsgToTray__", (e, i) =>
                     {
-                        {
-                            {
-                                var menuItems = nSApplication.Menu.ItemArray();
-                                var first = menuItems[0];
-                                var submenu = first.Submenu;
+                        Log.Info("__SendGSMsgToTray__");
+                        MacCleaner2Application.SharedApplication.SendRemoteMessageToTrayAgent_ViaGSEvent(RemoteMessages.TestMessage);
+                    }));
 
-                                {
-                                    {
-                                        submenu.AddItem(new NSMenuItem("__SendGSMsgToTray__", (e, i) =>
-                                        {
-                                            Log.Info("__SendGSMsgToTray__");
-                                            MacCleaner2Application.SharedApplication.SendRemoteMessageToTrayAgent_ViaGSEvent(RemoteMessages.TestMessage);
-                                        }));
-
-                                        menuItems = submenu.ItemArray();
-                                        foreach (var item in menuItems)
-                                        {
-                                            Log.Info(item.Title);
-                                        }
-                                        return;
-                                    }
-                                }
-                            }
-                        }
+                    menuItems = submenu.ItemArray();
+                    foreach (var item in menuItems)
+                    {
+                        Log.Info(item.Title);
                     }
+                    return;
                 }
             }
             catch (Exception ex)
@@ -206,9 +196,9 @@ namespace MacCleaner2
 
             if (notification != null)
             {
-                if (notification.Object is NSApplication nSApp)
+                if (notification.Object is NSApplication application)
                 {
-                    InitMainMenu(nSApp.MainMenu);
+                    InitMainMenu(application.MainMenu);
                 }
             }
 

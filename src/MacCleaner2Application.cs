@@ -108,10 +108,10 @@ namespace MacCleaner2
             foreach (var plugin in helper.EnginePlugins)
                 Log.Info("Engine plugin loaded: {0}{1}", plugin, helper.AutoStartingEnginePlugins.Contains(plugin) ? " (started)" : "");
 
-            _authenticationManagerField = helper.GetAuthenticationManager();
-            _antitheftManagerField = helper.GetAntitheftManager();
-            _antitheftManagerField.StatusChanged += (sender, e) => e.Raise(this, ref AntiTheftStatusChanged);
-            _authenticationManagerField.LogOnStateChanged += HandleLogOnStateChanged;
+            _authenticationManager = helper.GetAuthenticationManager();
+            _antitheftManager = helper.GetAntitheftManager();
+            _antitheftManager.StatusChanged += (sender, e) => e.Raise(this, ref AntiTheftStatusChanged);
+            _authenticationManager.LogOnStateChanged += HandleLogOnStateChanged;
             foreach (RemoteMessages message in Enum.GetValues(typeof(RemoteMessages)))
                 NSDistributedNotificationCenter.DefaultCenter.AddObserver(new NSString(message.ToString()), n => HandleRemoteMessage(message, n.Object as NSString));
 
@@ -119,8 +119,8 @@ namespace MacCleaner2
             _connectivityTimer = NSTimer.CreateRepeatingScheduledTimer(TimeSpan.FromSeconds(5), CheckInternetConnection);
         }
 
-        AuthenticationManager _authenticationManagerField;
-        AntitheftManager _antitheftManagerField;
+        AuthenticationManager _authenticationManager;
+        AntitheftManager _antitheftManager;
 
         #region Services and managers
 
@@ -134,8 +134,8 @@ namespace MacCleaner2
         public EraserService EraserService { get; private set; }
         public ApplicationUpdaterService ApplicationUpdaterService { get; private set; }
 
-        public AuthenticationManager AuthenticationManager { get { return _authenticationManagerField; } }
-        public AntitheftManager AntitheftManager { get { return _antitheftManagerField; } }
+        public AuthenticationManager AuthenticationManager { get { return _authenticationManager; } }
+        public AntitheftManager AntitheftManager { get { return _antitheftManager; } }
 
         public StatisticsService StatisticsService { get; private set; }
         public AppStatistics StatisticsController { get; private set; }

@@ -90,10 +90,10 @@ namespace MacCleaner2
         };
 
         /// <summary>
-        /// Menu used when SystemStatusStyle is 0. It differs from the other list only in its first
+        /// Menu of the TwoCircles style. It differs from the other list only in its first
         /// entries, so keep the two lists in step.
         /// </summary>
-        private static readonly MenuItemId[] s_menuItemsA = new MenuItemId[]
+        private static readonly MenuItemId[] s_twoCirclesMenuItems = new MenuItemId[]
         {
             MenuItemId.SystemStatus,
             MenuItemId.FindFix,
@@ -110,10 +110,10 @@ namespace MacCleaner2
         };
 
         /// <summary>
-        /// Menu for any SystemStatusStyle other than 0; it opens with SystemStatus2 and SystemScan,
+        /// Menu of the ThreeSliders style; it opens with SystemStatus2 and SystemScan,
         /// the style's default item, rather than SystemStatus.
         /// </summary>
-        private static readonly MenuItemId[] s_menuItemsB = new MenuItemId[]
+        private static readonly MenuItemId[] s_threeSlidersMenuItems = new MenuItemId[]
         {
             MenuItemId.SystemStatus2,
             MenuItemId.SystemScan,
@@ -150,7 +150,7 @@ namespace MacCleaner2
                 // Holds at most two items, so Contains on it stays cheap inside the filter.
                 IEnumerable<MenuItemId> disabledMenuItems = GetDisabledMenuItems();
 
-                MenuItemId[] returnValue = (App.SystemStatusStyle == 0 ? s_menuItemsA : s_menuItemsB)
+                MenuItemId[] returnValue = (App.SystemStatusStyle == SystemStatusStyle.TwoCircles ? s_twoCirclesMenuItems : s_threeSlidersMenuItems)
                     .Where(menuItem => !disabledMenuItems.Contains(menuItem))
                     .ToArray();
 

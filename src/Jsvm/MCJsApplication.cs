@@ -368,11 +368,10 @@ namespace MacCleaner2.Jsvm {
 		/// </summary>
 		internal NodeBasedViewModelSwitcher GetDefaultSwitcher() {
 			var id = GetDefaultMenuItemId();
-			var switcher = _switchers.FirstOrDefault( s => s.MenuItemId == ( id == MenuItemId.Start ? MenuItemId.SystemScan : id ) );
-			var switcher2 = switcher as NodeBasedViewModelSwitcher;
-			if( switcher2 == null )
+			var switcher = _switchers.FirstOrDefault( s => s.MenuItemId == ( id == MenuItemId.Start ? MenuItemId.SystemScan : id ) ) as NodeBasedViewModelSwitcher;
+			if( switcher == null )
 				throw new InvalidOperationException( "Failed to get default switcher." );
-			return switcher2;
+			return switcher;
 		}
 
 		public PluginService GetDefaultService() {
@@ -544,8 +543,8 @@ namespace MacCleaner2.Jsvm {
 			var service = ( AutoCleanupService )sender;
 
 			if( PluginServiceHelper.IsScanning( service ) ) {
-				var mStyle = _app.SystemScanMarkupStyle;
-				bool show = mStyle == util_AppConfig.enFunnelStyle.ChatBox || mStyle == util_AppConfig.enFunnelStyle.TPA;
+				var markupStyle = _app.SystemScanMarkupStyle;
+				bool show = markupStyle == util_AppConfig.enFunnelStyle.ChatBox || markupStyle == util_AppConfig.enFunnelStyle.TPA;
 
 				if( show && _systemInfoTask == null )
 					_systemInfoTask = GetSystemInfoAsync();
@@ -695,9 +694,9 @@ namespace MacCleaner2.Jsvm {
 
 			// Any open activation window is closed first. This also happens when the same item is
 			// reselected or the call returns early below.
-			var moditalActivation = _activationWindow.Value;
-			if( moditalActivation.IsOpened ) {
-				moditalActivation.Close();
+			var activationWindow = _activationWindow.Value;
+			if( activationWindow.IsOpened ) {
+				activationWindow.Close();
 			}
 
 			if( _selectedMenuItem == menuItem ) {
@@ -1471,9 +1470,9 @@ namespace MacCleaner2.Jsvm {
 			} else {
 				int lastMaxMS = int.MaxValue;
 				if( IsNsObjectDefined( inetCheck_LastMaxObj ) ) {
-					var p0 = Cast<NSNumber>( inetCheck_LastMaxObj );
-					if( p0 != null )
-						lastMaxMS = p0.Int32Value;
+					var lastMax = Cast<NSNumber>( inetCheck_LastMaxObj );
+					if( lastMax != null )
+						lastMaxMS = lastMax.Int32Value;
 				}
 				v = AppStatisticsManager.Check_HasInternetConnection();
 
@@ -1549,8 +1548,7 @@ namespace MacCleaner2.Jsvm {
 				Call<string>(
 					( string keyValuePairs ) => {
 
-						string[] keyValuePairs1 = keyValuePairs.Split( new[] { ',' } );
-						foreach( string keyValue in keyValuePairs1 ) {
+						foreach( string keyValue in keyValuePairs.Split( new[] { ',' } ) ) {
 							link = String.Format( link + "&{0}", keyValue.Trim() );
 						}
 
@@ -1716,9 +1714,8 @@ namespace MacCleaner2.Jsvm {
 				DomHtmlIFrameElement iframeBuynow = null;
 				MainWindowWebFrameLoadDelegate._dict_iframes.TryGetValue( "iframeBuynow", out iframeBuynow );
 				var iframeBuynow_Document = iframeBuynow.ContentDocument as DomHtmlDocument;
-				var nodes = iframeBuynow_Document.GetElementsByClassName( "js-bn-content" )[ 0 ];
-				DomHtmlElement nodes2 = nodes as DomHtmlElement;
-				nodes2.Style.CssText = "display:block;";
+				var content = iframeBuynow_Document.GetElementsByClassName( "js-bn-content" )[ 0 ] as DomHtmlElement;
+				content.Style.CssText = "display:block;";
 
 				iframeCheckout.Style.CssText = "display:none;";
 			}

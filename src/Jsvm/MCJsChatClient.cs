@@ -378,9 +378,9 @@ namespace MacCleaner2.Jsvm
                             // оповещаем о получении новых сообщений
                             RaiseHistoryReceived(msgs);
                         },
-                        exception2 =>
+                        postException =>
                         {
-                            HandleException(exception2);
+                            HandleException(postException);
                             return true;
                         });
                 },
@@ -472,9 +472,9 @@ namespace MacCleaner2.Jsvm
 
                         RaiseFeedbackSent();
                     },
-                    exception2 =>
+                    postException =>
                     {
-                        HandleException(exception2);
+                        HandleException(postException);
                         return true;
                     });
                 },
@@ -519,9 +519,9 @@ namespace MacCleaner2.Jsvm
 
                             RaiseMessageSent(message, oldId);
                         },
-                    exception2 =>
+                    postException =>
                     {
-                        HandleException(exception2);
+                        HandleException(postException);
                         return true;
                     });
                 },
@@ -763,7 +763,7 @@ namespace MacCleaner2.Jsvm
         }
 
         [JsMethod("loadHistory")]
-        private void Js_ShowHistory()
+        private void Js_LoadHistory()
         {
             GUILogger.JsCall("loadHistory");
             LoadHistory();

@@ -230,7 +230,7 @@ namespace MacCleaner2.Jsvm
 
         /// <summary>Gets the question which was selected by the user.</summary>
         [JsMethod("selectedQuestion", ReturnType = typeof(MCJsLiveSupportQuestion))]
-        private NSObject Js_GetSelectedMenuItem()
+        private NSObject Js_GetSelectedQuestion()
         {
             return SelectedQuestion;
         }

@@ -232,7 +232,7 @@ namespace MacCleaner2.Jsvm
 		}
 
 		[JsMethod("isCheckable:", ReturnType = typeof(bool))]
-		NSNumber Js_IsChackable([JsParameter("detailsType", typeof(JsDetailsType))] NSObject nsGridType)
+		NSNumber Js_IsCheckable([JsParameter("detailsType", typeof(JsDetailsType))] NSObject nsGridType)
 		{
 			return Call<JsDetailsType, bool, NSNumber>(type => _delegate.IsCheckable(this, type), nsGridType);
 		}

@@ -256,7 +256,7 @@ namespace MacCleaner2.Jsvm
         }
 
         [JsMethod("isMainButtonEnabled", ReturnType = typeof(bool))]
-        private NSNumber Js_IsMainIntroButtonEnabled()
+        private NSNumber Js_IsMainButtonEnabled()
         {
             return NSNumber.FromBoolean(IsMainButtonEnabled);
         }

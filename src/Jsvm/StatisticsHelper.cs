@@ -66,7 +66,7 @@ namespace MacCleaner2.Jsvm
 
             // The menu item id is sent twice, once as MenuItem and once as DescriptorId.
             var idString = _app.SelectedMenuItem.Id.ToString();
-            var viewModelType = GetCurrrentViewModelType();
+            var viewModelType = GetCurrentViewModelType();
 
  
             _statisticsService.Append(EventKey.ButtonClicked,
@@ -90,7 +90,7 @@ namespace MacCleaner2.Jsvm
 			Check.ArgumentNotNull(buttonName, nameof(buttonName));
 
 			var idString = _app.SelectedMenuItem.Id.ToString();
-			var viewModelType = GetCurrrentViewModelType();
+			var viewModelType = GetCurrentViewModelType();
 
 			_statisticsService.Append(EventKey.ButtonClicked,
 			                         buttonName,
@@ -115,7 +115,7 @@ namespace MacCleaner2.Jsvm
 			Check.ArgumentNotNull(buttonName, nameof(buttonName));
 
 			var idString = _app.SelectedMenuItem.Id.ToString();
-			var viewModelType = GetCurrrentViewModelType();
+			var viewModelType = GetCurrentViewModelType();
 
 			_statisticsService.Append(EventKey.ButtonClicked,
 			                         buttonName,
@@ -172,7 +172,7 @@ namespace MacCleaner2.Jsvm
             Check.ArgumentNotNull(windowName, nameof(windowName));
 
             string idString = _app.SelectedMenuItem.Id.ToString();
-            var viewModelType = GetCurrrentViewModelType();
+            var viewModelType = GetCurrentViewModelType();
             
             _statisticsService.Append(isOpen ? EventKey.OpenSecondaryWindow : EventKey.CloseSecondaryWindow,
                                         windowName,
@@ -193,7 +193,7 @@ namespace MacCleaner2.Jsvm
         public void OnMenuItemSelected(MenuItemId id)
         {
             string idString = id.ToString();
-            var viewModelType = GetCurrrentViewModelType();
+            var viewModelType = GetCurrentViewModelType();
             
             _statisticsService.Append(EventKey.MenuItemSelected,
                                         idString,
@@ -248,7 +248,7 @@ namespace MacCleaner2.Jsvm
             Log.Info("onSecondaryWindowButtonClicked {0} {1} {2}", btnName, window, comment);
 
             string idString = _app.SelectedMenuItem.Id.ToString();
-            var viewModelType = GetCurrrentViewModelType();
+            var viewModelType = GetCurrentViewModelType();
             
             _statisticsService.Append(EventKey.ButtonClicked,
                                         btnName,
@@ -285,7 +285,7 @@ namespace MacCleaner2.Jsvm
         /// <summary>
         /// Falls back to Unknown when no view model is current.
         /// </summary>
-        private ViewModelType GetCurrrentViewModelType()
+        private ViewModelType GetCurrentViewModelType()
         {
             var currentViewModel = _app.CurrentViewModel;
             var viewModelType = ViewModelType.Unknown;

@@ -472,7 +472,7 @@ namespace MacCleaner2.Jsvm
 
             protected override MCJsViewModel CreateViewModel(ViewModelType type)
             {
-                return new MsJsDummyViewModel(this, type, _depiction);
+                return new MCJsDummyViewModel(this, type, _depiction);
             }
 
             protected override IReadOnlyList<ViewModelType> ViewModelTypes
@@ -484,11 +484,11 @@ namespace MacCleaner2.Jsvm
             // ViewModel. JS API
 
             [JsClass("JsDummyViewModel")]
-            private sealed class MsJsDummyViewModel : MCJsIntroViewModel
+            private sealed class MCJsDummyViewModel : MCJsIntroViewModel
             {
                 private readonly Depiction _depiction;
 
-                public MsJsDummyViewModel(ViewModelSwitcher switcher, ViewModelType type, Depiction depiction)
+                public MCJsDummyViewModel(ViewModelSwitcher switcher, ViewModelType type, Depiction depiction)
                     : base(switcher, type)
                 {
                     _depiction = depiction;

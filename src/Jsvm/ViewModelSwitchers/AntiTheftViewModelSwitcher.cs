@@ -18,11 +18,11 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 		public AntiTheftViewModelSwitcher (MCJsApplication app)
 			: base (app, MenuItemId.AntiTheft)
 		{
-			var app2 = MacCleaner2Application.SharedApplication;
+			var mainApp = MacCleaner2Application.SharedApplication;
 		    // Both handlers are attached to the shared application for good and are never removed
 		    // here, so the switcher lives as long as that application.
-		    app2.Observers_InternetConnection_Toggled += HandleInternetConnectionStateToggled;
-			app2.AntiTheftStatusChanged += HandleAntiTheftStatusChanged;
+		    mainApp.Observers_InternetConnection_Toggled += HandleInternetConnectionStateToggled;
+			mainApp.AntiTheftStatusChanged += HandleAntiTheftStatusChanged;
 		}
 
 		public event EventHandler<AntitheftStatusChangedEventArgs> AntiTheftStatusChanged;

@@ -26,17 +26,17 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 
         protected override async Task<NodeHolder[]> GetItemsAsyncImpl(JsDetailsType type)
         {
-            McModel.LiteModel.AutoCleanupManager src = this.Manager;
+            McModel.LiteModel.AutoCleanupManager manager = this.Manager;
 
             switch (type)
             {
             case JsDetailsType.FirstGrid:
                 // The first grid holds cleaning items and the second holds performance items,
                 // which are app updates.
-                return await src.GetCleaningInfosAsync();
+                return await manager.GetCleaningInfosAsync();
 
             case JsDetailsType.SecondGrid:
-                return await src.GetPerformanceInfosAsync();
+                return await manager.GetPerformanceInfosAsync();
 
             default:
                 GUILogger.Error(string.Format("Unsupported details type. Type: {0}.", type));
@@ -51,8 +51,8 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
             case JsDetailsType.None:
                 // With no grid given, the item type decides. App updates get version details and
                 // everything else gets a plain ItemInfo.
-                var futureType = nodeHolder as AppUpdateInfo;
-                return futureType == null ? new ItemInfo(nodeHolder) : new OptimizationInfo(futureType);
+                var appUpdate = nodeHolder as AppUpdateInfo;
+                return appUpdate == null ? new ItemInfo(nodeHolder) : new OptimizationInfo(appUpdate);
 
             case JsDetailsType.FirstGrid:
                 return new ItemInfo(nodeHolder);
@@ -69,37 +69,37 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 
         protected override Task<bool> ToggleAllItemsCheckStateAsyncImpl(JsDetailsType type)
         {
-            var src = this.Manager;
+            var manager = this.Manager;
 
             switch (type)
             {
             case JsDetailsType.FirstGrid:
-                return src.ToggleCleaningInfosCheckStateAsync();
+                return manager.ToggleCleaningInfosCheckStateAsync();
 
             case JsDetailsType.SecondGrid:
-                return src.TogglePerformanceInfosCheckStateAsync();
+                return manager.TogglePerformanceInfosCheckStateAsync();
 
             default:
                 // Types that are not listed fall back to the performance list, unlike
                 // GetItemsAsyncImpl, which returns nothing for them.
-                return src.TogglePerformanceInfosCheckStateAsync();
+                return manager.TogglePerformanceInfosCheckStateAsync();
             }
         }
 
         protected override Task<bool> AreAllItemsCheckedAsyncImpl(JsDetailsType type)
         {
-            var src = this.Manager;
+            var manager = this.Manager;
 
             switch (type)
             {
             case JsDetailsType.FirstGrid:
-                return src.AreAllCleaningInfosCheckedAsync();
+                return manager.AreAllCleaningInfosCheckedAsync();
 
             case JsDetailsType.SecondGrid:
-                return src.AreAllPerformanceInfosCheckedAsync();
+                return manager.AreAllPerformanceInfosCheckedAsync();
 
             default:
-                return src.AreAllPerformanceInfosCheckedAsync();
+                return manager.AreAllPerformanceInfosCheckedAsync();
             }
         }
     }

@@ -262,9 +262,9 @@ namespace MacCleaner2.Jsvm.ViewModels {
 			}
 			
 			var isExpandable = false;
-			var manager = Switcher;
-			if(manager != null) {
-				isExpandable = manager.IsExpandable(null, parsedDetailsType.Value) && nsTreeLevelNum != null;
+			var switcher = Switcher;
+			if(switcher != null) {
+				isExpandable = switcher.IsExpandable(null, parsedDetailsType.Value) && nsTreeLevelNum != null;
 			}
 
 			// For index 3, count 10 and level 2 on an expandable view the descriptor is
