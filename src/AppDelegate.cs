@@ -349,8 +349,7 @@ namespace MacCleaner2
                     }
                 }
 
-                var screen = Screensh.TakeWindowScreen(mainWindow, out windowFrame, out err, alsoDesktop);
-                return screen;
+                return Screensh.TakeWindowScreen(mainWindow, out windowFrame, out err, alsoDesktop);
             }
             catch(Exception ex)
             {

@@ -385,8 +385,8 @@ namespace MacCleaner2
             if (!s_enableFullWindowWebView)
                 Title = _delegate.GetWindowName(this);
 
-            _webView.FrameLoadDelegate = (WebFrameLoadDelegate)_delegate.GetWebFrameLoadDelegate(this);
-            _webView.ResourceLoadDelegate = (WebResourceLoadDelegate)_delegate.GetWebResourceLoadDelegate(this);
+            _webView.FrameLoadDelegate = _delegate.GetWebFrameLoadDelegate(this);
+            _webView.ResourceLoadDelegate = _delegate.GetWebResourceLoadDelegate(this);
 
             _pagePath = _delegate.GetPath(this);
 

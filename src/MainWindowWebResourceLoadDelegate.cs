@@ -161,8 +161,7 @@ namespace MacCleaner2
 			if (bitmapRep != null)
 			{
 				// Re-encoded as PNG whatever the requested format is.
-				var data = bitmapRep.RepresentationUsingTypeProperties(NSBitmapImageFileType.Png);
-				return data;
+				return bitmapRep.RepresentationUsingTypeProperties(NSBitmapImageFileType.Png);
 			}
 			var message = String.Format("Image has not bitmap representation: {0}.", imagePath);
 			Log.Warn(message);

@@ -150,11 +150,9 @@ namespace MacCleaner2
                 // Holds at most two items, so Contains on it stays cheap inside the filter.
                 IEnumerable<MenuItemId> disabledMenuItems = GetDisabledMenuItems();
 
-                MenuItemId[] returnValue = (App.SystemStatusStyle == SystemStatusStyle.TwoCircles ? s_twoCirclesMenuItems : s_threeSlidersMenuItems)
+                return (App.SystemStatusStyle == SystemStatusStyle.TwoCircles ? s_twoCirclesMenuItems : s_threeSlidersMenuItems)
                     .Where(menuItem => !disabledMenuItems.Contains(menuItem))
                     .ToArray();
-
-                return returnValue;
             }
         }
 

@@ -31,45 +31,41 @@ namespace MacCleaner2
 
         protected override Task SetAsyncImpl(string userId, string key, string data, CancellationToken token)
         {
-            var task = _executionQueue.StartTask(() =>
+            return _executionQueue.StartTask(() =>
             {
                 var actualKey = CreateKey(userId, key);
                 WriteData(actualKey, data);
             }, token);
-            return task;
         }
 
         protected override Task RemoveAsyncImpl(string userId, string key, CancellationToken token)
         {
-            var task = _executionQueue.StartTask(() =>
+            return _executionQueue.StartTask(() =>
             {
                 var actualKey = CreateKey(userId, key);
                 WriteData(actualKey, string.Empty);
             }, token);
-            return task;
         }
 
         protected override Task<string> GetAsyncImpl(string userId, string key, CancellationToken token)
         {
-            var task = _executionQueue.StartTask(() =>
+            return _executionQueue.StartTask(() =>
             {
                 string data;
                 var actualKey = CreateKey(userId, key);
                 Check.OperationValid(this.TryReadData(actualKey, out data), "Key doesn't exists");
                 return data;
             }, token);
-            return task;
         }
 
         protected override Task<bool> ContainsAsyncImpl(string userId, string key, CancellationToken token)
         {
-            var task = _executionQueue.StartTask(() =>
+            return _executionQueue.StartTask(() =>
             {
                 var actualKey = CreateKey(userId, key);
                 string data;
                 return this.TryReadData(actualKey, out data);
             }, token);
-            return task;
         }
 
         private static string CreateKey(string userId, string key)

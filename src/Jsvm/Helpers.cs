@@ -174,8 +174,7 @@ namespace MacCleaner2.Jsvm
     {
         public static bool IsFirstLaunch(this MCJsApplication @this)
         {
-            bool b = @this.MainApp.IsFirstLaunch;
-            return b;
+            return @this.MainApp.IsFirstLaunch;
         }
 
         public static void OpenAntivirusActivationLink(this MCJsApplication @this)
@@ -234,20 +233,17 @@ namespace MacCleaner2.Jsvm
 
         public static bool IsLicenseTrial(this MCJsApplication @this)
         {
-            bool b = @this.MainApp.LicenseStatus == LicenseStatus.Trial;
-            return b;
+            return @this.MainApp.LicenseStatus == LicenseStatus.Trial;
         }
 
         public static bool IsLicenseExpired(this MCJsApplication @this)
         {
-            bool b = @this.MainApp.LicenseStatus == LicenseStatus.Expired;
-            return b;
+            return @this.MainApp.LicenseStatus == LicenseStatus.Expired;
         }
 
         public static bool IsLicenseActivated(this MCJsApplication @this)
         {
-            bool b = @this.MainApp.LicenseStatus == LicenseStatus.Activated;
-            return b;
+            return @this.MainApp.LicenseStatus == LicenseStatus.Activated;
         }
     }
 }
@@ -281,26 +277,22 @@ namespace MacCleaner2.Jsvm
         {
             // A scan counts as running only while the service is Updating with a scan operation.
             // The same state with a clean operation is IsCleanStarted.
-            bool b = @this.State == ServiceState.Updating && @this.IsOperationScan;
-            return b;
+            return @this.State == ServiceState.Updating && @this.IsOperationScan;
         }
 
         public static bool IsCleanCompleted(this PluginService @this)
         {
-            bool b = @this.IsOperationClean && @this.State == ServiceState.Completed;
-            return b;
+            return @this.IsOperationClean && @this.State == ServiceState.Completed;
         }
 
         public static bool IsCleanStarted(this PluginService @this)
         {
-            bool b = @this.IsOperationClean && @this.State == ServiceState.Updating;
-            return b;
+            return @this.IsOperationClean && @this.State == ServiceState.Updating;
         }
 
         public static bool IsScanCompleted(this PluginService @this)
         {
-            bool b = @this.IsOperationScan && @this.State == ServiceState.Completed;
-            return b;
+            return @this.IsOperationScan && @this.State == ServiceState.Completed;
         }
     }
 }

@@ -39,8 +39,7 @@ namespace MacCleaner2.Jsvm
 
                     using (TextReader reader = IOFactory.CreateStreamReader(stream))
                     {
-                        string json = reader.ReadToEnd();
-                        return json;
+                        return reader.ReadToEnd();
                     }
                 }
             }

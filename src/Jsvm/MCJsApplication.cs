@@ -376,13 +376,11 @@ namespace MacCleaner2.Jsvm {
 
 		public PluginService GetDefaultService() {
 			var switcher = GetDefaultSwitcher();
-			var service = switcher.Service;
-			return service;
+			return switcher.Service;
 		}
 
 		internal bool ShouldRegisterBeforeClean( PluginService service ) {
-			var result = _app.ShouldRegisterBeforeClean( service );
-			return result;
+			return _app.ShouldRegisterBeforeClean( service );
 		}
 
 		#endregion
@@ -578,8 +576,7 @@ namespace MacCleaner2.Jsvm {
 				groups.Add( group );
 			}
 
-			var rootItem = MCJsMenuItem.Create( this, MenuItemId.Root, MenuItemResources.RootLabel, MenuItemResources.UndefinedMenuImage, groups );
-			return rootItem;
+			return MCJsMenuItem.Create( this, MenuItemId.Root, MenuItemResources.RootLabel, MenuItemResources.UndefinedMenuImage, groups );
 		}
 
 		/// <summary>
@@ -969,7 +966,7 @@ namespace MacCleaner2.Jsvm {
 				service.ScanAsync();
 			} else if( PluginServiceHelper.IsScanCompleted( service ) ) {
 				// The continuation reads t.Result, which would rethrow if the rescan task faulted.
-				var hasIssues = !( service.GetIssues().TotalCount == 0 );
+				var hasIssues = service.GetIssues().TotalCount != 0;
 				if( !hasIssues ) {
 					var task = service.RescanAsync();
 					task.ContinueWith( t => {
@@ -1022,8 +1019,7 @@ namespace MacCleaner2.Jsvm {
 				if( _app.Flow != Flow.Normal )
 					return false;
 				var isFirstUse = !_app.IsActivated && _autoCleanupService.State == ServiceState.Default;
-				var result = _app.IsFirstLaunch || isFirstUse;
-				return result;
+				return _app.IsFirstLaunch || isFirstUse;
 			}
 		}
 
@@ -1487,8 +1483,7 @@ namespace MacCleaner2.Jsvm {
 
 		[JsMethod( "isNavigationAvailable", ReturnType = typeof( bool ) )]
 		NSNumber Js_IsNavigationAvailable() {
-			var value = IsNavigationAvailable;
-			return ( NSNumber )value;
+			return ( NSNumber )IsNavigationAvailable;
 		}
 
 		[JsMethod( "getStatisticsHelper" )]
@@ -1523,9 +1518,7 @@ namespace MacCleaner2.Jsvm {
 
 		[JsMethod( "getApplicationInfo", ReturnType = typeof( ApplicationInfo ) )]
 		NSString Js_GetApplicationInfo() {
-			var obj = _applicationInfo;
-			var json = JsonHelper.MakeJson( obj );
-			return ( NSString )json;
+			return ( NSString )JsonHelper.MakeJson( _applicationInfo );
 		}
 
 		[JsMethod( "openLinkInWebBrowser:a1" )]

@@ -429,7 +429,7 @@ namespace MacCleaner2.Jsvm
                 Int32 result;
                 if (!Int32.TryParse(rate, out result)) return false;
                 // Accepts 0 to _maxRate inclusive.
-                return result >= 0 && !(result > _maxRate);
+                return result >= 0 && result <= _maxRate;
             });
 
             if (successfulParsingCount != ratesNum)
@@ -726,8 +726,7 @@ namespace MacCleaner2.Jsvm
         private MCJsChatMessage Js_GetMessage([JsParameter("id", typeof(NSString))] NSObject id)
         {
             GUILogger.JsCall("getMessage:");
-            var nativeMessage = Call<Int64, MCJsChatMessage>(GetMessageById, id);
-            return nativeMessage;
+            return Call<Int64, MCJsChatMessage>(GetMessageById, id);
         }
 
         [JsMethod("getMessages", ReturnType = typeof(MCJsChatMessage[]))]

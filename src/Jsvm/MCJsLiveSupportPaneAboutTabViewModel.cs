@@ -65,8 +65,7 @@ namespace MacCleaner2.Jsvm
         [JsMethod("getUpdateInfo")]
         NSString Js_GetUpdateInfo()
         {
-            var info = GetUpdateInfo();
-            return (NSString)JsonHelper.MakeJson(info);
+            return (NSString)JsonHelper.MakeJson(GetUpdateInfo());
         }
 
         [JsMethod("showWelcomeScreen")]
@@ -89,14 +88,13 @@ namespace MacCleaner2.Jsvm
     {
         public AboutTabUpdateInfo()
         {
-            var empty = string.Empty;
-            ListItem3 = empty;
-            ListItem2 = empty;
-            ListItem1 = empty;
-            HomeText = empty;
-            HomeImage = empty;
-            Description = empty;
-            Title = empty;
+            ListItem3 = string.Empty;
+            ListItem2 = string.Empty;
+            ListItem1 = string.Empty;
+            HomeText = string.Empty;
+            HomeImage = string.Empty;
+            Description = string.Empty;
+            Title = string.Empty;
         }
 
         [DataMember(Name = "title")]
@@ -125,12 +123,11 @@ namespace MacCleaner2.Jsvm
         /// </summary>
         public void Reset()
         {
-            var empty = string.Empty;
-            ListItem3 = empty;
-            ListItem2 = empty;
-            ListItem1 = empty;
-            HomeText = empty;
-            HomeImage = empty;
+            ListItem3 = string.Empty;
+            ListItem2 = string.Empty;
+            ListItem1 = string.Empty;
+            HomeText = string.Empty;
+            HomeImage = string.Empty;
         }
     }
 }

@@ -69,8 +69,7 @@ namespace MacCleaner2.Jsvm
                                                              // The app name is passed for both constructor
                                                              // arguments of FeedbackManager.
                                                              var serviceUrl = parent.App.Name;
-                                                             var feedbackManager = new FeedbackManager(serviceUrl, serviceUrl);
-                                                             return feedbackManager;
+                                                             return new FeedbackManager(serviceUrl, serviceUrl);
                                                          });
         }
 
@@ -344,9 +343,7 @@ namespace MacCleaner2.Jsvm
         [JsMethod("getInitialInfo")]
         private NSString Js_GetInitialInfo()
         {
-            object initialInfo = InitialInfo;
-            string json = JsonHelper.MakeJson(initialInfo);
-            return (NSString)json;
+            return (NSString)JsonHelper.MakeJson(InitialInfo);
         }
 
         #endregion

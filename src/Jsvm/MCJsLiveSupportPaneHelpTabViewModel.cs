@@ -223,9 +223,7 @@ namespace MacCleaner2.Jsvm
         {
             // Serialized on every call from the same fixed instance, so JS always gets the same
             // title and link text.
-            object initialInfo = InitialInfo;
-            string json = JsonHelper.MakeJson(initialInfo);
-            return (NSString)json;
+            return (NSString)JsonHelper.MakeJson(InitialInfo);
         }
 
         /// <summary>Gets the question which was selected by the user.</summary>

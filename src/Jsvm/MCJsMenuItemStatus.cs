@@ -55,16 +55,14 @@ namespace MacCleaner2.Jsvm
 		[JsMethod ("label")]
 		NSString Js_GetLabel()
 		{
-			string label = GetLabel ();
-			return (NSString)label;
+			return (NSString)GetLabel ();
 		}
 
 		[JsMethod ("labelType")]
 		NSString Js_GetLabelType()
 		{
 			MenuItemLabelType labelType = GetLabelType ();
-			string labelTypeString = EnumHelper.GetJsRepresentationOf (labelType);
-			return (NSString)labelTypeString;
+			return (NSString)EnumHelper.GetJsRepresentationOf (labelType);
 		}
 		
 		[JsMethod ("progress")]

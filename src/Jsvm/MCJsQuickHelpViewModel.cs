@@ -165,9 +165,7 @@ namespace MacCleaner2.Jsvm
 			// The indexer throws if the selected question is missing from the map or is null. The
 			// script should call this only after onUpdated fires, which is raised only for a
 			// non-null selection.
-			var info = _info[_parent.SelectedQuestion];
-			var json = JsonHelper.MakeJson(info);
-			return (NSString)json;
+			return (NSString)JsonHelper.MakeJson(_info[_parent.SelectedQuestion]);
 		}
 
 		/// <summary>
@@ -177,9 +175,7 @@ namespace MacCleaner2.Jsvm
 		[JsMethod("getInitialInfo")]
 		NSString Js_GetInitialInfo()
 		{
-			var initialInfo = InitialInfo;
-			var json = JsonHelper.MakeJson(initialInfo);
-			return (NSString)json;
+			return (NSString)JsonHelper.MakeJson(InitialInfo);
 		}
 
 		/// <summary>

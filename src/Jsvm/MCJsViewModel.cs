@@ -214,17 +214,13 @@ namespace MacCleaner2.Jsvm
         [JsMethod("getInitialInfo")]
         private NSString Js_GetInitialInfo()
         {
-            object info = InitialInfo;
-            String json = JsonHelper.MakeJson(info);
-            return (NSString)json;
+            return (NSString)JsonHelper.MakeJson(InitialInfo);
         }
 
         [JsMethod("getUpdateInfo")]
         private NSString Js_GetUpdateInfo()
         {
-            object info = GetUpdateInfo();
-            String json = JsonHelper.MakeJson(info);
-            return (NSString)json;
+            return (NSString)JsonHelper.MakeJson(GetUpdateInfo());
         }
 
         [JsMethod("getButtonText")]

@@ -167,11 +167,10 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 			if (!this.IsActivated)
 				return ActivateAsync();
 
-			AntivirusService service = this.Service;
 			// Any state other than Installed, including Installing, starts the install here,
 			// though the button is disabled while installing.
 			if (this.Service.ServiceInstallationState != ServiceInstallationState.Installed)
-				return service.InstallAsync();
+				return this.Service.InstallAsync();
 
 			return base.PerformMainButtonActionAsync(vm);
 		}

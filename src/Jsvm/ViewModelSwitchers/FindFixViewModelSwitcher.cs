@@ -74,8 +74,7 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
             // first access.
             _noInternetWindow = new Lazy<MCJsNoInternetWindow>(() =>
                                                                {
-                                                                   var wind = new MCJsNoInternetWindow(app, null);
-                                                                   return wind;
+                                                                   return new MCJsNoInternetWindow(app, null);
                                                                });
         }
 
@@ -86,8 +85,7 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
         {
             // Instant activation shows only when rescanning is not allowed, the service has
             // completed, and the license has expired.
-            bool flag = !IsRescanAllowed(vm);
-            return flag && (Service.IsStateCompleted() && App.IsLicenseExpired());
+            return !IsRescanAllowed(vm) && (Service.IsStateCompleted() && App.IsLicenseExpired());
         }
 
         protected override MCJsMenuItem CreateMenuItem()

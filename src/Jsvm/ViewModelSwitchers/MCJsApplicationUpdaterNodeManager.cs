@@ -35,8 +35,7 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
           ? manager.GetUpToDateAppsAsync()
           : manager.GetOutOfDateAppsAsync())
               .ConfigureAwait(continueOnCapturedContext: false);
-      var result = nodes.Cast<NodeHolder>().ToArray();
-      return result;
+      return nodes.Cast<NodeHolder>().ToArray();
     }
 
     /// <summary>

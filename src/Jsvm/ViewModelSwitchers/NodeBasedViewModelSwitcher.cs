@@ -114,9 +114,7 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 				return false;
 			}
 
-			var result = IsTrialLimitationAchieved(vm);
-
-			return result;
+			return IsTrialLimitationAchieved(vm);
 		}
 
 		public void RaiseTrialLimitationAchieved()
@@ -134,8 +132,7 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 
 			// An unlicensed user reaches the limit as soon as a scan completes, unless the screen
 			// allows rescanning.
-			var result = PluginServiceHelper.IsScanCompleted(Service) && !IsRescanAllowed(vm);
-			return result;
+			return PluginServiceHelper.IsScanCompleted(Service) && !IsRescanAllowed(vm);
 		}
 
 		protected virtual void HandleTrialLimitationMainButtonPressed()
@@ -240,16 +237,14 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 			{
 				// When a scan has finished and rescanning is not allowed, the button offers a
 				// clean.
-				string result = this.IsRescanAllowed(vm) ? GetScanButtonLabel() : this.CleanButtonTitle;
-				return result;
+				return this.IsRescanAllowed(vm) ? GetScanButtonLabel() : this.CleanButtonTitle;
 			}
 
 			if (Service.IsOperationClean)
 			{
 				// When a clean has finished and re-cleaning is not allowed, the button offers a
 				// fresh scan.
-				string result = this.IsRecleanAllowed(vm) ? this.GetCleanButtonLabel() : this.GetScanButtonLabel();
-				return result;
+				return this.IsRecleanAllowed(vm) ? this.GetCleanButtonLabel() : this.GetScanButtonLabel();
 			}
 
 			return string.Empty;
@@ -261,14 +256,12 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 			{
 				// Only the antivirus screen shows Stop while a scan runs; this matches the
 				// Updating case in IsMainButtonEnabled.
-				var result = this.MenuItemId == MenuItemId.Antivirus ? SystemStatusResources.StopScan : this.GetScanButtonLabel();
-				return result;
+				return this.MenuItemId == MenuItemId.Antivirus ? SystemStatusResources.StopScan : this.GetScanButtonLabel();
 			}
 
 			if (Service.IsOperationClean)
 			{
-				var result = this.GetCleanButtonLabel();
-				return result;
+				return this.GetCleanButtonLabel();
 			}
 
 			return string.Empty;
@@ -366,8 +359,7 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 
 						if (Service.CanScan)
 						{
-							var restult = await Service.ScanAsync();
-							return restult;
+							return await Service.ScanAsync();
 						}
 						break;
 					}
@@ -379,8 +371,7 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
 							{
 								trackAction(EventParameter.Scanner);
 
-								var result = await Service.RescanAsync();
-								return result;
+								return await Service.RescanAsync();
 							}
 							else
 							{

@@ -62,8 +62,7 @@ namespace MacCleaner2.Jsvm.ViewModelSwitchers
             get
             {
                 var id = App.GetDefaultMenuItemId();
-                var isDefault = (id == MenuItemId.Start ? MenuItemId.SystemScan : id) == MenuItemId;
-                return isDefault;
+                return (id == MenuItemId.Start ? MenuItemId.SystemScan : id) == MenuItemId;
             }
         }
 

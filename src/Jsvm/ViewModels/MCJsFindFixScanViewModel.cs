@@ -129,9 +129,8 @@ namespace MacCleaner2.Jsvm.ViewModels
 		{
 			// The service is captured once. Update reads its progress on every poll.
 			_service = vm.Service;
-			var nullString = string.Empty;
-			this.TimeLeftText = nullString;
-			this.ScanningText = nullString;
+			this.TimeLeftText = string.Empty;
+			this.ScanningText = string.Empty;
 			this.ProgressValue = 0.0;
 			this.TimeLeftvalue = 0;
 		}

@@ -105,8 +105,7 @@ namespace MacCleaner2.Jsvm.ViewModels {
 		[JsMethod("getServiceOperation", ReturnType = typeof(JsServiceOperation))]
 		private NSString Js_GetOperation() {
 			// The page receives the enum name, for example "Scan", not its numeric value.
-			string result = GetServiceOperation().ToString();
-			return (NSString)result;
+			return (NSString)GetServiceOperation().ToString();
 		}
 
 		[JsMethod("getNodeManager:a1")]
@@ -278,8 +277,7 @@ namespace MacCleaner2.Jsvm.ViewModels {
 
 		[JsMethod("isTrialLimitationAchieved", ReturnType = typeof(bool))]
 		private NSNumber Js_IsTrialLimitationAchieved() {
-			bool result = IsTrialLimitationAchieved();
-			return result;
+			return IsTrialLimitationAchieved();
 		}
 		
 		[JsEvent("onTrialIssueLimitExceeded")]

@@ -54,8 +54,7 @@ namespace MacCleaner2.Jsvm.ViewModels
         [JsMethod("getServiceState", ReturnType = typeof(JsServiceState))]
         private NSString Js_GetState()
         {
-            string state = GetServiceState().ToString();
-            return (NSString)state;
+            return (NSString)GetServiceState().ToString();
         }
     }
 

@@ -160,11 +160,7 @@ namespace MacCleaner2.Jsvm.Windows
         NSString Js_GetInitialInfo()
         {
             // Null for windows that do not override InitialInfo.
-            var nsData = InitialInfo;
-
-            var json = JsonHelper.MakeJson(nsData);
-
-            return (NSString)json;
+            return (NSString)JsonHelper.MakeJson(InitialInfo);
         }
         
         [JsMethod("close")]
