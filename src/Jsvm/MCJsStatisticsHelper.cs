@@ -71,7 +71,7 @@ namespace MacCleaner2.Jsvm
 		}
 
 		[JsMethod("onSecondaryWindowButtonClicked:a1:a2:")]
-		private void Js_OnButtonClicked(
+		private void Js_OnSecondaryWindowButtonClicked(
 			[JsParameter("btnName", typeof(NSString))] NSObject nsBtnName,
 			[JsParameter("windowName", typeof(NSString))] NSObject nsWindowName,
 			[JsParameter("comment", typeof(NSString), IsOptional = true)] NSObject nsComment)

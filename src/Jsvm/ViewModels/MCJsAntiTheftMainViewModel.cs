@@ -121,7 +121,7 @@ namespace MacCleaner2.Jsvm.ViewModels
 		}
 
 		[JsMethod("isInProcess", ReturnType = typeof(bool))]
-		NSNumber Js_IsProcessed()
+		NSNumber Js_IsInProcess()
 		{
 			return NSNumber.FromBoolean(Switcher.IsInProcess);
 		}
