@@ -178,17 +178,14 @@ namespace MacCleaner2.Tests
             using (var program = new RunningProgram())
             {
                 var state = program.AppFile("TaldaNoWS");
-                // The program rewrites the file on every change, so only a whole read (9 bytes) counts.
-                byte[] bytes = null;
-                Func<MainWindowStates, bool> stateIs = expected => (bytes = File.ReadAllBytes(state)).Length == 9 && bytes[0] == (byte)expected;
-                WaitFor(() => stateIs(MainWindowStates.Active | MainWindowStates.EverActive));
-                var number = BitConverter.ToUInt64(bytes, 1);
+                WaitFor(() => File.ReadAllBytes(state)[0] == (byte)(MainWindowStates.Active | MainWindowStates.EverActive));
+                var number = BitConverter.ToUInt64(File.ReadAllBytes(state), 1);
                 Assert.NotEqual(0UL, number);
                 program.Send("deactivate");
-                WaitFor(() => stateIs(MainWindowStates.EverActive));
-                Assert.Equal(number, BitConverter.ToUInt64(bytes, 1));
+                WaitFor(() => File.ReadAllBytes(state)[0] == (byte)MainWindowStates.EverActive);
+                Assert.Equal(number, BitConverter.ToUInt64(File.ReadAllBytes(state), 1));
                 program.Send("activate");
-                WaitFor(() => stateIs(MainWindowStates.Active | MainWindowStates.EverActive));
+                WaitFor(() => File.ReadAllBytes(state)[0] == (byte)(MainWindowStates.Active | MainWindowStates.EverActive));
             }
         }
 

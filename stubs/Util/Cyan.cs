@@ -115,12 +115,21 @@ namespace Util.Cyan
 			return true;
 		}
 
-		/// <summary>Writes a file that other processes (the tray agent) read; the folder defaults to the app's own.</summary>
+		/// <summary>
+		/// Writes a file that other processes (the tray agent) read; the folder defaults to the app's own.
+		/// The data goes to a temporary file that then takes the file's place, so a reader never sees it
+		/// half written.
+		/// </summary>
 		public static void Save_InterProcess_File (string name, string folder, byte [] data)
 		{
 			try {
 				var path = folder == null ? UserFolders.AppFile (name) : Path.Combine (folder, name);
-				File.WriteAllBytes (path, data);
+				var written = path + ".new";
+				File.WriteAllBytes (written, data);
+				if (File.Exists (path))
+					File.Replace (written, path, null);
+				else
+					File.Move (written, path);
 			} catch (IOException ex) {
 				Log.Warn ("The inter-process file can't be written: " + name, ex);
 			}
